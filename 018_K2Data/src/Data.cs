@@ -1,0 +1,13 @@
+using System;
+using System.Text.RegularExpressions;
+
+namespace K2Data
+{
+    public static class Data
+    {
+        public static bool Like(string toSearch, string toFind)
+        {
+            return new Regex(@"\A" + new Regex(@"\.|\$|\^|\{|\[|\(|\||\)|\*|\+|\?|\\").Replace(toFind, ch => @"\" + ch).Replace('_', '.').Replace("%", ".*") + @"\z", RegexOptions.Singleline).IsMatch(toSearch);
+        }
+    }
+}

@@ -1,0 +1,117 @@
+namespace K2Data
+{
+    public class K2AppServer
+    {
+        public static readonly string defaultName = "2C Service";
+
+        public string[] GetAppList()
+        {
+            return apps is not null ? apps.Select(a => a.name).ToArray() : [];
+        }
+        public string name { get; set; } = string.Empty;
+        public string remote { get; set; } = string.Empty;
+        public string websfx { get; set; } = string.Empty;
+        public ICollection<K2App> apps { get; set; } = null!;
+
+        public K2AppServer() { }
+
+        public K2AppServer(K2AppServer refSrv)
+        {
+            name = refSrv.name;
+            if (refSrv.apps is not null)
+            {
+                foreach (K2App a in refSrv.apps)
+                {
+                    if (apps is not null)
+                        apps = [.. apps.Append(new K2App(a))];
+                    else
+                        apps = [new K2App(a)];
+                }
+            }
+        }
+    }
+
+    public class K2App
+    {
+        public string name { get; set; } = string.Empty;
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private bool? f = null;
+        public bool? web { get => f; set => f = value; }
+        public K2Login user { get; set; } = null!;
+        public ICollection<K2AppUser> users { get; private set; } = null!;
+        public K2App() { }
+
+        public K2App(K2App refApp)
+        {
+            name = refApp.name;
+            web = refApp.web;
+            if (refApp.users is not null)
+            {
+                foreach (K2AppUser u in refApp.users)
+                {
+                    if (users is not null)
+                        users = [.. users, new K2AppUser(u)];
+                    else
+                        users = [new K2AppUser(u)];
+                }
+            }
+        }
+
+        private bool PurgeExpired(string ToBeRenewed)
+        {
+            bool rebound = false;
+            if (users is not null)
+            {
+                foreach (K2AppUser u in users.Reverse())
+                    if (u.name == ToBeRenewed)
+                    {
+                        u.Renew();
+                        rebound = true;
+                    }
+                    else
+                    if (u.expiry < DateTime.Now)
+                        users.Remove(u);
+            }
+            return rebound;
+        }
+
+        public bool User(string User, int MaxUsers)
+        {
+            if (PurgeExpired(User))
+                return true;
+            else
+            {
+                if ((users is not null && users.Count < MaxUsers) || (users is null && MaxUsers > 0))
+                {
+                    K2AppUser? newUser = new K2AppUser() { name = User };
+                    if (newUser != null)
+                    {
+                        if (users is not null)
+                            users = [.. users, newUser];
+                        else
+                            users = [newUser];
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
+
+        public void Remove(string User)
+        {
+            if (users is not null)
+                foreach (K2AppUser u in users.Reverse())
+                    if (u.name == User)
+                        users.Remove(u);
+        }
+    }
+
+    public class K2AppUser()
+    {
+        public string name { get; internal set; } = "";
+        public DateTime expiry { get; private set; } = DateTime.Now.AddHours(4);
+
+        public K2AppUser(K2AppUser refUser) : this() { name = refUser.name; expiry = refUser.expiry; }
+        internal void Renew() { expiry = DateTime.Now.AddHours(4); }
+    }
+}

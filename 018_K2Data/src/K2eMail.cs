@@ -1,0 +1,343 @@
+using System.Net.Http;
+using System.Net.Mail;
+using System.Net.Mime;
+using System.Text;
+
+namespace K2Data
+{
+    public class K2eMail
+    {
+        public K2eMailAddress from { get; set; } = null!;
+        public IEnumerable<K2eMailAddress> to { get; set; } = null!;
+        public IEnumerable<K2eMailAddress> cc { get; set; } = null!;
+        public IEnumerable<K2eMailAddress> bcc { get; set; } = null!;
+        public K2eMailServer smtp { get; set; } = null!;
+
+        private Attachment[] m_SMTPAttachments = null!;
+        public void ClearAttachments()
+        {
+            m_SMTPAttachments = null!;
+        }
+        public void AddAttachment(string Content, string Name)
+        {
+            ContentType contentType = new ContentType();
+            contentType.MediaType = "text/plain";
+            contentType.Name = Name;
+            if (string.IsNullOrEmpty(System.IO.Path.GetExtension(Name)))
+                contentType.Name += ".txt";
+            Attachment attach = Attachment.CreateAttachmentFromString(Content, contentType);
+            if (attach != null)
+            {
+                if (m_SMTPAttachments == null)
+                    m_SMTPAttachments = new Attachment[1];
+                else
+                    Array.Resize(ref m_SMTPAttachments, m_SMTPAttachments.Length + 1);
+                m_SMTPAttachments[m_SMTPAttachments.Length - 1] = attach;
+            }
+        }
+        public void AddAttachment(System.Xml.XmlNode xmlNode, string Name)
+        {
+            ContentType contentType = new ContentType();
+            contentType.MediaType = "text/xml";
+            contentType.Name = Name;
+            if (string.IsNullOrEmpty(System.IO.Path.GetExtension(Name)))
+                contentType.Name += ".xml";
+            Attachment attach = Attachment.CreateAttachmentFromString(xmlNode.OuterXml, contentType);
+            if (attach != null)
+            {
+                if (m_SMTPAttachments == null)
+                    m_SMTPAttachments = new Attachment[1];
+                else
+                    Array.Resize(ref m_SMTPAttachments, m_SMTPAttachments.Length + 1);
+                m_SMTPAttachments[m_SMTPAttachments.Length - 1] = attach;
+            }
+        }
+
+        public void AddAttachmentFromURL(string URL, string Name)
+        {
+            HttpClient httpClient = new HttpClient();
+            var task = httpClient.GetStreamAsync(URL);
+            task.ConfigureAwait(false);
+            task.Wait();
+            Attachment attach = new Attachment(task.Result, Name);
+            if (attach != null)
+            {
+                if (m_SMTPAttachments == null)
+                    m_SMTPAttachments = new Attachment[1];
+                else
+                    Array.Resize(ref m_SMTPAttachments, m_SMTPAttachments.Length + 1);
+                m_SMTPAttachments[m_SMTPAttachments.Length - 1] = attach;
+            }
+        }
+
+        public async Task<string> Send(string[] sTo, string[] sCc, string[] sBcc, IEnumerable<K2eMailAddress> eTo, IEnumerable<K2eMailAddress> eCc, IEnumerable<K2eMailAddress> eBcc, string Subject, string Body)
+        {
+            if (from != null)
+            {
+                System.Net.Mail.MailAddress From = new System.Net.Mail.MailAddress(from.address, from.display);
+                if (From != null)
+                    return await SendSMTP(From, sTo, sCc, sBcc, eTo, eCc, eBcc, Subject, Body).ConfigureAwait(false);
+            }
+            return string.Empty;
+        }
+
+        private async Task<string> SendSMTP(System.Net.Mail.MailAddress From, string[] sTo, string[] sCc, string[] sBcc, IEnumerable<K2eMailAddress> eTo, IEnumerable<K2eMailAddress> eCc, IEnumerable<K2eMailAddress> eBcc, string Subject, string Body)
+        {
+            if (smtp != null)
+            {
+                System.Net.Mail.SmtpClient smtpClient = smtp.NewSMTP();
+                if (smtpClient != null)
+                {
+                    MailMessage message = new MailMessage();
+                    System.Net.Mail.MailAddress? toemail;
+                    if (to != null)
+                    {
+                        foreach (K2eMailAddress addr in to)
+                        {
+                            toemail = new System.Net.Mail.MailAddress(addr.address, addr.display);
+                            if (toemail != null)
+                                message.To.Add(toemail);
+                        }
+                    }
+                    if (sTo != null)
+                    {
+                        foreach (string s in sTo)
+                        {
+                            if (!string.IsNullOrWhiteSpace(s))
+                            {
+                                MailAddressCollection acTo = new MailAddressCollection();
+                                acTo.Add(s);
+                                if (acTo != null && acTo.Count > 0)
+                                {
+                                    foreach (System.Net.Mail.MailAddress addr in acTo)
+                                        message.To.Add(addr);
+                                }
+                            }
+                        }
+                    }
+
+                    if (eTo != null)
+                    {
+                        foreach (K2eMailAddress addr in eTo)
+                        {
+                            toemail = new System.Net.Mail.MailAddress(addr.address, addr.display);
+                            if (toemail != null)
+                                message.To.Add(toemail);
+                        }
+                    }
+
+                    if (cc != null)
+                    {
+                        foreach (K2eMailAddress addr in cc)
+                        {
+                            toemail = new System.Net.Mail.MailAddress(addr.address, addr.display);
+                            if (toemail != null)
+                                message.CC.Add(toemail);
+                        }
+                    }
+                    if (sCc != null)
+                    {
+                        foreach (string s in sCc)
+                        {
+                            if (!string.IsNullOrWhiteSpace(s))
+                            {
+                                MailAddressCollection acCc = new MailAddressCollection();
+                                acCc.Add(s);
+                                if (acCc != null && acCc.Count > 0)
+                                {
+                                    foreach (System.Net.Mail.MailAddress addr in acCc)
+                                        message.CC.Add(addr);
+                                }
+                            }
+                        }
+                    }
+                    if (eCc != null)
+                    {
+                        foreach (K2eMailAddress addr in eCc)
+                        {
+                            toemail = new System.Net.Mail.MailAddress(addr.address, addr.display);
+                            if (toemail != null)
+                                message.CC.Add(toemail);
+                        }
+                    }
+
+                    if (bcc != null)
+                    {
+                        foreach (K2eMailAddress addr in bcc)
+                        {
+                            toemail = new System.Net.Mail.MailAddress(addr.address, addr.display);
+                            if (toemail != null)
+                                message.Bcc.Add(toemail);
+                        }
+                    }
+                    if (sBcc != null)
+                    {
+                        foreach (string s in sBcc)
+                        {
+                            if (!string.IsNullOrWhiteSpace(s))
+                            {
+                                MailAddressCollection acBcc = new MailAddressCollection();
+                                acBcc.Add(s);
+                                if (acBcc != null && acBcc.Count > 0)
+                                {
+                                    foreach (System.Net.Mail.MailAddress addr in acBcc)
+                                        message.Bcc.Add(addr);
+                                }
+                            }
+                        }
+                    }
+
+                    if (eBcc != null)
+                    {
+                        foreach (K2eMailAddress addr in eBcc)
+                        {
+                            toemail = new System.Net.Mail.MailAddress(addr.address, addr.display);
+                            if (toemail != null)
+                                message.Bcc.Add(toemail);
+                        }
+                    }
+
+                    message.From = From;
+                    StringBuilder sb = new StringBuilder(200);
+                    if (message.To.Count == 0)
+                    {
+                        message.To.Add(From);
+                        sb.AppendLine("!!! NO RECEIVER SPECIFIED !!!");
+                        sb.AppendLine();
+                    }
+                    sb.Append(Body);
+                    message.Body = sb.ToString();
+                    message.BodyEncoding = System.Text.Encoding.UTF8;
+                    message.Subject = Subject;
+                    message.SubjectEncoding = System.Text.Encoding.UTF8;
+                    if (m_SMTPAttachments != null)
+                        foreach (Attachment att in m_SMTPAttachments)
+                            message.Attachments.Add(att);
+
+                    await smtpClient.SendMailAsync(message).ConfigureAwait(false);
+
+                    string sLog = message.Subject + "\r\n\r\n" +
+                                   message.Body + "\r\n\r\n" +
+                                   "SendSMTP - " + DateTime.Now.ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo);
+
+                    message.Dispose();
+                    smtpClient.Dispose();
+                    return sLog;
+                }
+            }
+            return string.Empty;
+        }
+
+        public K2eMail() { }
+        public K2eMail(K2eMail refeMail) => Merge(refeMail);
+        public void Merge(K2eMail enveMail)
+        {
+            if (enveMail != null)
+            {
+                if (enveMail.from != null)
+                    if (from == null)
+                        from = new K2eMailAddress(enveMail.from);
+                    else
+                        from.Merge(enveMail.from);
+                if (enveMail.to != null)
+                {
+                    if (to == null)
+                        to = [];
+                    for (int i = 0; i < enveMail.to.Count(); i++)
+                        if (i < to.Count())
+                            to.ElementAt(i).Merge(enveMail.to.ElementAt(i));
+                        else
+                            to = to.Append(enveMail.to.ElementAt(i));
+                }
+                if (enveMail.cc != null)
+                {
+                    if (cc == null)
+                        cc = [];
+                    for (int i = 0; i < enveMail.cc.Count(); i++)
+                        if (i < cc.Count())
+                            cc.ElementAt(i).Merge(enveMail.cc.ElementAt(i));
+                        else
+                            cc = cc.Append(enveMail.cc.ElementAt(i));
+                }
+                if (enveMail.bcc != null)
+                {
+                    if (bcc == null)
+                        bcc = [];
+                    for (int i = 0; i < enveMail.bcc.Count(); i++)
+                        if (i < bcc.Count())
+                            bcc.ElementAt(i).Merge(enveMail.bcc.ElementAt(i));
+                        else
+                            bcc = bcc.Append(enveMail.bcc.ElementAt(i));
+                }
+                if (enveMail.smtp != null)
+                    if (smtp == null)
+                        smtp = new K2eMailServer(enveMail.smtp);
+                    else
+                        smtp.Merge(enveMail.smtp);
+            }
+        }
+    }
+
+    public class K2eMailServer
+    {
+        public string host { get; set; } = null!;
+        public int? port { get; set; }
+        public string user { get; set; } = null!;
+        public string password { get; set; } = null!;
+        public bool? ssl { get; set; }
+        public int? timeout { get; set; }
+
+        public System.Net.Mail.SmtpClient NewSMTP()
+        {
+            if (!string.IsNullOrWhiteSpace(host))
+            {
+                System.Net.Mail.SmtpClient m_client = new System.Net.Mail.SmtpClient(host, port.HasValue ? port.Value : 25);
+                if (!string.IsNullOrWhiteSpace(user))
+                    m_client.Credentials = new System.Net.NetworkCredential(user, K2Crypt.DecryptConfigValue(password));
+                m_client.EnableSsl = ssl.HasValue ? ssl.Value : false;
+                m_client.Timeout = timeout.HasValue ? timeout.Value : 100000;
+                return m_client;
+            }
+            return null!;
+        }
+        public K2eMailServer() { }
+        public K2eMailServer(K2eMailServer refServer) => Merge(refServer);
+        public void Merge(K2eMailServer envServer)
+        {
+            if (envServer != null)
+            {
+                if (!string.IsNullOrWhiteSpace(envServer.host))
+                    host = envServer.host;
+                if (envServer.port.HasValue)
+                    port = envServer.port;
+                if (!string.IsNullOrWhiteSpace(envServer.user))
+                    user = envServer.user;
+                if (!string.IsNullOrWhiteSpace(envServer.password))
+                    password = envServer.password;
+                if (envServer.ssl.HasValue)
+                    ssl = envServer.ssl;
+                if (envServer.timeout.HasValue)
+                    timeout = envServer.timeout;
+            }
+        }
+    }
+
+    public class K2eMailAddress
+    {
+        public string address { get; set; } = null!;
+        public string display { get; set; } = null!;
+
+        public K2eMailAddress() { }
+        public K2eMailAddress(K2eMailAddress refAddress) => Merge(refAddress);
+        public void Merge(K2eMailAddress envAdress)
+        {
+            if (envAdress != null)
+            {
+                if (!string.IsNullOrWhiteSpace(envAdress.address))
+                    address = envAdress.address;
+                if (!string.IsNullOrWhiteSpace(envAdress.display))
+                    display = envAdress.display;
+            }
+        }
+    }
+}
