@@ -8,6 +8,8 @@ namespace JalraRo.SerialNumberGenerator30 {
         public SerialNumberGenerator30SoapClient() {
         }
         
+#if NETFRAMEWORK
+        // endpoint configuration by name (app.config) exists only in WCF on .NET Framework
         public SerialNumberGenerator30SoapClient(string endpointConfigurationName) : 
                 base(endpointConfigurationName) {
         }
@@ -20,6 +22,7 @@ namespace JalraRo.SerialNumberGenerator30 {
                 base(endpointConfigurationName, remoteAddress) {
         }
         
+#endif
         public SerialNumberGenerator30SoapClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }
