@@ -31,7 +31,7 @@ namespace DorreDor.Schema
     /// </summary>
     public DbSet<EB_Serials> EB_Serials { get; set; }
     //Configurations
-    public DbSet<DorreDor> DorreDor { get; set; }
+    public DbSet<DorreDor.Dbl.DorreDor> DorreDor { get; set; }
     public DbSet<DorreDorCompanies> DorreDorCompanies { get; set; }
     public DbSet<DorreDorDeskModules> DorreDorDeskModules { get; set; }
     public DbSet<DorreDorHosts> DorreDorHosts { get; set; }

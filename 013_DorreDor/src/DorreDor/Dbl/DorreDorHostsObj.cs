@@ -1,6 +1,7 @@
 using Microarea.Generic.DataObj;
 using Microarea.Tbf.Model.Database;
 using Newtonsoft.Json;
+using JsonIgnoreAttribute = Newtonsoft.Json.JsonIgnoreAttribute;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Text.Json.Serialization;

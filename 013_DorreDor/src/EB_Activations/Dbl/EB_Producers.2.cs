@@ -5,6 +5,7 @@ using Microarea.Generic.DataObj;
 using System.Xml.Serialization;
 using System.Text.Json.Serialization;
 using Newtonsoft.Json;
+using JsonIgnoreAttribute = Newtonsoft.Json.JsonIgnoreAttribute;
 
 namespace DorreDor.EB_Activations.Dbl
 {

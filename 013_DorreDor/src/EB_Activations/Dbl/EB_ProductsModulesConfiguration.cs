@@ -1,4 +1,4 @@
-using Alrorel.Tbf.Model.Database;
+using Microarea.Tbf.Model.Database;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
 

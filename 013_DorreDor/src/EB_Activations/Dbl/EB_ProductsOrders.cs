@@ -260,7 +260,7 @@ public class EB_ProductsOrdersObj :
 // Only this derived class carries the table name and the configuration type; the base object class
 // has no mapping of its own.
 [System.ComponentModel.DataAnnotations.Schema.Table("EB_ProductsOrders")]
-[Microarea.Tbf.Model.Database.TbEntityTypeConfiguration(typeof(DorreDor.EB_Activations.Dbl.EB_ProductsOrdersConfiguration))]
+[Microarea.Tbf.Model.Database.TbEntityTypeConfiguration(typeof(global::DorreDor.EB_Activations.Dbl.EB_ProductsOrdersConfiguration))]
 #pragma warning restore CS1591
 /// <summary>EB_ProductsOrders</summary>
 public class EB_ProductsOrders :

@@ -1,6 +1,7 @@
 using Microarea.Tbf.Model.Database;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Metadata.Builders;
+using Microsoft.EntityFrameworkCore.Storage.ValueConversion;
 
 namespace DorreDor.EB_Activations.Dbl;
 

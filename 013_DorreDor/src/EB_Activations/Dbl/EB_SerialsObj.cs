@@ -96,14 +96,13 @@ namespace DorreDor.EB_Activations.Dbl
 			set { f_Module.TypedDBValue = value; }
 		}
 		//--------------------------------------------------------------------------
-		[TbPrimaryKey(1)]
+		[TbPrimaryKey(2)]
 		public String Serial
 		{
 			get { return f_Serial.TypedDBValue; }
 			set { f_Serial.TypedDBValue = value; }
 		}
 		//--------------------------------------------------------------------------
-		[TbPrimaryKey(2)]
 		public short CALs
 		{
 			// The getter returns f_CALs.TypedDBValue as a short.

@@ -10,6 +10,7 @@ using Microsoft.EntityFrameworkCore.Metadata.Builders;
 using Microarea.Tbf.Model;
 using System.Reflection;
 using Newtonsoft.Json;
+using JsonIgnoreAttribute = Newtonsoft.Json.JsonIgnoreAttribute;
 using System.Xml.Serialization;
 using System.Text.Json.Serialization;
 
