@@ -354,8 +354,9 @@ public partial class COMspits : global::System.Windows.Forms.Form
                     }
 
                     withBlock.ClosePort();
-                    FileSystem.FileClose(1);
                 }
+
+                FileSystem.FileClose(1);
             }
 
             if (PrintError)
