@@ -144,7 +144,7 @@ namespace MeldeVia.Xml
 										computedHash = computedHash + string.Format("{0:X2}", hash[i]);
 									}
 
-									HashInvalid = storedHash != MeldeVia.Server.K2Crypt.EncryptString(computedHash, "HASH_KEY_PLACEHOLDER");
+									HashInvalid = storedHash != K2Data.K2Crypt.EncryptString(computedHash, "HASH_KEY_PLACEHOLDER");
 								}
 							}
 						}
@@ -242,7 +242,7 @@ namespace MeldeVia.Xml
 									computedHash = computedHash + string.Format("{0:X2}", hash[i]);
 								}
 
-								HashInvalid = storedHash != MeldeVia.Server.K2Crypt.EncryptString(computedHash, "HASH_KEY_PLACEHOLDER");
+								HashInvalid = storedHash != K2Data.K2Crypt.EncryptString(computedHash, "HASH_KEY_PLACEHOLDER");
 							}
 						}
 					}
@@ -355,7 +355,7 @@ namespace MeldeVia.Xml
 					hashString.Append(string.Format("{0:X2}", hash[i]));
 				}
 
-				XmlCDataSection hashNode = tNode.OwnerDocument.CreateCDataSection(MeldeVia.Server.K2Crypt.EncryptString(hashString.ToString(), "HASH_KEY_PLACEHOLDER"));
+				XmlCDataSection hashNode = tNode.OwnerDocument.CreateCDataSection(K2Data.K2Crypt.EncryptString(hashString.ToString(), "HASH_KEY_PLACEHOLDER"));
 
 				tNode.AppendChild(hashNode);
 			}
@@ -431,7 +431,7 @@ namespace MeldeVia.Xml
 								hashComupted = hashComupted + string.Format("{0:X2}", hash[i]);
 							}
 
-							XmlCDataSection tNode = m_xmlDocument.CreateCDataSection(MeldeVia.Server.K2Crypt.EncryptString(hashComupted, "HASH_KEY_PLACEHOLDER"));
+							XmlCDataSection tNode = m_xmlDocument.CreateCDataSection(K2Data.K2Crypt.EncryptString(hashComupted, "HASH_KEY_PLACEHOLDER"));
 							m_xmlDocument.DocumentElement.AppendChild(tNode);
 							m_xmlDocument.Save(filePath);
 						}
@@ -771,7 +771,7 @@ namespace MeldeVia.Xml
 				{
 					double dval;
 
-					if(double.TryParse(Node.Attributes[Name].Value, out dval))
+					if(double.TryParse(Node.Attributes[Name].Value, NumberStyles.Float, NumberFormatInfo.InvariantInfo, out dval))
 					{
 						return dval;
 					}
@@ -798,7 +798,7 @@ namespace MeldeVia.Xml
 				{
 					DateTime tval;
 
-					if (DateTime.TryParse(Node.Attributes[Name].Value, out tval))
+					if (DateTime.TryParse(Node.Attributes[Name].Value, DateTimeFormatInfo.InvariantInfo, DateTimeStyles.None, out tval))
 					{
 						return tval;
 					}

@@ -1,6 +1,6 @@
 using System;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
     /// <summary>
     /// One product's license result plus per-functionality results, valid for one hour from
@@ -410,7 +410,8 @@ namespace MeldeVia.Server
                             if (Restrictions == null) Restrictions = new string[1];
                             else Array.Resize(ref Restrictions, RestrictionNumber);
                         }
-                        if (!Found)
+                        // RestrictionNumber is 1-based; a row without a valid number has no slot.
+                        if (!Found && RestrictionNumber > 0)
                         {
                             // A restriction matches on either its name or its default, using a
                             // case-sensitive compare. Only the first match is filled, because

@@ -5,7 +5,7 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
     /// <summary>
     /// This class uses FTP commands to achieve FTP related tasks.
@@ -409,6 +409,9 @@ namespace MeldeVia.Server
             LastErrorMsg = String.Empty;
             LocalFullPath = String.Empty;
 
+            // Fix the file path and slash types to be robust.
+            FixPath(ref FullPath);
+
             FtpWebRequest request = GetRequest(FullPath, WebRequestMethods.Ftp.DownloadFile);
             if (request == null) return false;
 
@@ -417,13 +420,8 @@ namespace MeldeVia.Server
             // Only FileName is used. The local file keeps the remote name.
             SplitPath(FullPath, out FilePath, out FileName);
 
-            LocalFullPath = LocalPath;
-            // The local folder is joined with '\', the Windows separator, regardless of
-            // m_UseSlash.
-            if (!LocalFullPath.EndsWith(@"\"))
-                LocalFullPath += @"\";
-
-            LocalFullPath += FileName;
+            // The local folder is joined with the local system's separator.
+            LocalFullPath = Path.Combine(LocalPath, FileName);
 
             try
             {

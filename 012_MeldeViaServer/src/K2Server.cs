@@ -1,4 +1,4 @@
-namespace MeldeVia.Server {
+namespace K2Data {
     using System;
     using System.Collections.Generic;
     using System.Net;
@@ -80,7 +80,7 @@ namespace MeldeVia.Server {
 
         public override Task<IEnumerable<K2Info>> GetInfo(string Token, string AuthorizationToken, string Subsription, string Login) {
             LastErrorMsg = "MAGO web/cloud has no user info configuration file!";
-            return null; }
+            return Task.FromResult<IEnumerable<K2Info>>(null); }
 
         private XmlDocument GetConfigurationToBeChecked(
                 string Configuration,
@@ -175,12 +175,10 @@ namespace MeldeVia.Server {
                             // <Modules>
                             XmlElement ModulesNode = Conf.CreateElement("Modules");
                             Conf.DocumentElement.AppendChild(ModulesNode);
-                            if (!ApplicationsFolder.EndsWith("\\"))
-                                ApplicationsFolder += "\\";
                             foreach (string appid in APIServer.GetAppList()) {
-                                string FragmentFolder = ApplicationsFolder + appid + "\\Fragments";
+                                string FragmentFolder = Path.Combine(ApplicationsFolder, appid, "Fragments");
                                 // check it is a real EasyLook app
-                                if (File.Exists(ApplicationsFolder + appid + "\\Application.config") && Directory.Exists(FragmentFolder)) {
+                                if (File.Exists(Path.Combine(ApplicationsFolder, appid, "Application.config")) && Directory.Exists(FragmentFolder)) {
                                     foreach (string afile in Directory.EnumerateFiles(FragmentFolder, "*.xml")) {
                                         XmlNode fragNode = Conf.CreateElement("Fragment");
                                         ModulesNode.AppendChild(fragNode);

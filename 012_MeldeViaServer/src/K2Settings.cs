@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.IO;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
 	public class K2SettingsAPI
 	{
@@ -54,6 +54,21 @@ namespace MeldeVia.Server
 				MagoWebSubscriptions = Enumerable.Empty<K2WebService>();
 
 			MagoWebSubscriptions = MagoWebSubscriptions.Append(subscription);
+		}
+
+		/// <summary>
+		/// Case-insensitive match on subscription; the first match wins. Returns null when the list
+		/// is null or nothing matches.
+		/// </summary>
+		public K2WebService Get(string subscription)
+		{
+			if (MagoWebSubscriptions != null)
+			{
+				foreach (K2WebService MagoWebSubscription in MagoWebSubscriptions)
+					if (string.Compare(MagoWebSubscription.subscription, subscription, true) == 0)
+						return MagoWebSubscription;
+			}
+			return null;
 		}
 
 		public K2Requests requests { get; set; }
@@ -695,6 +710,45 @@ namespace MeldeVia.Server
 		public bool IsNull()
 		{
 			return server == null && database == null && login == null && password == null && !timeout.HasValue;
+		}
+
+		/// <summary>
+		/// Returns an empty string unless server, database, login and password are all non-blank.
+		/// password holds the stored encrypted form and is decrypted only here.
+		/// </summary>
+		private string GetConnection()
+		{
+			if (!string.IsNullOrWhiteSpace(server) && !string.IsNullOrWhiteSpace(database) && !string.IsNullOrWhiteSpace(login) && !string.IsNullOrWhiteSpace(password))
+			{
+				Microsoft.Data.SqlClient.SqlConnectionStringBuilder _sqlConnectionStringBuilder = new Microsoft.Data.SqlClient.SqlConnectionStringBuilder();
+				_sqlConnectionStringBuilder.DataSource = server;
+				_sqlConnectionStringBuilder.Encrypt = true;
+				// Encryption with certificate validation: the server certificate must chain to a
+				// trusted root.
+				_sqlConnectionStringBuilder.TrustServerCertificate = false;
+				_sqlConnectionStringBuilder.InitialCatalog = database;
+				_sqlConnectionStringBuilder.PersistSecurityInfo = true;
+				_sqlConnectionStringBuilder.MultipleActiveResultSets = true;
+				_sqlConnectionStringBuilder.UserID = login;
+				_sqlConnectionStringBuilder.Password = K2Crypt.DecryptConfigValue(password);
+				// Seconds; defaults to 30 when timeout is unset.
+				_sqlConnectionStringBuilder.ConnectTimeout = timeout != null ? (int)timeout : 30;
+				return _sqlConnectionStringBuilder.ToString();
+			}
+			else return string.Empty;
+		}
+
+		/// <summary>
+		/// Returns null rather than throwing when the settings are incomplete. The connection is not
+		/// opened.
+		/// </summary>
+		public Microsoft.Data.SqlClient.SqlConnection NewSQLConnection()
+		{
+			Microsoft.Data.SqlClient.SqlConnection conn = null;
+			string connstr = GetConnection();
+			if (!string.IsNullOrWhiteSpace(connstr))
+				conn = new Microsoft.Data.SqlClient.SqlConnection(connstr);
+			return conn;
 		}
 
 		internal static K2Sql ToBeSaved(K2Sql k2SettingsRef, bool bIgnoreRef, K2Sql k2Settings, K2Sql k2SettingsCurr, ref bool bChanged)

@@ -3,7 +3,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
 	public class K2SysSql : K2Sql
 	{
@@ -62,7 +62,8 @@ namespace MeldeVia.Server
 			if (k2SettingsCurr == null)
 				k2SettingsCurr = new K2SysSql();
 
-			K2SysSql k2 = new K2SysSql(K2Sql.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged));
+			K2Sql k2Base = K2Sql.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged);
+			K2SysSql k2 = new K2SysSql(k2Base);
 			k2.M4GOsqlprovider = K2SettingsAPI.ToBeSaved(k2SettingsRef.M4GOsqlprovider, bIgnoreRef, k2Settings.M4GOsqlprovider, k2SettingsCurr.M4GOsqlprovider, ref bChanged);
 			// The loop length is the longest of the three lists. For example, reference 2,
 			// settings 3 and current 1 gives iCount 3, and missing slots are passed as null.
@@ -120,9 +121,9 @@ namespace MeldeVia.Server
 			if (k2.IsNull())
 				return null;
 
-			// The base ToBeSaved has already set the flag for the shared fields, so this only
+			// The base ToBeSaved has set the flag for the shared fields (k2Base), so this only
 			// narrows it. It can never become true when bIgnoreRef is false.
-			k2.m_SameAsReference &=
+			k2.m_SameAsReference = (k2Base == null || k2Base.m_SameAsReference) &&
 					(bIgnoreRef && k2.M4GOsqlprovider == k2SettingsRef.M4GOsqlprovider);
 
 			// A null or differing login clears the flag even when the scalar fields all match.
@@ -203,7 +204,8 @@ namespace MeldeVia.Server
 			if (k2SettingsCurr == null)
 				k2SettingsCurr = new K2CompanySql();
 
-			K2CompanySql k2 = new K2CompanySql(K2Sql.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged));
+			K2Sql k2Base = K2Sql.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged);
+			K2CompanySql k2 = new K2CompanySql(k2Base);
 			k2.subscription = K2SettingsAPI.ToBeSaved(k2SettingsRef.subscription, bIgnoreRef, k2Settings.subscription, k2SettingsCurr.subscription, ref bChanged);
 			k2.company = K2SettingsAPI.ToBeSaved(k2SettingsRef.company, bIgnoreRef, k2Settings.company, k2SettingsCurr.company, ref bChanged);
 			k2.user = K2SettingsAPI.ToBeSaved(k2SettingsRef.user, bIgnoreRef, k2Settings.user, k2SettingsCurr.user, ref bChanged);
@@ -211,7 +213,7 @@ namespace MeldeVia.Server
 			if (k2.IsNull())
 				return null;
 
-			k2.m_SameAsReference &=
+			k2.m_SameAsReference = (k2Base == null || k2Base.m_SameAsReference) &&
 					(bIgnoreRef &&
 					k2.subscription == k2SettingsRef.subscription &&
 					k2.company == k2SettingsRef.company &&
@@ -304,14 +306,15 @@ namespace MeldeVia.Server
 			if (k2SettingsCurr == null)
 				k2SettingsCurr = new K2ConfigSql();
 
-			K2ConfigSql k2 = new K2ConfigSql(K2Sql.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged));
+			K2Sql k2Base = K2Sql.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged);
+			K2ConfigSql k2 = new K2ConfigSql(k2Base);
 			k2.syncro = K2SettingsAPI.ToBeSaved(k2SettingsRef.syncro, bIgnoreRef, k2Settings.syncro, k2SettingsCurr.syncro, ref bChanged);
 			k2.privatekey = K2SettingsAPI.ToBeSaved(k2SettingsRef.privatekey, bIgnoreRef, k2Settings.privatekey, k2SettingsCurr.privatekey, ref bChanged);
 
 			if (k2.IsNull())
 				return null;
 
-			k2.m_SameAsReference &=
+			k2.m_SameAsReference = (k2Base == null || k2Base.m_SameAsReference) &&
 					(bIgnoreRef &&
 					k2.syncro == k2SettingsRef.syncro &&
 					k2.privatekey == k2SettingsRef.privatekey);
@@ -370,7 +373,8 @@ namespace MeldeVia.Server
 			if (k2SettingsCurr == null)
 				k2SettingsCurr = new K2SqlLogin();
 
-			K2SqlLogin k2 = new K2SqlLogin(K2Login.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged));
+			K2Login k2Base = K2Login.ToBeSaved(k2SettingsRef, bIgnoreRef, k2Settings, k2SettingsCurr, ref bChanged);
+			K2SqlLogin k2 = new K2SqlLogin(k2Base);
 			k2.server = K2SettingsAPI.ToBeSaved(k2SettingsRef.server, bIgnoreRef, k2Settings.server, k2SettingsCurr.server, ref bChanged);
 
 			if (k2.IsNull())
@@ -378,7 +382,7 @@ namespace MeldeVia.Server
 
 			// Both the server and the base login fields must equal the reference for the login to
 			// count as unchanged.
-			k2.m_SameAsReference &= (bIgnoreRef && k2.server == k2SettingsRef.server);
+			k2.m_SameAsReference = (k2Base == null || k2Base.m_SameAsReference) && (bIgnoreRef && k2.server == k2SettingsRef.server);
 
 			return k2;
 		}
@@ -407,7 +411,7 @@ namespace MeldeVia.Server
 		}
 	}
 
-	public class K2eMail
+	public partial class K2eMail
 	{
 		/// <summary>
 		/// This is runtime bookkeeping for ToBeSaved and is never serialized.

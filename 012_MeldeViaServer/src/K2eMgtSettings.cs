@@ -5,7 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
     /// <summary>
     /// Alert settings for one service check: recipient lists and per-day time windows. Every member

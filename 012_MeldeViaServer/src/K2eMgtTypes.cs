@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
   /// <summary>
   /// The values are stored as numbers. NotChecked and Forbidden are negative, keeping Failed at 0.

@@ -1,12 +1,12 @@
 using Newtonsoft.Json;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
 	/// <summary>
 	/// Outgoing mail server settings. Every field is nullable so that an unset value can be told
 	/// apart from a default one while merging and saving.
 	/// </summary>
-	public class K2eMailServer
+	public partial class K2eMailServer
 	{
 		/// <summary>
 		/// Not serialized; it is worked out by ToBeSaved and only meaningful on the object that

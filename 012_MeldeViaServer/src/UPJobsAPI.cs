@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace MeldeVia.Server
+namespace K2Data
 {
 
     /// <summary>

@@ -9,7 +9,12 @@ namespace K2Data
         {
             All,
             OnlyMissing,
-            OnlyExisting
+            OnlyExisting,
+            Full,
+            // the names the plug-in callers use for the same fills
+            Empty = All,
+            Merge = OnlyMissing,
+            Update = OnlyExisting
         }
 
         public string jsonfile { get; set; } = null!;

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml;
+using System.Xml.Linq;
 
 namespace K2Data
 {
@@ -64,6 +66,17 @@ namespace K2Data
         public static string DecryptConfigValue(string cipherText)
         {
             return DecryptString(cipherText, ConfigValueKey);
+        }
+
+        public static XElement DecryptElement(XElement xElement, string Key)
+        {
+            string val = string.Empty;
+            foreach (XNode node in xElement.Nodes())
+            {
+                if (node.NodeType == XmlNodeType.Text)
+                    val += node.ToString();
+            }
+            return XElement.Parse(DecryptString(val, Key));
         }
     }
 }

@@ -29,6 +29,21 @@ namespace K2Data
                 }
             }
         }
+
+        static internal void Decrypt(K2AppServer srv, string Key)
+        {
+            if (!string.IsNullOrWhiteSpace(srv.name))
+                srv.name = K2Crypt.DecryptString(srv.name, Key);
+            if (!string.IsNullOrWhiteSpace(srv.remote))
+                srv.remote = K2Crypt.DecryptString(srv.remote, Key);
+            if (!string.IsNullOrWhiteSpace(srv.websfx))
+                srv.websfx = K2Crypt.DecryptString(srv.websfx, Key);
+            if (srv.apps != null)
+            {
+                foreach (K2App app in srv.apps)
+                    K2App.Decrypt(app, Key);
+            }
+        }
     }
 
     public class K2App
@@ -54,6 +69,23 @@ namespace K2Data
                     else
                         users = [new K2AppUser(u)];
                 }
+            }
+        }
+
+        /// <summary>
+        /// The name and the user's login and password come encrypted with the token, as the
+        /// token check of the remote server sends them.
+        /// </summary>
+        static internal void Decrypt(K2App app, string Key)
+        {
+            if (!string.IsNullOrWhiteSpace(app.name))
+                app.name = K2Crypt.DecryptString(app.name, Key);
+            if (app.user != null)
+            {
+                if (!string.IsNullOrWhiteSpace(app.user.login))
+                    app.user.login = K2Crypt.DecryptString(app.user.login, Key);
+                if (!string.IsNullOrWhiteSpace(app.user.password))
+                    app.user.password = K2Crypt.DecryptString(app.user.password, Key);
             }
         }
 

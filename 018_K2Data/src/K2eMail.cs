@@ -5,14 +5,12 @@ using System.Text;
 
 namespace K2Data
 {
-    public class K2eMail
+    /// <summary>
+    /// Sending and attachments; the settings half (addresses, smtp, Merge, ToBeSaved) stands in
+    /// K2SysSql.cs.
+    /// </summary>
+    public partial class K2eMail
     {
-        public K2eMailAddress from { get; set; } = null!;
-        public IEnumerable<K2eMailAddress> to { get; set; } = null!;
-        public IEnumerable<K2eMailAddress> cc { get; set; } = null!;
-        public IEnumerable<K2eMailAddress> bcc { get; set; } = null!;
-        public K2eMailServer smtp { get; set; } = null!;
-
         private Attachment[] m_SMTPAttachments = null!;
         public void ClearAttachments()
         {
@@ -227,66 +225,10 @@ namespace K2Data
             }
             return string.Empty;
         }
-
-        public K2eMail() { }
-        public K2eMail(K2eMail refeMail) => Merge(refeMail);
-        public void Merge(K2eMail enveMail)
-        {
-            if (enveMail != null)
-            {
-                if (enveMail.from != null)
-                    if (from == null)
-                        from = new K2eMailAddress(enveMail.from);
-                    else
-                        from.Merge(enveMail.from);
-                if (enveMail.to != null)
-                {
-                    if (to == null)
-                        to = [];
-                    for (int i = 0; i < enveMail.to.Count(); i++)
-                        if (i < to.Count())
-                            to.ElementAt(i).Merge(enveMail.to.ElementAt(i));
-                        else
-                            to = to.Append(enveMail.to.ElementAt(i));
-                }
-                if (enveMail.cc != null)
-                {
-                    if (cc == null)
-                        cc = [];
-                    for (int i = 0; i < enveMail.cc.Count(); i++)
-                        if (i < cc.Count())
-                            cc.ElementAt(i).Merge(enveMail.cc.ElementAt(i));
-                        else
-                            cc = cc.Append(enveMail.cc.ElementAt(i));
-                }
-                if (enveMail.bcc != null)
-                {
-                    if (bcc == null)
-                        bcc = [];
-                    for (int i = 0; i < enveMail.bcc.Count(); i++)
-                        if (i < bcc.Count())
-                            bcc.ElementAt(i).Merge(enveMail.bcc.ElementAt(i));
-                        else
-                            bcc = bcc.Append(enveMail.bcc.ElementAt(i));
-                }
-                if (enveMail.smtp != null)
-                    if (smtp == null)
-                        smtp = new K2eMailServer(enveMail.smtp);
-                    else
-                        smtp.Merge(enveMail.smtp);
-            }
-        }
     }
 
-    public class K2eMailServer
+    public partial class K2eMailServer
     {
-        public string host { get; set; } = null!;
-        public int? port { get; set; }
-        public string user { get; set; } = null!;
-        public string password { get; set; } = null!;
-        public bool? ssl { get; set; }
-        public int? timeout { get; set; }
-
         public System.Net.Mail.SmtpClient NewSMTP()
         {
             if (!string.IsNullOrWhiteSpace(host))
@@ -299,45 +241,6 @@ namespace K2Data
                 return m_client;
             }
             return null!;
-        }
-        public K2eMailServer() { }
-        public K2eMailServer(K2eMailServer refServer) => Merge(refServer);
-        public void Merge(K2eMailServer envServer)
-        {
-            if (envServer != null)
-            {
-                if (!string.IsNullOrWhiteSpace(envServer.host))
-                    host = envServer.host;
-                if (envServer.port.HasValue)
-                    port = envServer.port;
-                if (!string.IsNullOrWhiteSpace(envServer.user))
-                    user = envServer.user;
-                if (!string.IsNullOrWhiteSpace(envServer.password))
-                    password = envServer.password;
-                if (envServer.ssl.HasValue)
-                    ssl = envServer.ssl;
-                if (envServer.timeout.HasValue)
-                    timeout = envServer.timeout;
-            }
-        }
-    }
-
-    public class K2eMailAddress
-    {
-        public string address { get; set; } = null!;
-        public string display { get; set; } = null!;
-
-        public K2eMailAddress() { }
-        public K2eMailAddress(K2eMailAddress refAddress) => Merge(refAddress);
-        public void Merge(K2eMailAddress envAdress)
-        {
-            if (envAdress != null)
-            {
-                if (!string.IsNullOrWhiteSpace(envAdress.address))
-                    address = envAdress.address;
-                if (!string.IsNullOrWhiteSpace(envAdress.display))
-                    display = envAdress.display;
-            }
         }
     }
 }

@@ -1,0 +1,73 @@
+// Short examples of the library calls no program of the suite makes: K2Data settings, FTP and
+// ODBC database; MeldeVia.Xml's K2XmlFile. Each writes its own input in a temporary folder.
+//   dotnet run --project examples/Examples.csproj -- [settings|ftp|odbc|xml]...   (default: all)
+// ftp needs an FTP server on 127.0.0.1 (K2FTP_PORT, default 2121; user k2, password pw), e.g.
+//   /usr/bin/python3 tests/K2Data.Merge.Tests/ftpserver.py 2121 /tmp/k2ftp k2 pw
+using System.Collections.Specialized;
+using K2Data;
+using MeldeVia.Xml;
+
+string dir = Directory.CreateTempSubdirectory("k2example").FullName;
+string[] jobs = args.Length > 0 ? args : new[] { "settings", "ftp", "odbc", "xml" };
+int failed = 0;
+void Check(bool ok, string what) { Console.WriteLine((ok ? "ok   " : "FAIL ") + what); if (!ok) failed++; }
+
+if (jobs.Contains("settings"))
+{
+    // layered settings: appsettings + environment + custom + custom environment; save the differences
+    File.WriteAllText(Path.Combine(dir, "appsettings.json"), "{ \"settings\": { \"apppathMagoWeb\": \"/srv/web\", \"K2_Server\": { \"baseurl\": \"http://127.0.0.1:5080/\" } } }");
+    File.WriteAllText(Path.Combine(dir, "appsettings.Development.json"), "{ \"settings\": { \"K2_Server\": { \"timeoutminutes\": 2 } } }");
+    File.WriteAllText(Path.Combine(dir, "custom.json"), "{ \"settings\": { \"custRel\": 1 } }");
+    File.WriteAllText(Path.Combine(dir, "custom.Development.json"), "{ \"settings\": { } }");
+    string[] f = { "appsettings.json", "appsettings.Development.json", "custom.json", "custom.Development.json" };
+    f = f.Select(n => Path.Combine(dir, n)).ToArray();
+    K2SettingsAPI settings = K2SettingsAPI.Load(f[0], f[1], f[2], f[3]);
+    Check(settings.K2_Server.Url().ToString() == "http://127.0.0.1:5080/" && settings.K2_Server.timeoutminutes == 2 && settings.custRel == 1, "settings: load and merge");
+    settings.apppathMagoWeb = "/srv/web2";
+    Check(K2SettingsAPI.SaveTo(f[0], f[1], f[2], settings, f[3]), "settings: SaveTo " + File.ReadAllText(f[3]).Replace("\n", " ").Replace("  ", ""));
+}
+
+if (jobs.Contains("ftp"))
+{
+    int port = int.Parse(Environment.GetEnvironmentVariable("K2FTP_PORT") ?? "2121");
+    K2FTP ftp = new K2FTP("127.0.0.1", port, true, "k2", "pw", "", true);
+    string local = Path.Combine(dir, "a.txt"), downloaded;
+    File.WriteAllText(local, "hello");
+    string[] files = null;
+    Check(ftp.Upload(local, "/example/a.txt") && ftp.ListDirectory("/example/", ref files) && files.Contains("a.txt")
+          && ftp.GetFileSize("/example/a.txt") == 5 && ftp.GetFileTime("/example/a.txt") != null
+          && ftp.Download("/example/a.txt", Path.Combine(dir), out downloaded) && ftp.Rename("/example/a.txt", "/example/b.txt", false)
+          && ftp.Delete("/example/b.txt"), "ftp: upload, dir, list, size, time, download, rename, delete " + ftp.LastErrorMsg);
+}
+
+if (jobs.Contains("odbc"))
+{
+    K2Database db = new K2Database();
+    int affected = 0;
+    bool read = false;
+    string value = null;
+    bool isNull = false;
+    NameValueCollection tables = new NameValueCollection(), columns = new NameValueCollection();
+    bool ok = db.OpenOdbc("Driver=/usr/lib/x86_64-linux-gnu/odbc/libsqlite3odbc.so;Database=" + Path.Combine(dir, "example.db"))
+              && db.QueryExecute("CREATE TABLE Items (Code VARCHAR(10), Qty INTEGER)", ref affected)
+              && db.QueryExecute("INSERT INTO Items VALUES ('A1', 3)", ref affected)
+              && db.GetTables(ref tables) && db.GetColumns("Items", ref columns);
+    uint query = ok ? db.QueryOpen("SELECT Code, Qty FROM Items", ref read) : 0;
+    Check(ok && read && db.QueryValue(query, "Code", ref value, ref isNull) && value == "A1", "odbc: tables " + tables["Items"] + ", columns " + string.Join(",", columns.AllKeys) + ", Code=" + value + " " + db.LastErrorMsg);
+    db.QueryClose(query);
+    db.Close();
+}
+
+if (jobs.Contains("xml"))
+{
+    string path = Path.Combine(dir, "doc.xml"), hash;
+    File.WriteAllText(path, "<Doc xmlns=\"urn:example\"><Row qty=\"2.5\"/></Doc>");
+    bool invalid;
+    K2XmlFile xml = new K2XmlFile(path, null, false, out invalid, false);
+    System.Xml.XmlNode row = xml.Select(null, "XmlDefaultURI:Row", null, null)[0];
+    xml.SetAttribute(row, "qty", null, false, (double)xml.Attribute(row, "qty", typeof(double)) * 2);
+    Check(xml.Save(path, null, null, false, out hash, false) && File.ReadAllText(path).Contains("qty=\"5\""), "xml: load, select, typed get/set, save");
+}
+
+Directory.Delete(dir, true);
+return failed;
