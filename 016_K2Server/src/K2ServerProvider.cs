@@ -1,4 +1,3 @@
-using DeepCloner.Core.Internals.TypeCloningInfo.Interface;
 using ESEngineCore;
 using ESPEngine;
 using ESPEngine.BaseLibrary;

@@ -118,6 +118,7 @@ namespace K2ServerRemote
 					case "ConfigurationKeys":
                         switch (operationType)
 						{
+							case OperationTypeEnum.Set:
 							case OperationTypeEnum.Insert:
 								var configurationEnvelope = eRPObject.Object as K2Data.K2ConfigurationEnvelope;
 								// Only the first entry with a matching name counts; later
@@ -165,7 +166,7 @@ namespace K2ServerRemote
                                 }
 								break;
 							default:
-								// Only Insert is accepted; updates and deletes of configuration
+								// Only Insert or Set is accepted; updates and deletes of configuration
 								// keys are rejected.
 								ESException.Throw("Invalid operation!");
 								break;

@@ -121,7 +121,7 @@ namespace K2ServerRemote.Plugins
             eCfg.DisableReason = string.Empty;
             using (DorreDorDbContext cntx = this.Engine.DBProxy.CreateCustomDB<DorreDorDbContext>())
             {
-                List<DorreDor>? cfgs = null;
+                List<DorreDor.DorreDor.Dbl.DorreDor>? cfgs = null;
                 // A web subscription takes precedence over a desktop key. When both are blank,
                 // cfgs stays null and only the reset values remain.
                 if (!string.IsNullOrWhiteSpace(eCfg.WebSubscription))
@@ -169,7 +169,7 @@ namespace K2ServerRemote.Plugins
                 // When several configurations match, only the first one in query order is used.
                 if (cfgs != null && cfgs.Any())
                 {
-                    DorreDor cfg = cfgs.First();
+                    DorreDor.DorreDor.Dbl.DorreDor cfg = cfgs.First();
 
                     if (eCfg.Configuration == null) eCfg.Configuration = new K2Configuration();
                     eCfg.Configuration.id = cfg.ConfigurationGUID;
@@ -482,7 +482,7 @@ namespace K2ServerRemote.Plugins
                                           select PVer.ReleaseDate).ToList();
                         }
                         // dtsRelease stays null when neither a subscription nor a key is set.
-                        if (dtsRelease.Any() && dtsRelease.First() != null)
+                        if (dtsRelease != null && dtsRelease.Any() && dtsRelease.First() != null)
                         {
                             dtRelease = dtsRelease.First()!.Value;
                             bRelease = true;
@@ -640,7 +640,7 @@ namespace K2ServerRemote.Plugins
                     // The customer language is looked up in this order: web customer, then web
                     // dealer, then desktop customer, then desktop dealer, and finally the default.
                     // The first match wins.
-                    List<DorreDor> cfgs = (from c in cntx.DorreDor
+                    List<DorreDor.DorreDor.Dbl.DorreDor> cfgs = (from c in cntx.DorreDor
                                                     where c.ConfigurationGUID == eCfg.Configuration.id
                                                     select c).ToList();
                     if (cfgs.Any())
@@ -1139,7 +1139,7 @@ namespace K2ServerRemote.Plugins
         /// <returns></returns>
         public bool Set(OperationTypeEnum operationType, ref ERPObject eRPObject, MagoEntities db)
         {
-            // Unknown function names return false without an error. Any non-Set operation throws,
+            // Unknown function names return false without an error. Any operation but Set/Verify throws,
             // and the catch below reports it, so the call then also returns false.
             bool ret = false;
             try
@@ -1150,6 +1150,7 @@ namespace K2ServerRemote.Plugins
                         switch (operationType)
                         {
                             case OperationTypeEnum.Set:
+                            case OperationTypeEnum.Verify:
                                 ret = UpdateConfigurationID(ref eRPObject);
                                 break;
                             default:
@@ -1162,6 +1163,7 @@ namespace K2ServerRemote.Plugins
                         switch (operationType)
                         {
                             case OperationTypeEnum.Set:
+                            case OperationTypeEnum.Verify:
                                 ret = UpdateModulesFragments(ref eRPObject);
                                 break;
                             default:
@@ -1174,6 +1176,7 @@ namespace K2ServerRemote.Plugins
                         switch (operationType)
                         {
                             case OperationTypeEnum.Set:
+                            case OperationTypeEnum.Verify:
                                 ret = UpdateInformations(ref eRPObject, db);
                                 break;
                             default:
@@ -1186,6 +1189,7 @@ namespace K2ServerRemote.Plugins
                         switch (operationType)
                         {
                             case OperationTypeEnum.Set:
+                            case OperationTypeEnum.Verify:
                                 ret = UpdateHosts(ref eRPObject);
                                 break;
                             default:
@@ -1198,6 +1202,7 @@ namespace K2ServerRemote.Plugins
                         switch (operationType)
                         {
                             case OperationTypeEnum.Set:
+                            case OperationTypeEnum.Verify:
                                 ret = UpdateCompanies(ref eRPObject);
                                 break;
                             default:
@@ -1211,6 +1216,7 @@ namespace K2ServerRemote.Plugins
                         switch (operationType)
                         {
                             case OperationTypeEnum.Set:
+                            case OperationTypeEnum.Verify:
                                 // Verify and Update share one routine. The flag tells them apart.
                                 ret = UpdateConfiguration(ref eRPObject, eRPObject.FunctionName == "ConfigurationVerify", db);
                                 break;
