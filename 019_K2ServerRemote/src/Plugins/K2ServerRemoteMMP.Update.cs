@@ -45,9 +45,9 @@ namespace K2ServerRemote.Plugins
             K2ConfigurationEnvelope eCfg = eRPObject.Object as K2ConfigurationEnvelope;
             K2Configuration cfg = eCfg!.Configuration;
             K2Configuration vCfg = verify ? (eRPObject.OtherObj as K2Configuration ?? cfg) : null!;
-            // Milliseconds are cut off, so every row touched by one call carries the same time.
+            // The fractions of a second are cut off, so every row touched by one call carries the same time.
             DateTime dtNow = DateTime.Now;
-            dtNow = dtNow.AddMilliseconds(-dtNow.Millisecond);
+            dtNow = dtNow.AddTicks(-(dtNow.Ticks % TimeSpan.TicksPerSecond));
             bool bKnown = !string.IsNullOrWhiteSpace(cfg.id) && (!verify || vCfg.id == cfg.id);
             IEnumerable<K2ConfigurationHost> hosts = (verify ? vCfg.Hosts : cfg.Hosts) ?? Enumerable.Empty<K2ConfigurationHost>();
             IEnumerable<K2ConfigurationCompany> companies = (verify ? vCfg.Companies : cfg.Companies) ?? Enumerable.Empty<K2ConfigurationCompany>();
