@@ -114,6 +114,31 @@ namespace K2Data
 		}
 
 		/// <summary>
+		/// The service's layers: appsettings, then the custom file when it exists. Without an
+		/// installation the desktop paths (apppathM4GO, custpathM4GO, appdatapath) are not set. A
+		/// file that cannot be read is logged and gives null.
+		/// </summary>
+		public static K2SettingsAPI Load(string appsettings, string customsettings, bool HasInstallation, K2ServiceLog Log, Microsoft.Extensions.Logging.ILogger Logger)
+		{
+			try
+			{
+				K2SettingsAPI k2Settings = Load(appsettings, null, File.Exists(customsettings) ? customsettings : appsettings, null);
+				if (!HasInstallation)
+				{
+					k2Settings.apppathM4GO = null;
+					k2Settings.custpathM4GO = null;
+					k2Settings.appdatapath = null;
+				}
+				return k2Settings;
+			}
+			catch (Exception exc)
+			{
+				K2ServiceLog.LogException(Log, Logger, nameof(K2SettingsAPI), nameof(Load), exc);
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// Three-way diff for a reference-type setting: returns what belongs in the override file
 		/// and sets bChanged when the override's content would differ from Current. Equality uses
 		/// Object.Equals, so strings compare by value; for nested classes without an Equals
@@ -749,6 +774,16 @@ namespace K2Data
 			if (!string.IsNullOrWhiteSpace(connstr))
 				conn = new Microsoft.Data.SqlClient.SqlConnection(connstr);
 			return conn;
+		}
+
+		/// <summary>
+		/// As NewSQLConnection, but a password that does not decrypt is logged and gives null.
+		/// </summary>
+		public Microsoft.Data.SqlClient.SqlConnection NewSQLConnection(K2ServiceLog Log, Microsoft.Extensions.Logging.ILogger Logger)
+		{
+			try { return NewSQLConnection(); }
+			catch (Exception exc) { K2ServiceLog.LogException(Log, Logger, nameof(K2Sql), nameof(NewSQLConnection), exc); }
+			return null;
 		}
 
 		internal static K2Sql ToBeSaved(K2Sql k2SettingsRef, bool bIgnoreRef, K2Sql k2Settings, K2Sql k2SettingsCurr, ref bool bChanged)

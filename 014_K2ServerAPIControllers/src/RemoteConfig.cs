@@ -1021,7 +1021,7 @@ namespace K2_ServerAPI.Controllers
                                                         oCompanyDatabases = oConfiguration.SelectNodes("Companies/Database");
 
                                                         // update timestamps
-                                                        bool bConfigurationPingedVerifiedFinally = (!bBadVersion && !bBadOption);
+                                                        bool bConfigurationPingedVerifiedFinally = (!bBadVersion && !bBadOption && !bDisabled);
                                                         DateTime oConfigurationExpiryDateTime = DateTime.Now;
                                                         // Milliseconds are truncated as in
                                                         // UpdateConfiguration, so the stored TBModified and
@@ -1032,8 +1032,8 @@ namespace K2_ServerAPI.Controllers
                                                         oConfigurationExpiry = oConfigurationExpiryDateTime;
                                                         // An annotated or disabled configuration skips every
                                                         // write and validity read. Verified then stays at
-                                                        // its initial value, with the expiry still set to
-                                                        // the current time.
+                                                        // its initial value (False when disabled), with the
+                                                        // expiry still set to the current time.
                                                         if (!bAnnotated && !bDisabled && oHostAddresses != null)
                                                         {
                                                             // This is the negation of UpdateConfiguration's

@@ -3,6 +3,7 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Xml;
 using System.Xml.Linq;
+using Microsoft.Extensions.Logging;
 
 namespace K2Data
 {
@@ -77,6 +78,54 @@ namespace K2Data
                     val += node.ToString();
             }
             return XElement.Parse(DecryptString(val, Key));
+        }
+
+        /// <summary>
+        /// The overloads with a log write a failure there and give the empty string (null for an
+        /// element or a node) instead of throwing.
+        /// </summary>
+        public static string EncryptConfigValue(string plainText, K2ServiceLog? Log)
+        {
+            return EncryptString(plainText, ConfigValueKey, Log);
+        }
+
+        public static string EncryptString(string plainText, string Key, K2ServiceLog? Log)
+        {
+            try { return EncryptString(plainText, Key); }
+            catch (Exception exc) { K2ServiceLog.LogException(Log, null, nameof(K2Crypt), nameof(EncryptString), exc); }
+            return string.Empty;
+        }
+
+        public static XElement? DecryptElement(XElement xElement, string Key, K2ServiceLog? Log)
+        {
+            try { return DecryptElement(xElement, Key); }
+            catch (Exception exc) { K2ServiceLog.LogException(Log, null, nameof(K2Crypt), nameof(DecryptElement), exc); }
+            return null;
+        }
+
+        /// <summary>
+        /// A request as the service sends it (its XML encrypted with the token, base64): its root.
+        /// </summary>
+        public static XmlNode? DecryptRequest(string Request, string Token, K2ServiceLog? Log, ILogger? Logger)
+        {
+            try
+            {
+                XmlDocument oRequest = new XmlDocument();
+                oRequest.LoadXml(DecryptString(Request, Token));
+                return oRequest.DocumentElement;
+            }
+            catch (Exception exc) { K2ServiceLog.LogException(Log, Logger, nameof(K2Crypt), nameof(DecryptRequest), exc); }
+            return null;
+        }
+
+        /// <summary>
+        /// A reply node encrypted with the token (base64), as DecryptElement reads it.
+        /// </summary>
+        public static string EncryptNode(XmlNode Node, string Token, K2ServiceLog? Log, ILogger? Logger)
+        {
+            try { return EncryptString(Node.OuterXml, Token); }
+            catch (Exception exc) { K2ServiceLog.LogException(Log, Logger, nameof(K2Crypt), nameof(EncryptNode), exc); }
+            return string.Empty;
         }
     }
 }

@@ -13,5 +13,14 @@ namespace K2Data
             if (!string.IsNullOrWhiteSpace(info.value))
                 info.value = K2Crypt.DecryptString(info.value, Key);
         }
+
+        /// <summary>
+        /// Decrypts with the token; a failure is logged and thrown on.
+        /// </summary>
+        public static void Decrypt(K2Info info, string Key, K2ServiceLog? Log)
+        {
+            try { Decrypt(info, Key); }
+            catch (Exception exc) { K2ServiceLog.LogException(Log, null, nameof(K2Info), nameof(Decrypt), exc); throw; }
+        }
     }
 }

@@ -79,6 +79,16 @@ namespace K2Data
             return string.Empty;
         }
 
+        /// <summary>
+        /// As Send, but a failure is logged and gives the empty string.
+        /// </summary>
+        public async Task<string> Send(string[] sTo, string[] sCc, string[] sBcc, IEnumerable<K2eMailAddress> eTo, IEnumerable<K2eMailAddress> eCc, IEnumerable<K2eMailAddress> eBcc, string Subject, string Body, K2ServiceLog? Log, Microsoft.Extensions.Logging.ILogger? Logger)
+        {
+            try { return await Send(sTo, sCc, sBcc, eTo, eCc, eBcc, Subject, Body).ConfigureAwait(false); }
+            catch (Exception exc) { K2ServiceLog.LogException(Log, Logger, nameof(K2eMail), nameof(Send), exc); }
+            return string.Empty;
+        }
+
         private async Task<string> SendSMTP(System.Net.Mail.MailAddress From, string[] sTo, string[] sCc, string[] sBcc, IEnumerable<K2eMailAddress> eTo, IEnumerable<K2eMailAddress> eCc, IEnumerable<K2eMailAddress> eBcc, string Subject, string Body)
         {
             if (smtp != null)
