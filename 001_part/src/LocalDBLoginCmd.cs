@@ -101,9 +101,9 @@ public class LocalDBLoginCmd : LocalDBBaseCommand
     {
         if (String.IsNullOrWhiteSpace(Login) == false && String.IsNullOrWhiteSpace(GUID) == false)
         {
+            LocalDB_Open(true);
             if (Connection != null)
             {
-                LocalDB_Open(true);
                 int count = LocalDB_SelectCount(LocalDBManager.tblLogins, "[UP_WOXSLogin]='" + Login.Replace("'", "''") + "' AND [UP_WOXSLastGUID]='" + GUID.Replace("'", "''") + "' AND [UP_WOXSDisabled]='0'", out Error);
                 if (count < 1)
                 {

@@ -32,7 +32,7 @@ public class LocalDBManager
         return Value == null ? "" : Value.Replace("'", "''");
     }
 
-    static public string BuildSelect(string TableName, string[] Fields, string WhereCondition, string SortExpression, decimal? FirstRecord, decimal? LastRecord)
+    static public string BuildSelect(string TableName, string[] Fields, string WhereCondition, string SortExpression, decimal? FirstRecord = null, decimal? LastRecord = null)
     {
         string CmdWhere = "";
         if (!String.IsNullOrWhiteSpace(WhereCondition))

@@ -58,7 +58,7 @@ public abstract class PageWrapper : System.Web.UI.Page
         {
             base.Render(htmlwriter);
             string html = htmlwriter.InnerWriter.ToString();
-            html = Regex.Replace(html, "(?<=[^])\\t{2,}|(?<=[>])\\s{2,}(?=[<])|(?<=[>])\\s{2,11}(?=[<])|(?=[\\n])\\s{2,}", string.Empty);
+            html = Regex.Replace(html, "(?<=[^])\\t{2,}|(?<=[>])\\s{2,}(?=[<])|(?<=[>])\\s{2,11}(?=[<])|(?<=[\\n])\\s{2,}", string.Empty); // keeps the newline ending a //<![CDATA[ line
             html = Regex.Replace(html, @"[ \f\r\t\v]?([\n\xFE\xFF/{}[\];,<>*%&|^!~?:=])[\f\r\t\v]?", "$1");
             html = html.Replace(";\n", ";");
             writer.Write(html.Trim());
@@ -1047,7 +1047,8 @@ public abstract class PageWrapper : System.Web.UI.Page
         Real,
         Date,
         Time,
-        DateTime
+        DateTime,
+        Str = String, Bool = Boolean, Num = Integer, Int = Integer, NumDec = Real // names used by docfield and radar
     }
 
     public FieldTypes GetFieldType(string aSQLType, out decimal FieldLenght, out bool FieldDDL)
@@ -1321,7 +1322,7 @@ public abstract class PageWrapper : System.Web.UI.Page
         }
     }
 
-    public string GetNextNumber(string NumberType, bool SaveAlso)
+    public string GetNextNumber(string NumberType, bool SaveAlso = true)
     {
         if (NumberType != "")
         {
@@ -1522,7 +1523,7 @@ public abstract class PageWrapper : System.Web.UI.Page
     }
 
     // - Effettua sostituzioni di parametri di filtro per decodifica ---
-    public string ParseDecodeParameters(decimal Section, decimal DocRow, string theDecodeParams, bool Quoted, bool IgnoreCurrRow, object CurrentValue)
+    public string ParseDecodeParameters(decimal Section, decimal DocRow, string theDecodeParams, bool Quoted = true, bool IgnoreCurrRow = true, object CurrentValue = null)
     {
         if (CurrentDocument != null)
         {

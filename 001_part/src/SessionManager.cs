@@ -354,7 +354,7 @@ public class SessionManager
     /// <summary>
     /// Save the whole document 
     /// </summary>
-    public static bool SaveDocument(PageWrapper aPage, string RunJob, bool bSession, decimal? OnlySection = null, decimal? OnlyRow = null)
+    public static bool SaveDocument(PageWrapper aPage, string RunJob, bool bSession = false, decimal? OnlySection = null, decimal? OnlyRow = null)
     {
         bool _result = false;
 

@@ -61,7 +61,7 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
             {
                 // Barcodes already stored for the section are added again with the flag set to
                 // true, while a newly entered or passed-in barcode uses false.
-                AddBarCode(SectionRow.Value, dt.Rows[h]["BarCode"].ToString(), true, ref Message);
+                AddBarCode(SectionRow.Value, dt.Rows[h]["BarCode"].ToString(), true, out Message);
                 // Messages from each added barcode are joined with " - "; blank messages are
                 // skipped once the label holds text.
                 if (lblMessage.Text == string.Empty)
@@ -72,7 +72,7 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
 
             if (!String.IsNullOrWhiteSpace(this.StringTempParameter))
             {
-                AddBarCode(SectionRow.Value, this.StringTempParameter, false, ref Message);
+                AddBarCode(SectionRow.Value, this.StringTempParameter, false, out Message);
                 if (lblMessage.Text == string.Empty)
                     lblMessage.Text = Message;
                 else if (!String.IsNullOrWhiteSpace(Message))
@@ -132,7 +132,7 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
 
         if (!String.IsNullOrWhiteSpace(txtBarCode.Text))
         {
-            AddBarCode(SectionRow.Value, txtBarCode.Text, false, ref Message);
+            AddBarCode(SectionRow.Value, txtBarCode.Text, false, out Message);
             txtBarCode.Text = string.Empty;
 
             lblMessage.Text = Message;
@@ -163,7 +163,7 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
             }
             else
             {
-                AddBarCode(SectionRow.Value, dt1.Rows[h]["BarCode"].ToString(), true, ref Message);
+                AddBarCode(SectionRow.Value, dt1.Rows[h]["BarCode"].ToString(), true, out Message);
                 if (lblMessage.Text == string.Empty)
                     lblMessage.Text = Message;
                 else if (!String.IsNullOrWhiteSpace(Message))
@@ -182,7 +182,7 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
         // The "+" prefix is kept for the confirm path only; cancelling sets the field name without
         // it.
         ForceFocusControl = "+" + CurrentField;
-        Redirect(PageWrapper.Pages.xcliente, null, null, null, SectionRow.Value);
+        Redirect(PageWrapper.Pages.DocSection, null, null, null, SectionRow.Value);
     }
 
     /// <summary>
@@ -197,7 +197,7 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
         ForceFocusControl = CurrentField;
         ForceFocusManageOpen = false;
 
-        Redirect(PageWrapper.Pages.xcliente, null, null, null, SectionRow.Value);
+        Redirect(PageWrapper.Pages.DocSection, null, null, null, SectionRow.Value);
     }
 
     #endregion

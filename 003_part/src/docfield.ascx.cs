@@ -178,7 +178,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         }
         // GetFieldType also fills theFieldLength and theFieldDDL, which Page_Init uses for
         // MaxLength, width and whether a drop-down is shown.
-        theFieldType = pw().GetFieldType(aFieldType.Trim().ToUpper(), ref theFieldLength, ref theFieldDDL);
+        theFieldType = pw().GetFieldType(aFieldType.Trim().ToUpper(), out theFieldLength, out theFieldDDL);
         theFieldInputLen = aFieldInputLen;
         theFieldShowLen = aFieldShowLen;
         theFieldShowLenDecode = aFieldShowLenDecode;
@@ -356,7 +356,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         Skipped = false;
         // Data is addressed by the current document, section, section row and field name, so the
         // row has to be set before any get or save.
-        object ObjRes = pw().GetDocData(pw().CurrentDocument.Value, pw().CurrentSection.Value, pw().GetSectionRow(), theFieldName, ref AutoNum, ref Skipped, false);
+        object ObjRes = pw().GetDocData(pw().CurrentDocument.Value, pw().CurrentSection.Value, pw().GetSectionRow(), theFieldName, out AutoNum, out Skipped, false);
         return ObjRes;
     }
 
@@ -584,7 +584,7 @@ public class ctrlDocField : System.Web.UI.UserControl
             bool bStartEntered = false;
             // The list items are rebuilt on every bind because the decode parameters can depend on
             // other fields of the current row.
-            ddlText.DataSource = new DataView(pw().GetDecodeDataSource(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), "", 0, 0, -1, "", -1, false, ref bDFND, ref bStartEntered));
+            ddlText.DataSource = new DataView(pw().GetDecodeDataSource(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), "", 0, 0, -1, "", -1, false, out bDFND, out bStartEntered));
             ddlText.DataBind();
             // A blank value leaves the first list item selected and does not clear the selection.
             if (!String.IsNullOrWhiteSpace(sValue))
@@ -598,14 +598,14 @@ public class ctrlDocField : System.Web.UI.UserControl
         {
             bool bFND = false;
             bool bAEntered = false;
-            fldDecode.InnerHtml = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, sValue, "", -1, true, ref bFND, ref bAEntered);
+            fldDecode.InnerHtml = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, sValue, "", -1, true, out bFND, out bAEntered);
         }
     }
 
     // called on search button click
     public void DoSearch(bool ByCode)
     {
-        pw().Redirect(PageWrapper.Pages.List, null, null, theFieldName, pw().GetSectionRow(), true, ByCode ? fldText.Text : ("§" + fldText.Text));
+        pw().Redirect(PageWrapper.Pages.Radar, null, null, theFieldName, pw().GetSectionRow(), true, ByCode ? fldText.Text : ("§" + fldText.Text));
     }
 
     // handles search button click
@@ -685,7 +685,7 @@ public class ctrlDocField : System.Web.UI.UserControl
                 bool bOpen = false;
                 bool bDFND = false;
                 bool bStartEntered = false;
-                DataTable dDecode = pw().GetDecodeDataSource(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), "", 2, 0, 2, "", -1, true, ref bDFND, ref bStartEntered);
+                DataTable dDecode = pw().GetDecodeDataSource(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), "", 2, 0, 2, "", -1, true, out bDFND, out bStartEntered);
                 if (theDecodeBehavior == "SelectSingle" || theDecodeBehavior == "SelectSingleOrOpen")
                 {
                     // SelectSingle fills only on exactly one row; two rows mean the choice is
@@ -1177,7 +1177,7 @@ public class ctrlDocField : System.Web.UI.UserControl
                         bool bOpen = false;
                         bool bDFND = false;
                         bool bStartEntered = false;
-                        DataTable dDecode = pw().GetDecodeDataSource(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), "", 2, 0, 2, "", -1, true, ref bDFND, ref bStartEntered);
+                        DataTable dDecode = pw().GetDecodeDataSource(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), "", 2, 0, 2, "", -1, true, out bDFND, out bStartEntered);
                         if (theDecodeBehavior == "SelectSingle" || theDecodeBehavior == "SelectSingleOrOpen")
                         {
                             if (dDecode != null && dDecode.Rows.Count == 1)
@@ -1383,7 +1383,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         {
             bool bDFND = false;
             bool bStartEntered = false;
-            string sDecValue = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, args.Value, "", -1, true, ref bDFND, ref bStartEntered);
+            string sDecValue = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, args.Value, "", -1, true, out bDFND, out bStartEntered);
             if (fldDecode.Visible)
             {
                 fldDecode.InnerHtml = (sDecValue);
@@ -1405,7 +1405,7 @@ public class ctrlDocField : System.Web.UI.UserControl
                 // AddBarCode gets the first chance at the raw input; only when it returns false is
                 // the text saved as the field value, and when it returns true nothing is saved
                 // here and only the barcode sound is set from whether sErr came back non-blank.
-                if (!pw().AddBarCode(pw().GetSectionRow(), sValue, false, ref sErr))
+                if (!pw().AddBarCode(pw().GetSectionRow(), sValue, false, out sErr))
                 {
                     // check for disambiguation mask of char 3+
                     if (sValue.Length > 3 && sValue[0] == ']' && sValue[1] >= 'A' && sValue[1] <= 'Z' && sValue[2] >= '0' && sValue[2] <= '4')
@@ -1456,7 +1456,7 @@ public class ctrlDocField : System.Web.UI.UserControl
             case FieldTypes.Str:
                 // As with the text box, a value taken by AddBarCode is not saved here, and only
                 // the barcode sound is set.
-                if (!pw().AddBarCode(pw().GetSectionRow(), sValue, false, ref sErr))
+                if (!pw().AddBarCode(pw().GetSectionRow(), sValue, false, out sErr))
                 {
                     // check for disambiguation mask of char 3+
                     if (sValue.Length > 3 && sValue[0] == ']' && sValue[1] >= 'A' && sValue[1] <= 'Z' && sValue[2] >= '0' && sValue[2] <= '4')

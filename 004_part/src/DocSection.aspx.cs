@@ -624,8 +624,8 @@ public partial class DocSection : PageWrapper
 
 	protected void DoDeleteRec(object sender, EventArgs e)
 	{
-		this.mpAction = mpActions.DataEmptyRow;
-		Redirect(Pages.ConfirmBox, null, null, null, CurrentRow, false, ctrlFocus.Text);
+		this.mpAction = mpActions.DeleteSessionRow;
+		Redirect(Pages.Message, null, null, null, CurrentRow, false, ctrlFocus.Text);
     }
 
 	protected void DoClearRec(object sender, EventArgs e)
@@ -642,13 +642,13 @@ public partial class DocSection : PageWrapper
 		//Salva Documento Senza Validazioni!
 		SessionManager.SaveDocument(this, "", true, this.CurrentSection, this.CurrentRow);
 
-		Redirect(Pages.DocGrid, null, null, "", this.CurrentRow, true);
+		Redirect(Pages.Radar, null, null, "", this.CurrentRow, true);
 	}
 
 	protected void ShowBarCode(object sender, CommandEventArgs e)
 	{
 		//Torna a documento
-		Redirect(Pages.MainForm, null, null, ctrlFocus.Text, CurrentRow);
+		Redirect(Pages.BarCode, null, null, ctrlFocus.Text, CurrentRow);
 	}
 
 	protected void DoEnter(object sender, EventArgs e)
@@ -671,8 +671,8 @@ public partial class DocSection : PageWrapper
         //Salva Documento Senza Validazioni!
         SessionManager.SaveDocument(this, "", true, this.CurrentSection, this.CurrentRow);
 
-        this.mpAction = mpActions.Logout;
-		Redirect(Pages.ConfirmBox, null, null, null, CurrentRow, false, ctrlFocus.Text);
+        this.mpAction = mpActions.AbortSessionDocument;
+		Redirect(Pages.Message, null, null, null, CurrentRow, false, ctrlFocus.Text);
 	}
 
 	#endregion

@@ -107,7 +107,7 @@ public class Login : PageWrapper
                 else
                     WOXSLogin = null;
         }
-        Message = DBCmd.Error;
+        if (string.IsNullOrEmpty(Message)) Message = DBCmd.Error;
         return Result;
     }
 

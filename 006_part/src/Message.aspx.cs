@@ -103,7 +103,7 @@ public class Message : PageWrapper, IRequiresSessionState
             RunJob = null;
             switch (mpAction)
             {
-                case mpActions.SaveDocument:
+                case mpActions.ConfirmSessionDocument:
                     DataView ViewMenu = GetMenuView(CurrentDocument.Value);
                     RunJob = (ViewMenu != null && ViewMenu.Count > 0) ? ViewMenu[0]["RunJob"].ToString() : null;
                     // Initial focus goes to the checkbox only when the first menu row carries a
@@ -112,14 +112,14 @@ public class Message : PageWrapper, IRequiresSessionState
                         actionControladd = chkRunJob.ClientID;
                     else actionControladd = btnOK.ClientID;
                     break;
+                case mpActions.OpenSessionDocument:
                 case mpActions.OpenDocument:
-                case mpActions.CloneDocument:
                     actionControladd = btnOK.ClientID;
                     break;
-                case mpActions.CloseDocument:
+                case mpActions.AbortSessionDocument:
+                case mpActions.DeleteSessionDocument:
                 case mpActions.DeleteDocument:
-                case mpActions.DeleteSession:
-                case mpActions.DeleteRow:
+                case mpActions.DeleteSessionRow:
                     // Destructive actions put focus on the cancel button, so pressing Enter does
                     // not confirm them by default.
                     actionControladd = btnCancel.ClientID;
@@ -141,7 +141,7 @@ public class Message : PageWrapper, IRequiresSessionState
             chkRunJob.Visible = false;
             switch (mpAction)
             {
-                case mpActions.CloseDocument:
+                case mpActions.AbortSessionDocument:
                     lblMessage.Text = "Confermi la cancellazione del documento della corrente sessione di lavoro?";
                     btnOK.Text = "Sì";
                     btnOK.Visible = true;
@@ -150,9 +150,9 @@ public class Message : PageWrapper, IRequiresSessionState
                     btnAbort.Text = "Esci (Conserva la sessione)";
                     btnAbort.Visible = true;
                     break;
+                case mpActions.OpenSessionDocument:
                 case mpActions.OpenDocument:
-                case mpActions.CloneDocument:
-                    if (mpAction == mpActions.CloneDocument)
+                    if (mpAction == mpActions.OpenDocument)
                         lblMessage.Text = "Confermi l'apertura del documento '" + MessageCode + "'?";
                     else
                     {
@@ -171,9 +171,9 @@ public class Message : PageWrapper, IRequiresSessionState
                     btnCancel.Visible = true;
                     btnAbort.Visible = false;
                     break;
+                case mpActions.DeleteSessionDocument:
                 case mpActions.DeleteDocument:
-                case mpActions.DeleteSession:
-                    if (mpAction == mpActions.DeleteSession)
+                    if (mpAction == mpActions.DeleteDocument)
                         lblMessage.Text = "Confermi l'eliminazione del documento '" + MessageCode + "'?";
                     else
                     {
@@ -189,7 +189,7 @@ public class Message : PageWrapper, IRequiresSessionState
                     btnCancel.Visible = true;
                     btnAbort.Visible = false;
                     break;
-                case mpActions.DeleteRow:
+                case mpActions.DeleteSessionRow:
                     if (SectionRow != null)
                     {
                         // SectionRow is zero-based, so one is added for the number shown to the
@@ -210,7 +210,7 @@ public class Message : PageWrapper, IRequiresSessionState
                         btnAbort.Visible = false;
                     }
                     break;
-                case mpActions.SaveDocument:
+                case mpActions.ConfirmSessionDocument:
                     lblMessage.Text = "Confermi il salvataggio del documento?";
                     btnOK.Text = "Sì";
                     btnOK.Visible = true;
@@ -224,7 +224,7 @@ public class Message : PageWrapper, IRequiresSessionState
                     break;
                 // Shows only the exception text, with no buttons, so the page offers no action for
                 // this case.
-                case mpActions.PrintDocument:
+                case mpActions.Exception:
                     lblMessage.Text = ExceptionMessage;
                     btnOK.Visible = false;
                     btnCancel.Visible = false;
@@ -238,35 +238,35 @@ public class Message : PageWrapper, IRequiresSessionState
         switch (mpAction)
         {
             //* 0 - CloseDocument
-            case mpActions.CloseDocument:
+            case mpActions.AbortSessionDocument:
                 DeleteDocument(null, true);
                 WOXSDocument = null;
-                Redirect(Pages.home);
+                Redirect(Pages.SubMenu);
                 break;
             //* 1 - SaveDocument: Salva DB e chiude
-            case mpActions.SaveDocument:
+            case mpActions.ConfirmSessionDocument:
                 // The job is passed only when the box is still checked; on a failed save the page
                 // is rebound and the user stays on the prompt.
                 if (SessionManager.SaveDocument(this, (chkRunJob.Checked ? RunJob : null)))
                 {
                     DeleteDocument(null, true);
                     WOXSDocument = null;
-                    Redirect(Pages.home);
+                    Redirect(Pages.SubMenu);
                 }
                 else
                     DataControlBind();
                 break;
             //* 2 - OpenDocument (Load)
             //* 3 - CloneDocument (Load)
+            case mpActions.OpenSessionDocument:
             case mpActions.OpenDocument:
-            case mpActions.CloneDocument:
                 // Without a login nothing is loaded and the browser is sent to the default page.
                 if (!string.IsNullOrWhiteSpace(WOXSLogin))
                 {
                     // Set before loading, so the load and the following save see a current
                     // document timestamp.
                     WOXSDocument = DateTime.Now;
-                    if (SessionManager.LoadDocument(this, mpAction == mpActions.OpenDocument, MessageCode))
+                    if (SessionManager.LoadDocument(this, mpAction == mpActions.OpenSessionDocument, MessageCode))
                     {
                         // After a successful load the document is saved again with an empty job;
                         // only when that also succeeds is the source removed and the editor
@@ -275,8 +275,8 @@ public class Message : PageWrapper, IRequiresSessionState
                         {
                             // The flag passed matches OpenDocument, so opening and cloning treat
                             // the source differently while both use MessageCode.
-                            DeleteDocument(MessageCode, mpAction == mpActions.OpenDocument);
-                            Redirect(Pages.Default, null, 1);
+                            DeleteDocument(MessageCode, mpAction == mpActions.OpenSessionDocument);
+                            Redirect(Pages.DocSection, null, 1);
                         }
                         else
                             Response.Redirect("~/Default.aspx");
@@ -288,7 +288,7 @@ public class Message : PageWrapper, IRequiresSessionState
                     Response.Redirect("~/Default.aspx");
                 break;
             // 6 - Cancella riga della sezione corrente e torna al documento
-            case mpActions.DeleteRow:
+            case mpActions.DeleteSessionRow:
                 decimal crow = CurrentDocument.Value;
                 decimal csection = CurrentSection.Value;
                 // Assumes SectionRow is set; with the DeleteRow prompt lacking a row number the OK
@@ -297,14 +297,14 @@ public class Message : PageWrapper, IRequiresSessionState
                 DeleteDataRow(crow, csection, srow);
                 // After deleting, focus returns to the previous row, or row 0 when the first row
                 // was removed (e.g. deleting row 3 returns to row 2).
-                Redirect(Pages.Default, null, null, null, (SectionRow > 0 ? SectionRow - 1 : 0), true);
+                Redirect(Pages.DocSection, null, null, null, (SectionRow > 0 ? SectionRow - 1 : 0), true);
                 break;
             // 4 - ClosePage (DeletePage)
             // 5 - OpenPage (DeletePage)
+            case mpActions.DeleteSessionDocument:
             case mpActions.DeleteDocument:
-            case mpActions.DeleteSession:
-                DeleteDocument(MessageCode, mpAction == mpActions.DeleteDocument);
-                Redirect(Pages.home);
+                DeleteDocument(MessageCode, mpAction == mpActions.DeleteSessionDocument);
+                Redirect(Pages.SubMenu);
                 break;
             default:
                 DataControlBind();
@@ -316,7 +316,7 @@ public class Message : PageWrapper, IRequiresSessionState
         switch (mpAction)
         {
             // 0 - CloseDocument
-            case mpActions.CloseDocument:
+            case mpActions.AbortSessionDocument:
                 // Returning to the document needs both an open document and a login; otherwise the
                 // browser goes back to the default page.
                 if (CurrentDocument != null && !string.IsNullOrWhiteSpace(WOXSLogin))
@@ -328,34 +328,34 @@ public class Message : PageWrapper, IRequiresSessionState
                     }
                     // The saved row is used only when a section is open; without one the editor
                     // opens at section 0, row 0.
-                    Redirect(Pages.Default, null, CurrentSection ?? 0, null, (CurrentSection != null && SectionRow != null ? SectionRow : 0));
+                    Redirect(Pages.DocSection, null, CurrentSection ?? 0, null, (CurrentSection != null && SectionRow != null ? SectionRow : 0));
                 }
                 else
                     Response.Redirect("~/Default.aspx");
                 break;
             // 2 - OpenDocument (Load)
             // 3 - CloneDocument (Load)
+            case mpActions.OpenSessionDocument:
             case mpActions.OpenDocument:
-            case mpActions.CloneDocument:
-                Redirect(Pages.home);
+                Redirect(Pages.SubMenu);
                 break;
             // 6 - Cancella riga
-            case mpActions.DeleteRow:
+            case mpActions.DeleteSessionRow:
                 // Cancel puts focus back on the field the user came from; the row is left as it
                 // was.
                 ForceFocusControl = SectionField;
                 ForceFocusManageOpen = false;
-                Redirect(Pages.Default, null, null, null, SectionRow, true);
+                Redirect(Pages.DocSection, null, null, null, SectionRow, true);
                 break;
             // 1 - SaveDocument
-            case mpActions.SaveDocument:
-                Redirect(Pages.Default, null, null, null, SectionRow, true);
+            case mpActions.ConfirmSessionDocument:
+                Redirect(Pages.DocSection, null, null, null, SectionRow, true);
                 break;
             // 4 - ClosePage (DeletePage)
             // 5 - OpenPage (DeletePage)
+            case mpActions.DeleteSessionDocument:
             case mpActions.DeleteDocument:
-            case mpActions.DeleteSession:
-                Redirect(Pages.home);
+                Redirect(Pages.SubMenu);
                 break;
             default:
                 DataControlBind();
@@ -367,17 +367,17 @@ public class Message : PageWrapper, IRequiresSessionState
         switch (mpAction)
         {
             //* 0 - CloseDocument
-            case mpActions.CloseDocument:
+            case mpActions.AbortSessionDocument:
                 if (CurrentDocument != null && !string.IsNullOrWhiteSpace(WOXSLogin))
-                    Redirect(Pages.home);
+                    Redirect(Pages.SubMenu);
                 else
                     Response.Redirect("~/Default.aspx");
                 break;
             //* 1 - SaveDocument: Salva DB e chiude
-            case mpActions.SaveDocument:
+            case mpActions.ConfirmSessionDocument:
                 // Leaving a save prompt turns into the close prompt, so the user must still
                 // confirm discarding the document.
-                mpAction = mpActions.CloseDocument;
+                mpAction = mpActions.AbortSessionDocument;
                 DataControlBind();
                 break;
             default:

@@ -518,9 +518,9 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
         if (CurrentDocument != null
             && !String.IsNullOrWhiteSpace(CodeValue))
         {
-            if (OnSession) mpAction = PageWrapper.mpActions.OpenSession;
+            if (OnSession) mpAction = PageWrapper.mpActions.OpenSessionDocument;
             else mpAction = PageWrapper.mpActions.OpenDocument;
-            Redirect(PageWrapper.Pages.main, null, null, null, null, false, CodeValue);
+            Redirect(PageWrapper.Pages.Message, null, null, null, null, false, CodeValue);
         }
         else DataControlBind(radarGrid.SelectedIndex, null);
     }
@@ -529,7 +529,7 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
         Decimal rowNumber;
         // Row numbers are shown 1-based, while the doc page expects a 0-based index.
         if (Decimal.TryParse(sRow.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out rowNumber))
-            Redirect(PageWrapper.Pages.doc, null, null, null, rowNumber - 1, true, null);
+            Redirect(PageWrapper.Pages.DocSection, null, null, null, rowNumber - 1, true, null);
         else DataControlBind(radarGrid.SelectedIndex, null);
     }
     /// <summary>
@@ -543,7 +543,7 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
         SetDocData((decimal)CurrentDocument, (decimal)CurrentSection, (decimal)SectionRow, CurrentField, FieldValue, MGet, MEdit);
         if (CurrentFieldAutoConfirm) ForceFocusControl = "+" + CurrentField;
         else { ForceFocusControl = CurrentField; ForceFocusManageOpen = false; }
-        Redirect(PageWrapper.Pages.doc, null, null, null, (decimal)SectionRow, false, null);
+        Redirect(PageWrapper.Pages.DocSection, null, null, null, (decimal)SectionRow, false, null);
     }
     protected void DoFocusSel(object sender, EventArgs e) {
         if (!String.IsNullOrWhiteSpace(CurrentField)) DoSetFieldValue(txtSel.Text);
@@ -579,19 +579,19 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
                 {
                     ForceFocusControl = CurrentField;
                     ForceFocusManageOpen = false;
-                    Redirect(PageWrapper.Pages.doc, null, null, null, SectionRow, true, null);
+                    Redirect(PageWrapper.Pages.DocSection, null, null, null, SectionRow, true, null);
                 }
                 else if (CurrentSection != null)
-                    Redirect(PageWrapper.Pages.doc, null, null, null, SectionRow, true, null);
+                    Redirect(PageWrapper.Pages.DocSection, null, null, null, SectionRow, true, null);
                 else
-                    Redirect(PageWrapper.Pages.menu, null, null, null, null, false, null);
+                    Redirect(PageWrapper.Pages.SubMenu, null, null, null, null, false, null);
             }
             else if (e.CommandName == "New")
             {
                 // The current row count is the index one past the last row, so the doc page opens
                 // a new empty row.
                 if (CurrentSection != null && String.IsNullOrWhiteSpace(CurrentField))
-                    Redirect(PageWrapper.Pages.doc, null, null, null, GetDatasCount((decimal)CurrentDocument, (decimal)CurrentSection), false, null);
+                    Redirect(PageWrapper.Pages.DocSection, null, null, null, GetDatasCount((decimal)CurrentDocument, (decimal)CurrentSection), false, null);
                 else
                     DataControlBind(radarGrid.SelectedIndex, null);
             }
@@ -601,16 +601,16 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
                 {
                     if (Decimal.TryParse(arg[0], NumberStyles.Number, CultureInfo.InvariantCulture, out cnt))
                     {
-                        mpAction = PageWrapper.mpActions.DelSecRow;
-                        Redirect(PageWrapper.Pages.main, null, null, null, cnt - 1, false, null);
+                        mpAction = PageWrapper.mpActions.DeleteSessionRow;
+                        Redirect(PageWrapper.Pages.Message, null, null, null, cnt - 1, false, null);
                     }
                     else DataControlBind(radarGrid.SelectedIndex, null);
                 }
                 else if (CurrentSection == null && String.IsNullOrWhiteSpace(CurrentField))
                 {
-                    if (OnSession) mpAction = PageWrapper.mpActions.DelSession;
-                    else mpAction = PageWrapper.mpActions.DelDocument;
-                    Redirect(PageWrapper.Pages.main, null, null, null, null, false, arg[0]);
+                    if (OnSession) mpAction = PageWrapper.mpActions.DeleteSessionDocument;
+                    else mpAction = PageWrapper.mpActions.DeleteDocument;
+                    Redirect(PageWrapper.Pages.Message, null, null, null, null, false, arg[0]);
                 }
                 else
                     DataControlBind(radarGrid.SelectedIndex, null);

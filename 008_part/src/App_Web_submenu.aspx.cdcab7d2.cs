@@ -41,7 +41,7 @@ public class SubMenu : PageWrapper
     {
         // With no session GUID the title is skipped and the page redirects home; with a session
         // but no current document, the page stays and the title is left unset.
-        if (WOXSGUID != null)
+        if (!string.IsNullOrWhiteSpace(WOXSGUID))
         {
             if (CurrentDocument != null)
             {
@@ -92,13 +92,13 @@ public class SubMenu : PageWrapper
     protected void OnNewDocument(object sender, CommandEventArgs e)
     {
         this.WOXSDocument = DateTime.Now;
-        Redirect(Pages.WOXsHome, null, 1m, null, null, false, null);
+        Redirect(Pages.DocSection, null, 1m, null, null, false, null);
     }
 
     protected void OnListDocument(object sender, CommandEventArgs e)
     {
         // The command argument "1" is passed on as "True"; anything else is passed as "False".
-        Redirect(Pages.WOXsList, null, null, string.Empty, null, true, (e.CommandArgument.ToString() == "1").ToString());
+        Redirect(Pages.Radar, null, null, string.Empty, null, true, (e.CommandArgument.ToString() == "1").ToString());
     }
 
     protected void OnClose(object sender, CommandEventArgs e)
