@@ -29,7 +29,7 @@ public class K2ServerPing : Controller
             {
                 var machinename = Dns.GetHostName();
                 // local
-                var ipadd = Microsoft.AspNetCore.Http.Extensions.UriHelper.GetDisplayUrl(Request).Replace("localhost", machinename).Replace(req.Force == null ? "/api/Ping/ping?From=AOsetup2C" : "/api/Ping/ping?From=AOsetup2C&Force=" + ( req.Force.Value == true ? bool.TrueString.ToLower() : bool.FalseString.ToLower()), "/");
+                var ipadd = Microsoft.AspNetCore.Http.Extensions.UriHelper.GetDisplayUrl(Request).Replace("localhost", machinename).Replace(Request.Path + Request.QueryString, "/");
                 sOperation = "Do Ping " + ipadd;
                 LogService.Information(sOperation);
             }

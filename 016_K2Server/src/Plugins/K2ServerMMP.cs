@@ -31,6 +31,8 @@ namespace K2Server.Plugins
     {
         public EngineProxy EP { get; set; }
 
+        private static string P(string WindowsPath) { return WindowsPath.Replace('\\', Path.DirectorySeparatorChar); }
+
 
         public ERPObject Get(string functionName, List<string> ids, MagoEntities db)
         {
@@ -98,7 +100,7 @@ namespace K2Server.Plugins
                             // On-premise, the Custom\Companies tree is derived from the backend's
                             // own folder. If BaseDirectory does not contain that segment, sPath
                             // stays the base directory and the search runs from there.
-                            sPath = AppDomain.CurrentDomain.BaseDirectory.Replace(@"\Standard\Applications\ERPServiceProvider\Backend\", @"\Custom\Companies\");
+                            sPath = AppDomain.CurrentDomain.BaseDirectory.Replace(P(@"\Standard\Applications\ERPServiceProvider\Backend\"), P(@"\Custom\Companies\"));
                             // SearchOption.AllDirectories collects files for every company and
                             // server. Filtering by company and server happens later, by path.
                             aCfgJson = Directory.GetFiles(sPath, "Configuration*.json", SearchOption.AllDirectories);
@@ -129,7 +131,7 @@ namespace K2Server.Plugins
                                     // Example: if defaultName is "My Server",
                                     // "...\Configuration.xml" becomes
                                     // "...\ConfigurationMy_Server.xml".
-                                    string sDef = sCfgXml.Replace(@"\Configuration.", @"\Configuration" + sServer.Replace(" ", "_") + ".", StringComparison.OrdinalIgnoreCase);
+                                    string sDef = sCfgXml.Replace(P(@"\Configuration."), P(@"\Configuration") + sServer.Replace(" ", "_") + ".", StringComparison.OrdinalIgnoreCase);
                                     if (EspConfiguration.IsCloudOrWeb())
                                     {
                                         using (DorreDorDbContext ctx = EP.DBProxy.CreateCustomDB<DorreDorDbContext>())
@@ -144,11 +146,9 @@ namespace K2Server.Plugins
                                             aFS.ForEach(fs =>
                                             {
                                                 fs.FileName = Path.GetFileName(sDef);
-                                                // CompleteFileName is stored lower-cased, but
-                                                // sCfgXml keeps the mixed-case sDef. Later lookups
-                                                // by sCfgXml match this row only if the database
-                                                // comparison ignores case.
-                                                fs.CompleteFileName = sDef.ToLower();
+                                                // CompleteFileName keeps the case of sDef, the name
+                                                // later lookups use.
+                                                fs.CompleteFileName = sDef;
                                             });
                                             ctx.SaveChanges();
                                         }
@@ -169,7 +169,7 @@ namespace K2Server.Plugins
                                             File.Move(sCfgXml, sDef);
                                         }
                                     }
-                                    sCfgXml = sDef;
+                                    sCfgXml = aCfgXml[n] = sDef;
                                 }
                                 else if (!EspConfiguration.IsCloudOrWeb())
                                 {
@@ -183,7 +183,7 @@ namespace K2Server.Plugins
                                 else if (Path.GetFileNameWithoutExtension(sCfgXml).AsSpan().CompareTo("ConfigurationAll".AsSpan(), StringComparison.OrdinalIgnoreCase) == 0)
                                 {
                                     sServer = K2AppServer.defaultName;
-                                    string sDef = sCfgXml.Replace(@"\ConfigurationAll.", @"\ConfigurationAll" + sServer.Replace(" ", "_") + ".", StringComparison.OrdinalIgnoreCase);
+                                    string sDef = sCfgXml.Replace(P(@"\ConfigurationAll."), P(@"\ConfigurationAll") + sServer.Replace(" ", "_") + ".", StringComparison.OrdinalIgnoreCase);
                                     using (DorreDorDbContext ctx = EP.DBProxy.CreateCustomDB<DorreDorDbContext>())
                                     {
                                         List<TB_CustomTBFS> aFS = ctx.TB_CustomTBFS.Where(fs => fs.CompleteFileName == sDef).ToList();
@@ -193,11 +193,11 @@ namespace K2Server.Plugins
                                         aFS.ForEach(fs =>
                                         {
                                             fs.FileName = Path.GetFileName(sDef);
-                                            fs.CompleteFileName = sDef.ToLower();
+                                            fs.CompleteFileName = sDef;
                                         });
                                         ctx.SaveChanges();
                                     }
-                                    sCfgXml = sDef;
+                                    sCfgXml = aCfgXml[n] = sDef;
                                 }
                                 else if (Path.GetFileNameWithoutExtension(sCfgXml).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase))
                                 {
@@ -207,7 +207,7 @@ namespace K2Server.Plugins
                                 // cloud, or files under AllCompanies\...\AllUsers on-premise. The
                                 // check uses "> 0" because the path never starts with that
                                 // segment.
-                                if (!string.IsNullOrWhiteSpace(sServer) && (EspConfiguration.IsCloudOrWeb() && Path.GetFileNameWithoutExtension(sCfgXml).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgXml.IndexOf(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\", StringComparison.OrdinalIgnoreCase) > 0))
+                                if (!string.IsNullOrWhiteSpace(sServer) && (EspConfiguration.IsCloudOrWeb() && Path.GetFileNameWithoutExtension(sCfgXml).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgXml.IndexOf(P(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\"), StringComparison.OrdinalIgnoreCase) > 0))
                                 {
                                     XmlDocument aCfg = new XmlDocument();
                                     if (EspConfiguration.IsCloudOrWeb())
@@ -364,7 +364,7 @@ namespace K2Server.Plugins
                                                 {
                                                     using (DorreDorDbContext ctx = EP.DBProxy.CreateCustomDB<DorreDorDbContext>())
                                                     {
-                                                        // The JSON row is looked up by the unlowered name.
+                                                        // The JSON row is looked up by its name as stored.
                                                         // Example: "...\ConfigurationAllX.xml" is looked up
                                                         // as "...\ConfigurationAllX.json".
                                                         TB_CustomTBFS? aCompFS = ctx.TB_CustomTBFS.Where(f => f.CompleteFileName == Path.ChangeExtension(sCfgXml, "json")).FirstOrDefault();
@@ -380,7 +380,7 @@ namespace K2Server.Plugins
                                                                 aCompFS.FileID = 0;
                                                                 aCompFS.FileName = Path.GetFileName(Path.ChangeExtension(sCfgXml, "json"))!;
                                                                 aCompFS.FileType = ".json";
-                                                                aCompFS.CompleteFileName = Path.ChangeExtension(sCfgXml, "json")!.ToLower();
+                                                                aCompFS.CompleteFileName = Path.ChangeExtension(sCfgXml, "json")!;
                                                                 // FileSize is the character count, which differs
                                                                 // from the byte size for non-ASCII content.
                                                                 aCompFS.FileSize = sJson.Length;
@@ -423,13 +423,13 @@ namespace K2Server.Plugins
                             bool bHasFreshFiles = false;
                             foreach (string sCfgXml in aCfgXml)
                             {
-                                if (EspConfiguration.IsCloudOrWeb() && !Path.GetFileNameWithoutExtension(sCfgXml).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgXml.IndexOf(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\", StringComparison.OrdinalIgnoreCase) == -1)
+                                if (EspConfiguration.IsCloudOrWeb() && !Path.GetFileNameWithoutExtension(sCfgXml).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgXml.IndexOf(P(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\"), StringComparison.OrdinalIgnoreCase) == -1)
                                 {
                                     bHasFreshFiles = true;
                                     // On-premise, only files under the current subscription's
                                     // company folder are returned. Other companies' files still
                                     // count as fresh, so they prevent the deletion step.
-                                    if (EspConfiguration.IsCloudOrWeb() || sCfgXml.IndexOf($@"\Custom\Companies\{EP.Subscription}\Applications\NorsaTra\K2_Server\Settings\AllUsers\", StringComparison.OrdinalIgnoreCase) > 0)
+                                    if (EspConfiguration.IsCloudOrWeb() || sCfgXml.IndexOf(P($@"\Custom\Companies\{EP.Subscription}\Applications\NorsaTra\K2_Server\Settings\AllUsers\"), StringComparison.OrdinalIgnoreCase) > 0)
                                     {
                                         // This assumes the file name starts with "Configuration".
                                         // In cloud, "ConfigurationAll" files are excluded above,
@@ -564,7 +564,7 @@ namespace K2Server.Plugins
                                 {
                                     sServer = Path.GetFileNameWithoutExtension(sCfgJson).Substring("ConfigurationAll".Length).Replace("_", " ");
                                 }
-                                if (!string.IsNullOrWhiteSpace(sServer) && (EspConfiguration.IsCloudOrWeb() && Path.GetFileNameWithoutExtension(sCfgJson).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgJson.IndexOf(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\", StringComparison.OrdinalIgnoreCase) > 0))
+                                if (!string.IsNullOrWhiteSpace(sServer) && (EspConfiguration.IsCloudOrWeb() && Path.GetFileNameWithoutExtension(sCfgJson).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgJson.IndexOf(P(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\"), StringComparison.OrdinalIgnoreCase) > 0))
                                 {
                                     K2Configuration? oCfg = null;
                                     if (EspConfiguration.IsCloudOrWeb())
@@ -625,9 +625,9 @@ namespace K2Server.Plugins
                             }
                             foreach (string sCfgJson in aCfgJson)
                             {
-                                if (EspConfiguration.IsCloudOrWeb() && !Path.GetFileNameWithoutExtension(sCfgJson).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgJson.IndexOf(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\", StringComparison.OrdinalIgnoreCase) == -1)
+                                if (EspConfiguration.IsCloudOrWeb() && !Path.GetFileNameWithoutExtension(sCfgJson).StartsWith("ConfigurationAll", StringComparison.OrdinalIgnoreCase) || !EspConfiguration.IsCloudOrWeb() && sCfgJson.IndexOf(P(@"\Custom\Companies\AllCompanies\Applications\NorsaTra\K2_Server\Settings\AllUsers\"), StringComparison.OrdinalIgnoreCase) == -1)
                                 {
-                                    if (EspConfiguration.IsCloudOrWeb() || sCfgJson.IndexOf($@"\Custom\Companies\{EP.Subscription}\Applications\NorsaTra\K2_Server\Settings\AllUsers\", StringComparison.OrdinalIgnoreCase) > 0)
+                                    if (EspConfiguration.IsCloudOrWeb() || sCfgJson.IndexOf(P($@"\Custom\Companies\{EP.Subscription}\Applications\NorsaTra\K2_Server\Settings\AllUsers\"), StringComparison.OrdinalIgnoreCase) > 0)
                                     {
                                         string sName = Path.GetFileNameWithoutExtension(sCfgJson).Substring("Configuration".Length).Replace("_", " ");
                                         if (aServerKeys[sName] != null || EspConfiguration.IsCloudOrWeb())

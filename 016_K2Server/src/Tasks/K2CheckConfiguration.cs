@@ -52,7 +52,7 @@ namespace K2Server.Tasks
             try
             {
                 DateTime now = DateTime.Now;
-                // A run started at boot skips the time check; a scheduled run is allowed only on
+                // A scheduled run skips the time check; a run started at boot is allowed only on
                 // weekdays within 9:00-12:00 or 14:00-17:00 inclusive, and both kinds need the
                 // engine running and the subscription enabled.
                 if ((!IsBootStarted || (now.DayOfWeek != DayOfWeek.Sunday && now.DayOfWeek != DayOfWeek.Saturday &&
@@ -61,9 +61,8 @@ namespace K2Server.Tasks
                 {
                     logMessage = $"Read configurations from MAGO";
                     LogService.Information(logMessage);
-                    // IsBootStarting is passed as the id, so the manager receives the text of a
-                    // boolean that is always true.
-                    IEnumerable<K2ConfigurationEnvelope> envelopes = (IEnumerable<K2ConfigurationEnvelope>)EP.ManagersProxy.GetGen("ConfigurationFiles", ESPObject.CreateIds(IsBootStarting.ToString()), "MAGO");
+                    // IsBootStarted is passed as the force flag, so a run at boot checks every file.
+                    IEnumerable<K2ConfigurationEnvelope> envelopes = (IEnumerable<K2ConfigurationEnvelope>)EP.ManagersProxy.GetGen("ConfigurationFiles", ESPObject.CreateIds(IsBootStarted.ToString()), "MAGO");
                     foreach (K2ConfigurationEnvelope eCfg in envelopes)
                     {
                         logMessage = $"Read remote '{eCfg.name}' API server from Resource Kit Server Manager";
@@ -96,10 +95,7 @@ namespace K2Server.Tasks
                                 if (!string.IsNullOrWhiteSpace(eCfg.oldxmlfile) && File.Exists(eCfg.oldxmlfile))
                                     File.Delete(eCfg.oldxmlfile);
                             }
-                            // Throwing ends the whole loop, so configurations after this one are
-                            // not processed in this run; the catch logs it with the last
-                            // logMessage.
-                            ESMessageException.Throw($"API server for '{eCfg.name}' not found file '{eCfg.jsonfile}' deleted.");
+                            LogService.Warning($"API server for '{eCfg.name}' not found file '{eCfg.jsonfile}' deleted.");
                         }
                         else
                         {
