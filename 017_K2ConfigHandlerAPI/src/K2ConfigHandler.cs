@@ -205,6 +205,11 @@ namespace K2ConfigHandlerAPI
         }
 
         /// <summary>
+        /// A Windows path fragment with this system's directory separator
+        /// </summary>
+        private static string P(string WindowsPath) { return WindowsPath.Replace('\\', Path.DirectorySeparatorChar); }
+
+        /// <summary>
         /// Starts a timer
         /// </summary>
         private void StartTimers()
@@ -477,13 +482,13 @@ namespace K2ConfigHandlerAPI
                     //Manage AppService
                     string strK2AppSettingsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "appsettings.json");
                     //
-                    strK2AppSettingsAPIFilePath = strK2AppSettingsPath.Replace("\\ResKit2C\\K2_Server\\Files\\Others\\appsettings.json", "\\ResKit2C\\K2_Server\\K2_ServerAPI\\appsettings.json"); // \Applications
+                    strK2AppSettingsAPIFilePath = strK2AppSettingsPath.Replace(P("\\ResKit2C\\K2_Server\\Files\\Others\\appsettings.json"), P("\\ResKit2C\\K2_Server\\K2_ServerAPI\\appsettings.json")); // \Applications
                     // Installation.ver is looked up in the base directory with
                     // "\Applications\ResKit2C\K2_Server\Files\Others" removed, so
                     // "C:\P\Standard\Applications\ResKit2C\K2_Server\Files\Others\" gives
                     // "C:\P\Standard\". Replace is case-sensitive, so a base path with different
                     // casing stays unchanged.
-                    bHasK2AppInstallation = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace("\\Applications\\ResKit2C\\K2_Server\\Files\\Others", ""), "Installation.ver"));
+                    bHasK2AppInstallation = File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory.Replace(P("\\Applications\\ResKit2C\\K2_Server\\Files\\Others"), ""), "Installation.ver"));
                     if (bHasK2AppInstallation)
                     {
                         // With an installation,
@@ -491,7 +496,7 @@ namespace K2ConfigHandlerAPI
                         // ends as
                         // "C:\P\Custom\Companies\AllCompanies\Applications\ResKit2C\K2_Server\Files\Others\AllUsers\customsettings.json"
                         // after the rename below.
-                        strK2AppCustomSettingsAPIFilePath = strK2AppSettingsPath.Replace("\\Standard\\", "\\Custom\\Companies\\AllCompanies\\").Replace("\\Files\\Others\\appsettings.json", "\\Files\\Others\\AllUsers\\appsettings.json"); // \Custom AllCompanies AllUsers
+                        strK2AppCustomSettingsAPIFilePath = strK2AppSettingsPath.Replace(P("\\Standard\\"), P("\\Custom\\Companies\\AllCompanies\\")).Replace(P("\\Files\\Others\\appsettings.json"), P("\\Files\\Others\\AllUsers\\appsettings.json")); // \Custom AllCompanies AllUsers
                     }
                     else
                     {
@@ -502,13 +507,13 @@ namespace K2ConfigHandlerAPI
                 //customsettings.json
                 if (bHasK2AppInstallation)
                 {
-                    strK2AppCustomSettingsAPIFilePath = strK2AppCustomSettingsAPIFilePath.Replace("\\appsettings.json", "\\customsettings.json");
+                    strK2AppCustomSettingsAPIFilePath = strK2AppCustomSettingsAPIFilePath.Replace(P("\\appsettings.json"), P("\\customsettings.json"));
                 }
                 else
                 {
                     // Without an installation, the custom file is
                     // customsettings_MagoWebCustom.json next to appsettings.json.
-                    strK2AppCustomSettingsAPIFilePath = strK2AppCustomSettingsAPIFilePath.Replace("\\appsettings.json", "\\customsettings_MagoWebCustom.json");
+                    strK2AppCustomSettingsAPIFilePath = strK2AppCustomSettingsAPIFilePath.Replace(P("\\appsettings.json"), P("\\customsettings_MagoWebCustom.json"));
                 }
                 //
                 //K2AppSettingsAPI
@@ -568,7 +573,7 @@ namespace K2ConfigHandlerAPI
             //Check the custom folder
             if (string.IsNullOrWhiteSpace(this.m_CustomFolder)) this.m_CustomFolder = this.m_K2Settings.custpathM4GO; //null if M4GO HAS NOT BEEN installed
             //
-            if (string.IsNullOrWhiteSpace(this.m_CustomFolder)) this.m_CustomFolder = AppDomain.CurrentDomain.BaseDirectory.Replace("\\Standard\\Applications\\ResKit2C\\K2_Server\\Files\\Others\\", "\\Custom\\");
+            if (string.IsNullOrWhiteSpace(this.m_CustomFolder)) this.m_CustomFolder = AppDomain.CurrentDomain.BaseDirectory.Replace(P("\\Standard\\Applications\\ResKit2C\\K2_Server\\Files\\Others\\"), P("\\Custom\\"));
             //
             //
             string[] oFiles = Directory.GetFiles(this.m_CustomFolder, "Configuration*.xml", SearchOption.AllDirectories);
@@ -600,7 +605,7 @@ namespace K2ConfigHandlerAPI
                         // A plain Configuration.xml is renamed after the default AppServer name,
                         // with spaces as underscores. A default name of "App Server" would give
                         // "ConfigurationApp_Server.xml".
-                        string newFileName = strConfigurationFileName.Replace("\\Configuration.", "\\Configuration" + strServerName.Replace(" ", "_") + ".");
+                        string newFileName = strConfigurationFileName.Replace(P("\\Configuration."), P("\\Configuration") + strServerName.Replace(" ", "_") + ".");
                         try
                         {
                             if (File.Exists(newFileName))
@@ -615,7 +620,7 @@ namespace K2ConfigHandlerAPI
                         catch (Exception exc)
                         {
                             // A failed rename or delete is logged, and only this file is skipped.
-                            K2Data.K2ServiceLog.LogException(this.m_ServiceLog, null, GetType().Name, "GetUser", exc);
+                            K2Data.K2ServiceLog.LogException(this.m_ServiceLog, null, GetType().Name, "GetConfigurations", exc);
                             continue;
                         }
                         strConfigurationFileName = newFileName;
@@ -631,7 +636,7 @@ namespace K2ConfigHandlerAPI
                     }
                     //
                     //Only files useful to get the config key
-                    if (strConfigurationFileName.IndexOf("\\Custom\\Companies\\AllCompanies\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\") > 0)
+                    if (strConfigurationFileName.IndexOf(P("\\Custom\\Companies\\AllCompanies\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\")) > 0)
                     {
                         // Load throws on a malformed file. The exception leaves this method and
                         // ends the whole pass in ServiceTimer_Tick.
@@ -691,7 +696,7 @@ namespace K2ConfigHandlerAPI
                 foreach (string strConfigurationFileName in oFiles)
                 {
                     //Only files useful to check the config
-                    if (strConfigurationFileName.IndexOf("\\Custom\\Companies\\AllCompanies\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\") == -1 && strConfigurationFileName.IndexOf("\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\") > 0)
+                    if (strConfigurationFileName.IndexOf(P("\\Custom\\Companies\\AllCompanies\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\")) == -1 && strConfigurationFileName.IndexOf(P("\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\")) > 0)
                     {
                         // Only files under an Applications\ResKit2C\K2_Server\Settings\AllUsers
                         // folder outside the AllCompanies key folder are checked. Key-folder files
@@ -755,7 +760,7 @@ namespace K2ConfigHandlerAPI
                         }
                         else if (this.m_LogVerbose) K2ServiceLog.LogInformation(this.m_ServiceLog, null, GetType().Name, "GetConfigurations", K2Translate.invalidCfgFile(strConfigurationFileName));
                     }
-                    else if (strConfigurationFileName.IndexOf("\\Custom\\Companies\\AllCompanies\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\") == -1 && this.m_LogVerbose) K2ServiceLog.LogInformation(this.m_ServiceLog, null, GetType().Name, "GetConfigurations", K2Translate.badCfgFilePath(strConfigurationFileName));
+                    else if (strConfigurationFileName.IndexOf(P("\\Custom\\Companies\\AllCompanies\\Applications\\ResKit2C\\K2_Server\\Settings\\AllUsers\\")) == -1 && this.m_LogVerbose) K2ServiceLog.LogInformation(this.m_ServiceLog, null, GetType().Name, "GetConfigurations", K2Translate.badCfgFilePath(strConfigurationFileName));
                 }
             }
             return ConfigurationFiles;
@@ -947,7 +952,7 @@ namespace K2ConfigHandlerAPI
                             oConfiguration.DocumentElement.AppendChild(oModulesXmlNode);
                             //
                             //Solutions folder
-                            string strConfigurationFilePath = ConfigurationFile.Substring(0, ConfigurationFile.IndexOf("\\Custom\\")) + "\\Standard\\Applications\\";
+                            string strConfigurationFilePath = ConfigurationFile.Substring(0, ConfigurationFile.IndexOf(P("\\Custom\\"))) + P("\\Standard\\Applications\\");
                             //
                             foreach (string strAppModule in APIServer.GetAppList())
                             {
@@ -956,11 +961,11 @@ namespace K2ConfigHandlerAPI
                                 // "C:\P\Custom\Companies\...\ConfigurationX.xml" gives
                                 // "C:\P\Standard\Applications\". A path without "\Custom\" makes
                                 // Substring throw.
-                                string strSolutionsModulesFolder = strConfigurationFilePath + strAppModule + "\\Solutions\\Modules";
+                                string strSolutionsModulesFolder = strConfigurationFilePath + strAppModule + P("\\Solutions\\Modules");
                                 // An app contributes modules only when both its Application.config
                                 // and its Solutions\Modules folder exist. Each *.csm file there
                                 // becomes one Module, named by its uppercased file name.
-                                if (File.Exists(strConfigurationFilePath + strAppModule + "\\Application.config") && Directory.Exists(strSolutionsModulesFolder))
+                                if (File.Exists(strConfigurationFilePath + strAppModule + P("\\Application.config")) && Directory.Exists(strSolutionsModulesFolder))
                                 { 
                                     foreach (string strFile in Directory.EnumerateFiles(strSolutionsModulesFolder, "*.csm"))
                                     {
@@ -1400,7 +1405,7 @@ namespace K2ConfigHandlerAPI
             //Check the app data folder
             if (string.IsNullOrWhiteSpace(this.m_AppDataFolder)) this.m_AppDataFolder = this.m_K2Settings.appdatapath; //null if M4GO HAS NOT Been installed
             //
-            if (string.IsNullOrWhiteSpace(this.m_AppDataFolder)) this.m_AppDataFolder = AppDomain.CurrentDomain.BaseDirectory.Replace("\\Applications\\ResKit2C\\K2_Server\\Files\\Others\\", "\\Taskbuilder\\WebFramework\\LoginManager\\App_Data\\");
+            if (string.IsNullOrWhiteSpace(this.m_AppDataFolder)) this.m_AppDataFolder = AppDomain.CurrentDomain.BaseDirectory.Replace(P("\\Applications\\ResKit2C\\K2_Server\\Files\\Others\\"), P("\\Taskbuilder\\WebFramework\\LoginManager\\App_Data\\"));
         }
 
         /// <summary>

@@ -80,12 +80,12 @@ namespace K2Data
         }
 
         /// <summary>
-        /// As Send, but a failure is logged and gives the empty string.
+        /// As Send, but the sent mail is logged and gives the empty string; a failure gives its text.
         /// </summary>
         public async Task<string> Send(string[] sTo, string[] sCc, string[] sBcc, IEnumerable<K2eMailAddress> eTo, IEnumerable<K2eMailAddress> eCc, IEnumerable<K2eMailAddress> eBcc, string Subject, string Body, K2ServiceLog? Log, Microsoft.Extensions.Logging.ILogger? Logger)
         {
-            try { return await Send(sTo, sCc, sBcc, eTo, eCc, eBcc, Subject, Body).ConfigureAwait(false); }
-            catch (Exception exc) { K2ServiceLog.LogException(Log, Logger, nameof(K2eMail), nameof(Send), exc); }
+            try { K2ServiceLog.LogInformation(Log, Logger, nameof(K2eMail), nameof(Send), await Send(sTo, sCc, sBcc, eTo, eCc, eBcc, Subject, Body).ConfigureAwait(false)); }
+            catch (Exception exc) { return exc.Message; }
             return string.Empty;
         }
 
