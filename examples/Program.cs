@@ -1,6 +1,9 @@
 // Short examples of the library calls no program of the suite makes: K2Data settings, FTP and
-// ODBC database; MeldeVia.Xml's K2XmlFile. Each writes its own input in a temporary folder.
-//   dotnet run --project examples/Examples.csproj -- [settings|ftp|odbc|xml]...   (default: all)
+// ODBC database; MeldeVia.Xml's K2XmlFile; the older configuration-check clients (k2server). Each writes
+// its own input in a temporary folder.
+//   dotnet run --project examples/Examples.csproj -- [settings|ftp|odbc|xml|k2server]...   (default: all but k2server)
+// k2server needs the engine host (K2ESP_URL, default http://127.0.0.1:5090/) and K2_ServerAPI (K2API_HOST,
+// default 127.0.0.1:5080), started as README says.
 // ftp needs an FTP server on 127.0.0.1 (K2FTP_PORT, default 2121; user k2, password pw), e.g.
 //   /usr/bin/python3 tests/K2Data.Merge.Tests/ftpserver.py 2121 /tmp/k2ftp k2 pw
 using System.Collections.Specialized;
@@ -67,6 +70,24 @@ if (jobs.Contains("xml"))
     System.Xml.XmlNode row = xml.Select(null, "XmlDefaultURI:Row", null, null)[0];
     xml.SetAttribute(row, "qty", null, false, (double)xml.Attribute(row, "qty", typeof(double)) * 2);
     Check(xml.Save(path, null, null, false, out hash, false) && File.ReadAllText(path).Contains("qty=\"5\""), "xml: load, select, typed get/set, save");
+}
+
+if (jobs.Contains("k2server"))
+{
+    // the older clients: GetInfo through the engine host and through K2_ServerAPI, CheckConfiguration at K2_ServerAPI
+    string api = Environment.GetEnvironmentVariable("K2API_HOST") ?? "127.0.0.1:5080";
+    K2Server esp = new K2Server_MAGO4("127.0.0.1", "", new Uri(Environment.GetEnvironmentVariable("K2ESP_URL") ?? "http://127.0.0.1:5090/"), 1);
+    IEnumerable<K2Info> infos = esp.GetInfo(null, "token", "SUB1", "user").Result;
+    Check(infos != null, "k2server: engine host api/K2Server/Instance/info " + (infos == null ? esp.LastErrorMsg : string.Join(",", infos.Select(i => i.name))));
+    string token;
+    K2Token.Refresh(new K2WebService { baseurl = "http://" + api + "/" }, out token, null);
+    K2Server local = new K2Server_MAGO4(api, "", null, 1);
+    infos = local.GetInfo(token, null, null, null).Result;
+    Check(infos != null, "k2server: K2_ServerAPI api/LocalConfig/user " + (infos == null ? local.LastErrorMsg : string.Join(",", infos.Select(i => i.name + "=" + i.value))));
+    K2Server web = new K2Server_MAGOweb(api, "", null, 1);
+    string checkedXml = web.CheckConfiguration("<Configuration><Code Value=\"CFG1\" Version=\"4\"/><Host Value=\"H1\"/><Company Value=\"C1\" Company=\"ACME\"/></Configuration>",
+        "<User><Info name=\"CONFIGURATIONKEY\" value=\"KEY1\"/></User>", dir, null, null, null, K2AppServer.defaultName).Result;
+    Check(checkedXml != null, "k2server: K2_ServerAPI verifyconfiguration " + (checkedXml ?? web.LastErrorMsg));
 }
 
 Directory.Delete(dir, true);
