@@ -19,4 +19,10 @@ public partial class DocSection
     protected LinkButton lastRec;
     protected LinkButton gridRec;
     protected LinkButton delRec;
+    protected Button btnEnter;
+    protected Button btnBack;
+    protected Button btnClear;
+    protected LinkButton btnBarCode;
+    protected Button btnMenu;
+    protected HtmlForm frmDocSection;
 }

@@ -31,17 +31,17 @@ public class LocalDBImportRequestCmd : LocalDBBaseCommand
                         new DictionaryEntry("RunAtDate",
                             (RunAtDate == null ? currDate.ToString("s", DateTimeFormatInfo.InvariantInfo)
                                         : ((DateTime)RunAtDate).ToString("s", DateTimeFormatInfo.InvariantInfo))),
-                        new DictionaryEntry("Login", Login.Replace("'", "''")),
-                        new DictionaryEntry("GUID", EscapeQuotes(GUID)),
-                        new DictionaryEntry("Description", (Description == null ? "" : Description.Replace("'", "''"))),
-                        new DictionaryEntry("Job", EscapeQuotes(Job)),
+                        new DictionaryEntry("Login", Login),
+                        new DictionaryEntry("GUID", GUID),
+                        new DictionaryEntry("Description", (Description == null ? "" : Description)),
+                        new DictionaryEntry("Job", Job),
                         new DictionaryEntry("Flt_UseDefault", (useDefaultFltr ? "1" : "0")),
                         new DictionaryEntry("Flt_Category", (useFCRange ? "1" : "0")),
-                        new DictionaryEntry("Flt_FromCategory", EscapeQuotes(Flt_FromCategory)),
-                        new DictionaryEntry("Flt_ToCategory", EscapeQuotes(Flt_ToCategory)),
+                        new DictionaryEntry("Flt_FromCategory", Flt_FromCategory),
+                        new DictionaryEntry("Flt_ToCategory", Flt_ToCategory),
                         new DictionaryEntry("Flt_UniqueID", (useUIDRange ? "1" : "0")),
-                        new DictionaryEntry("Flt_FromUniqueID", EscapeQuotes(Flt_FromUniqueID)),
-                        new DictionaryEntry("Flt_ToUniqueID", EscapeQuotes(Flt_ToUniqueID)),
+                        new DictionaryEntry("Flt_FromUniqueID", Flt_FromUniqueID),
+                        new DictionaryEntry("Flt_ToUniqueID", Flt_ToUniqueID),
                         new DictionaryEntry("Set_UseDefault", "1")
                     }), out Error);
         if (executeCount < 1 && Error == "")
@@ -51,10 +51,5 @@ public class LocalDBImportRequestCmd : LocalDBBaseCommand
         LocalDB_Close(String.IsNullOrWhiteSpace(Error));
 
         return String.IsNullOrWhiteSpace(Error);
-    }
-
-    private static string EscapeQuotes(string value)
-    {
-        return value == null ? null : value.Replace("'", "''");
     }
 }

@@ -395,7 +395,7 @@ public class LocalDBDataCmd : LocalDBBaseCommand
                             Type DataType = Reader.GetFieldType(i);
                             if (DataType == typeof(Guid)) { }
                             else if (DataType == typeof(string))
-                                NewRow[ColumnName] = Reader.GetString(i).Replace("\r\n", "<br>");
+                                NewRow[ColumnName] = Reader.GetString(i);
                             else if (DataType == typeof(Int16))
                                 NewRow[ColumnName] = Convert.ToDecimal(Reader.GetInt16(i));
                             else if (DataType == typeof(Int32))

@@ -443,7 +443,7 @@ public abstract class PageWrapper : System.Web.UI.Page
                 break;
         }
         if (!string.IsNullOrWhiteSpace(strPageName))
-            Response.Redirect(strPageName);
+            Response.Redirect(strPageName.Replace("#", "%23").Replace(":", "%3A")); // '#' is data, not a fragment; a ':' makes Mono skip resolving "~/"
         else
             Response.Redirect("~/Default.aspx");
     }
@@ -883,7 +883,7 @@ public abstract class PageWrapper : System.Web.UI.Page
                     Table.Columns.Add(new DataColumn("§BARCODES§", typeof(DataTable)));
                     Table.Columns.Add(new DataColumn("§BARCODEINFOS§", typeof(DataTable)));
                 }
-                alSectionData.Add(new DictionaryEntry(Document.ToString(NumberFormatInfo.InvariantInfo) + "|" + Section.ToString(NumberFormatInfo.InvariantInfo), Table));
+                if (newTable) alSectionData.Add(new DictionaryEntry(Document.ToString(NumberFormatInfo.InvariantInfo) + "|" + Section.ToString(NumberFormatInfo.InvariantInfo), Table));
                 return Table;
             }
             else
@@ -910,8 +910,8 @@ public abstract class PageWrapper : System.Web.UI.Page
             }
             else
             {
-                FirstRecordIndx = (CurrentPage.Value - 1) * LastRecordIndx;
-                LastRecordIndx = (2 * LastRecordIndx) + 1 + FirstRecordIndx;
+                FirstRecordIndx = CurrentPage.Value * LastRecordIndx;
+                LastRecordIndx = LastRecordIndx + 1 + FirstRecordIndx;
             }
             Table.DefaultView.RowFilter = "KEYROW > " + FirstRecordIndx.ToString() + " AND KEYROW <= " + LastRecordIndx.ToString();
             EOD = (LastRecordIndx - 1) >= Table.Rows.Count;
@@ -943,6 +943,7 @@ public abstract class PageWrapper : System.Web.UI.Page
             }
 
             Table.Rows.RemoveAt((int)Row);
+            for (int index = (int)Row; index < Table.Rows.Count; index++) Table.Rows[index][0] = index + 1; // KEYROW follows the position
             SessionManager.SaveDocument(this, "", true, Section);
 
             return true;
@@ -1195,9 +1196,9 @@ public abstract class PageWrapper : System.Web.UI.Page
             }
             if (Table.Columns[FieldName] != null)
             {
-                if (Skipped) SectionRow[FieldName] = null;
+                if (Skipped) SectionRow[FieldName] = DBNull.Value;
                 else if (Table.Columns[FieldName + "_SKIP"] != null)
-                    SectionRow[FieldName + "_SKIP"] = null;
+                    SectionRow[FieldName + "_SKIP"] = DBNull.Value;
 
                 if (Table.Columns[FieldName].DataType == typeof(bool) &&
                     Value.GetType() == typeof(string))
@@ -1471,7 +1472,7 @@ public abstract class PageWrapper : System.Web.UI.Page
                 Command.Parameters = DecodeViewParam;
             }
 
-            DecodeViewSort = DecodeViewSort.Replace(" ", "");
+            DecodeViewSort = DecodeViewSort.Trim();
             string InterfaceSort;
             if (string.IsNullOrWhiteSpace(srcSort))
                 InterfaceSort = "[DESCRIPTION]";
@@ -1564,7 +1565,8 @@ public abstract class PageWrapper : System.Web.UI.Page
                 }
                 else if (ParameterTag.ToUpper() == "{NOW}")
                 {
-                    theDecodeParams = theDecodeParams.Replace(ParameterTag, DateTime.Now.ToString(DateTimeFormatInfo.InvariantInfo));
+                    if (Quoted) theDecodeParams = theDecodeParams.Replace(ParameterTag, "'" + DateTime.Now.ToString("s", DateTimeFormatInfo.InvariantInfo) + "'");
+                    else theDecodeParams = theDecodeParams.Replace(ParameterTag, DateTime.Now.ToString(DateTimeFormatInfo.InvariantInfo));
                 }
                 else if (ParameterTag.ToUpper() == "{SESSIONID}")
                 {
@@ -2189,6 +2191,7 @@ public abstract class PageWrapper : System.Web.UI.Page
                         Description = "Dati secondarii (Q.tà/Scad./Lotto)";
                         // Manage INM decoration
                         Data = ParseGSI128_GetVarLenData(ref BarCode, Cmd, 29, FNC1, ref Message);
+                        if (string.IsNullOrEmpty(Data)) break;
                         RowData = "";
                         decimal? RowQty = null;
                         switch (Data[0])
@@ -2295,7 +2298,7 @@ public abstract class PageWrapper : System.Web.UI.Page
                             try
                             {
                                 if (Giorno == 0) RowDate = new DateTime(Anno, Mese, DateTime.DaysInMonth(Anno, Mese), Ora, 0, 0);
-                                else RowDate = new DateTime(Anno, Mese, Giorno);
+                                else RowDate = new DateTime(Anno, Mese, Giorno, Ora, 0, 0);
                             }
                             catch { RowDate = null; }
                         }

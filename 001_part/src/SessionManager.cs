@@ -26,12 +26,12 @@ public class SessionManager
         // remaining fields of this row are reported but no longer written.
         foreach (DataRow rowField in fldSection.Rows)
         {
-            if (rowField["FieldName"] == null || rowField["FieldType"] == null)
+            if (rowField.IsNull("FieldName") || rowField.IsNull("FieldType"))
             {
                 aPage.ShowExceptionMessage(aPage.PWName(), "LoadSectionRow", "Invalid field definition for section n." + Section.ToString() + " of document '" + aPage.CurrentDocument + "'");
                 _result = false;
             }
-            else if (rowData[rowField["FieldName"].ToString()] == null)
+            else if (!rowData.Table.Columns.Contains(rowField["FieldName"].ToString()))
             {
                 aPage.ShowExceptionMessage(aPage.PWName(), "LoadSectionRow", "Unable to find field '" + rowField["FieldName"].ToString() + "' at row " + Row.ToString() + " for section n." + Section.ToString() + " of document '" + aPage.CurrentDocument + "'");
                 _result = false;
@@ -42,6 +42,7 @@ public class SessionManager
                 bool bSkip = false;
                 bool bWriteProtected = false;
                 object fieldValue = rowData[rowField["FieldName"].ToString()];
+                if ("".Equals(fieldValue)) fieldValue = DBNull.Value; // an empty text in the session tables is no value
 
                 if (fieldValue != DBNull.Value)
                 {

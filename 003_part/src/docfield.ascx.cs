@@ -255,9 +255,9 @@ public class ctrlDocField : System.Web.UI.UserControl
         // false locks the inputs and shows only undo.
         if (!theFieldReadOnly && !String.IsNullOrWhiteSpace(theSkipValue))
         {
-            fldText.ReadOnly = bEnable;
-            ddlText.Enabled = !bEnable;
-            lkbCheck.Enabled = !bEnable;
+            fldText.ReadOnly = !bEnable;
+            ddlText.Enabled = bEnable;
+            lkbCheck.Enabled = bEnable;
             skipDo.Visible = bEnable;
             skipUndo.Visible = !bEnable;
         }
@@ -898,7 +898,7 @@ public class ctrlDocField : System.Web.UI.UserControl
             theFieldSkipped = false;
             // Saving null is what lets the next bind treat the row as having no stored value for
             // this field.
-            SaveData(null, theFieldAutoNum, theFieldSkipped);
+            SaveData(DBNull.Value, theFieldAutoNum, theFieldSkipped);
             // bind only current section only
             pw().DataSectionBind("+");
         }

@@ -74,7 +74,7 @@ public partial class DocSection : PageWrapper
 		Page.ClientScript.RegisterClientScriptBlock(this.GetType(), "WsetF", script);
 		ctrlFocus.Style.Add("display", "none");
 
-		if (this.WOXSGUID != "")
+		if (!String.IsNullOrWhiteSpace(this.WOXSGUID))
 		{
 			if (this.CurrentDocument != null && this.CurrentSection != null && this.CurrentSection >= 1)
 			{

@@ -362,11 +362,11 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
                 }
             }
         }
-        if (table.Table != null && FocusedItem >= 0 && FocusedItem < table.Table.Rows.Count)
+        if (table.Table != null && FocusedItem >= 0 && FocusedItem < table.Count)
         {
-            if (!String.IsNullOrWhiteSpace(CurrentField)) txtSel.Text = table.Table.Rows[(int)FocusedItem]["CODE"].ToString();
-            else if (CurrentSection != null) txtSel.Text = table.Table.Rows[(int)FocusedItem]["KEYROW"].ToString();
-            else txtSel.Text = table.Table.Rows[(int)FocusedItem]["KEYCODE"].ToString();
+            if (!String.IsNullOrWhiteSpace(CurrentField)) txtSel.Text = table[(int)FocusedItem]["CODE"].ToString();
+            else if (CurrentSection != null) txtSel.Text = table[(int)FocusedItem]["KEYROW"].ToString();
+            else txtSel.Text = table[(int)FocusedItem]["KEYCODE"].ToString();
         }
         else txtSel.Text = "";
         radarGrid.SelectedIndex = (int)FocusedItem;

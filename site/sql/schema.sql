@@ -194,7 +194,6 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_ORDH] (
     [URGENT] char(1) NULL,
     [PAYMENT] varchar(3) NULL,
     [NOTES] varchar(50) NULL,
-    [NOTES_SKIP] varchar(50) NULL,
     PRIMARY KEY ([ImportGUID], [RecordNumber])
 )
 GO
@@ -210,7 +209,6 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_SESS_ORDH] (
     [URGENT] varchar(5) NULL,
     [PAYMENT] varchar(10) NULL,
     [NOTES] varchar(60) NULL,
-    [NOTES_SKIP] varchar(60) NULL,
     PRIMARY KEY ([ImportGUID], [RecordNumber])
 )
 GO
@@ -221,6 +219,7 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_ORDR] (
     [MasD] varchar(50) NOT NULL DEFAULT '',
     [Skip] char(1) NOT NULL DEFAULT '0',
     [ITEM] varchar(15) NULL,
+    [ITEM_SKIP] varchar(15) NULL,
     [QUANTITY] float NULL,
     [PIECES] int NULL,
     PRIMARY KEY ([ImportGUID], [RecordNumber])
@@ -233,6 +232,7 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_SESS_ORDR] (
     [MasD] varchar(50) NOT NULL DEFAULT '',
     [Skip] char(1) NOT NULL DEFAULT '0',
     [ITEM] varchar(20) NULL,
+    [ITEM_SKIP] varchar(20) NULL,
     [QUANTITY] varchar(30) NULL,
     [PIECES] varchar(20) NULL,
     PRIMARY KEY ([ImportGUID], [RecordNumber])
@@ -247,6 +247,7 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_INV] (
     [Skip] char(1) NOT NULL DEFAULT '0',
     [ITEM] varchar(15) NULL,
     [COUNTED] float NULL,
+    [LOT] varchar(20) NULL,
     PRIMARY KEY ([ImportGUID], [RecordNumber])
 )
 GO
@@ -258,6 +259,7 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_SESS_INV] (
     [Skip] char(1) NOT NULL DEFAULT '0',
     [ITEM] varchar(20) NULL,
     [COUNTED] varchar(30) NULL,
+    [LOT] varchar(20) NULL,
     PRIMARY KEY ([ImportGUID], [RecordNumber])
 )
 GO

@@ -193,6 +193,8 @@ namespace SqlServerStub
                 return;
             }
             var inv = CultureInfo.InvariantCulture;
+            // SQL Server converts '' to 0 (numbers, bit) or 1900-01-01 (datetime)
+            if (v is string e && e.Trim() == "" && c.Type is 0x26 or 0x68 or 0x6D or 0x6A or 0x6F) v = c.Type == 0x6F ? Day0 : 0L;
             switch (c.Type)
             {
                 case 0x26:

@@ -98,22 +98,57 @@ public sealed class Browser : IDisposable
         return r;
     }
 
-    /// <summary>Posts the current page's form to url with its __VIEWSTATE/__EVENTVALIDATION and the given fields.</summary>
+    /// <summary>Posts the current page's form to url as a browser does (__VIEWSTATE/__EVENTVALIDATION, text boxes, selected
+    /// options, checked boxes), with the given fields set.</summary>
     public async Task<HttpResponseMessage> Post(string url, params (string Name, string Value)[] fields)
     {
         var form = new List<KeyValuePair<string, string>>();
         foreach (Match m in Regex.Matches(Html, "<input type=\"hidden\" name=\"(__[A-Z]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             if (m.Groups[1].Value != "__EVENTTARGET" && m.Groups[1].Value != "__EVENTARGUMENT")
                 form.Add(new(m.Groups[1].Value, WebUtility.HtmlDecode(m.Groups[2].Value)));
+        foreach (var (n, v) in FormValues())
+            if (!fields.Any(f => f.Name == n)) form.Add(new(n, v));
         foreach (var (n, v) in fields) form.Add(new(n, v));
         var r = await http.PostAsync(url, new FormUrlEncodedContent(form));
         Html = await r.Content.ReadAsStringAsync();
         return r;
     }
 
+    /// <summary>The values of the page's text boxes (by name), selected options and checked boxes.</summary>
+    public List<(string Name, string Value)> FormValues()
+    {
+        var values = new List<(string, string)>();
+        foreach (Match m in Regex.Matches(Html, "<input ([^>]*)>"))
+        {
+            string type = Regex.Match(m.Groups[1].Value, "type=\"([^\"]*)\"").Groups[1].Value;
+            var name = Regex.Match(m.Groups[1].Value, "name=\"([^\"]*)\"");
+            var value = Regex.Match(m.Groups[1].Value, "value=\"([^\"]*)\"");
+            if (name.Success && (type == "text" || type == "checkbox" && m.Groups[1].Value.Contains("checked")))
+                values.Add((WebUtility.HtmlDecode(name.Groups[1].Value), type == "text" ? WebUtility.HtmlDecode(value.Groups[1].Value) : "on"));
+        }
+        foreach (Match m in Regex.Matches(Html, "<select name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
+        {
+            var option = Regex.Match(m.Groups[2].Value, "<option selected=\"selected\" value=\"([^\"]*)\"");
+            if (option.Success) values.Add((WebUtility.HtmlDecode(m.Groups[1].Value), WebUtility.HtmlDecode(option.Groups[1].Value)));
+        }
+        return values;
+    }
+
+    /// <summary>The posted value of the form field name (as FormValues reads it), or null.</summary>
+    public string Value(string name) => FormValues().Where(f => f.Name == name).Select(f => f.Value).FirstOrDefault();
+
+    /// <summary>Follows the redirect r (GET of its location).</summary>
+    public async Task<string> Follow(HttpResponseMessage r)
+    {
+        Assert.Equal(HttpStatusCode.Found, r.StatusCode);
+        string url = Location(r).TrimStart('/');
+        await Get(url);
+        return url;
+    }
+
     /// <summary>What a click on a LinkButton posts: __EVENTTARGET = its name.</summary>
-    public Task<HttpResponseMessage> PostBack(string url, string target) =>
-        Post(url, ("__EVENTTARGET", target), ("__EVENTARGUMENT", ""));
+    public Task<HttpResponseMessage> PostBack(string url, string target, params (string Name, string Value)[] fields) =>
+        Post(url, fields.Prepend(("__EVENTTARGET", target)).Prepend(("__EVENTARGUMENT", "")).ToArray());
 
     public async Task<HttpResponseMessage> LogIn(string login, string password)
     {
