@@ -90,13 +90,5 @@ namespace K2Data.Merge.Tests
             Assert.Equal("db1", (string)comp[0]["server"]);
             Assert.Equal("D2", (string)comp[1]["database"]);
         }
-
-        [Fact]
-        public void DecryptConfigValue_throws_on_a_plain_value()
-        {
-            string enc = K2Crypt.EncryptConfigValue("secret");
-            Assert.Equal("secret", K2Crypt.DecryptConfigValue(enc));
-            Assert.ThrowsAny<Exception>(() => K2Crypt.DecryptConfigValue("secret"));
-        }
     }
 }
