@@ -11,6 +11,7 @@ namespace K2Data
         private readonly System.Timers.Timer m_Timer;
         private readonly double m_Interval;
         private readonly double m_ErrorInterval;
+        private bool m_Suspended;
 
         /// <summary>
         /// True from the handler's Stop(true) until it clears it at the end of the tick.
@@ -37,11 +38,15 @@ namespace K2Data
 
         /// <summary>
         /// Schedules the next tick: after the error (short) interval when bSoon is set, as on a
-        /// start or a continue, otherwise after the interval.
+        /// start or a continue, otherwise after the interval; a timer only suspended by Stop(false)
+        /// goes on to the tick it had scheduled.
         /// </summary>
         public void Start(bool bSoon)
         {
             double dInterval = bSoon ? m_ErrorInterval : m_Interval;
+            if (!bSoon && m_Suspended && NextRun > DateTime.Now)
+                dInterval = (NextRun - DateTime.Now).TotalMilliseconds;
+            m_Suspended = false;
             m_Timer.Stop();
             m_Timer.Interval = dInterval;
             NextRun = DateTime.Now.AddMilliseconds(dInterval);
@@ -49,12 +54,14 @@ namespace K2Data
         }
 
         /// <summary>
-        /// Stops the timer; bOnTick marks a tick in progress. Returns whether a tick was scheduled.
+        /// Stops the timer; bOnTick marks a tick in progress, otherwise the timer is only suspended.
+        /// Returns whether a tick was scheduled.
         /// </summary>
         public bool Stop(bool bOnTick)
         {
             bool bScheduled = m_Timer.Enabled;
             m_Timer.Stop();
+            m_Suspended = bScheduled && !bOnTick;
             if (bOnTick) OnTick = true;
             return bScheduled;
         }

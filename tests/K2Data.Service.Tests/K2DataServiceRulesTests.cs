@@ -45,6 +45,26 @@ namespace K2Data.Service.Tests
         }
 
         [Fact]
+        public void ServiceAction_SuspendedKeepsItsScheduledTick_AndATickSchedulesAFullInterval()
+        {
+            K2ServiceAction action = new K2ServiceAction((s, e) => { }, 60000, 1000);
+            action.Start(false);
+            DateTime scheduled = action.NextRun;
+            Thread.Sleep(50);
+            Assert.True(action.Stop(false));
+            action.Start(false);
+            Assert.Equal(scheduled, action.NextRun, TimeSpan.FromMilliseconds(20));
+
+            action.Stop(true);
+            Assert.True(action.OnTick);
+            action.Start(false);
+            Assert.True(action.NextRun > scheduled.AddMilliseconds(30));
+            action.Start(true);
+            Assert.True(action.NextRun < DateTime.Now.AddSeconds(2));
+            action.Stop(false);
+        }
+
+        [Fact]
         public void SettingsLoad_LayersTheCustomFileOverAppsettings_AndWithoutInstallationDropsItsPaths()
         {
             string dir = Directory.CreateTempSubdirectory().FullName;
