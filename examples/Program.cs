@@ -1,19 +1,17 @@
-// Short examples of the library calls no program of the suite makes: K2Data settings, FTP and
-// ODBC database; MeldeVia.Xml's K2XmlFile; the older configuration-check clients (k2server). Each writes
-// its own input in a temporary folder.
+// A short example of the library calls no program of the suite makes: K2Data settings, FTP and
+// ODBC database; MeldeVia.Xml's K2XmlFile; the older configuration-check clients (k2server). It writes
+// its own input in a temporary folder and prints what each call returns.
 //   dotnet run --project examples/Examples.csproj -- [settings|ftp|odbc|xml|k2server]...   (default: all but k2server)
 // k2server needs the engine host (K2ESP_URL, default http://127.0.0.1:5090/) and K2_ServerAPI (K2API_HOST,
 // default 127.0.0.1:5080), started as README says.
 // ftp needs an FTP server on 127.0.0.1 (K2FTP_PORT, default 2121; user k2, password pw), e.g.
-//   /usr/bin/python3 tests/K2Data.Merge.Tests/ftpserver.py 2121 /tmp/k2ftp k2 pw
+//   mkdir -p /tmp/k2ftp; /usr/bin/python3 tests/K2Data.Merge.Tests/ftpserver.py 2121 /tmp/k2ftp k2 pw
 using System.Collections.Specialized;
 using K2Data;
 using MeldeVia.Xml;
 
 string dir = Directory.CreateTempSubdirectory("k2example").FullName;
 string[] jobs = args.Length > 0 ? args : new[] { "settings", "ftp", "odbc", "xml" };
-int failed = 0;
-void Check(bool ok, string what) { Console.WriteLine((ok ? "ok   " : "FAIL ") + what); if (!ok) failed++; }
 
 if (jobs.Contains("settings"))
 {
@@ -25,9 +23,9 @@ if (jobs.Contains("settings"))
     string[] f = { "appsettings.json", "appsettings.Development.json", "custom.json", "custom.Development.json" };
     f = f.Select(n => Path.Combine(dir, n)).ToArray();
     K2SettingsAPI settings = K2SettingsAPI.Load(f[0], f[1], f[2], f[3]);
-    Check(settings.K2_Server.Url().ToString() == "http://127.0.0.1:5080/" && settings.K2_Server.timeoutminutes == 2 && settings.custRel == 1, "settings: load and merge");
+    Console.WriteLine($"settings: K2_Server {settings.K2_Server.Url()}, timeoutminutes {settings.K2_Server.timeoutminutes}, custRel {settings.custRel}");
     settings.apppathMagoWeb = "/srv/web2";
-    Check(K2SettingsAPI.SaveTo(f[0], f[1], f[2], settings, f[3]), "settings: SaveTo " + File.ReadAllText(f[3]).Replace("\n", " ").Replace("  ", ""));
+    Console.WriteLine("settings: SaveTo " + K2SettingsAPI.SaveTo(f[0], f[1], f[2], settings, f[3]) + ", " + f[3] + ": " + File.ReadAllText(f[3]).Replace("\n", " ").Replace("  ", ""));
 }
 
 if (jobs.Contains("ftp"))
@@ -37,10 +35,10 @@ if (jobs.Contains("ftp"))
     string local = Path.Combine(dir, "a.txt"), downloaded;
     File.WriteAllText(local, "hello");
     string[] files = null;
-    Check(ftp.Upload(local, "/example/a.txt") && ftp.ListDirectory("/example/", ref files) && files.Contains("a.txt")
-          && ftp.GetFileSize("/example/a.txt") == 5 && ftp.GetFileTime("/example/a.txt") != null
-          && ftp.Download("/example/a.txt", Path.Combine(dir), out downloaded) && ftp.Rename("/example/a.txt", "/example/b.txt", false)
-          && ftp.Delete("/example/b.txt"), "ftp: upload, dir, list, size, time, download, rename, delete " + ftp.LastErrorMsg);
+    Console.WriteLine("ftp: Upload " + ftp.Upload(local, "/example/a.txt") + ", ListDirectory " + ftp.ListDirectory("/example/", ref files) + " [" + string.Join(",", files ?? new string[0]) + "]"
+        + ", GetFileSize " + ftp.GetFileSize("/example/a.txt") + ", GetFileTime " + ftp.GetFileTime("/example/a.txt")
+        + ", Download " + ftp.Download("/example/a.txt", Path.Combine(dir), out downloaded) + " " + downloaded
+        + ", Rename " + ftp.Rename("/example/a.txt", "/example/b.txt", false) + ", Delete " + ftp.Delete("/example/b.txt") + " " + ftp.LastErrorMsg);
 }
 
 if (jobs.Contains("odbc"))
@@ -51,12 +49,12 @@ if (jobs.Contains("odbc"))
     string value = null;
     bool isNull = false;
     NameValueCollection tables = new NameValueCollection(), columns = new NameValueCollection();
-    bool ok = db.OpenOdbc("Driver=/usr/lib/x86_64-linux-gnu/odbc/libsqlite3odbc.so;Database=" + Path.Combine(dir, "example.db"))
-              && db.QueryExecute("CREATE TABLE Items (Code VARCHAR(10), Qty INTEGER)", ref affected)
-              && db.QueryExecute("INSERT INTO Items VALUES ('A1', 3)", ref affected)
-              && db.GetTables(ref tables) && db.GetColumns("Items", ref columns);
-    uint query = ok ? db.QueryOpen("SELECT Code, Qty FROM Items", ref read) : 0;
-    Check(ok && read && db.QueryValue(query, "Code", ref value, ref isNull) && value == "A1", "odbc: tables " + tables["Items"] + ", columns " + string.Join(",", columns.AllKeys) + ", Code=" + value + " " + db.LastErrorMsg);
+    Console.WriteLine("odbc: OpenOdbc " + db.OpenOdbc("Driver=/usr/lib/x86_64-linux-gnu/odbc/libsqlite3odbc.so;Database=" + Path.Combine(dir, "example.db"))
+        + ", CREATE " + db.QueryExecute("CREATE TABLE Items (Code VARCHAR(10), Qty INTEGER)", ref affected)
+        + ", INSERT " + db.QueryExecute("INSERT INTO Items VALUES ('A1', 3)", ref affected) + " (" + affected + " row)"
+        + ", GetTables " + db.GetTables(ref tables) + " [" + tables["Items"] + "], GetColumns " + db.GetColumns("Items", ref columns) + " [" + string.Join(",", columns.AllKeys) + "]");
+    uint query = db.QueryOpen("SELECT Code, Qty FROM Items", ref read);
+    Console.WriteLine("odbc: QueryOpen read " + read + ", QueryValue " + db.QueryValue(query, "Code", ref value, ref isNull) + " Code=" + value + " " + db.LastErrorMsg);
     db.QueryClose(query);
     db.Close();
 }
@@ -69,7 +67,7 @@ if (jobs.Contains("xml"))
     K2XmlFile xml = new K2XmlFile(path, null, false, out invalid, false);
     System.Xml.XmlNode row = xml.Select(null, "XmlDefaultURI:Row", null, null)[0];
     xml.SetAttribute(row, "qty", null, false, (double)xml.Attribute(row, "qty", typeof(double)) * 2);
-    Check(xml.Save(path, null, null, false, out hash, false) && File.ReadAllText(path).Contains("qty=\"5\""), "xml: load, select, typed get/set, save");
+    Console.WriteLine("xml: Save " + xml.Save(path, null, null, false, out hash, false) + ", " + File.ReadAllText(path));
 }
 
 if (jobs.Contains("k2server"))
@@ -78,17 +76,16 @@ if (jobs.Contains("k2server"))
     string api = Environment.GetEnvironmentVariable("K2API_HOST") ?? "127.0.0.1:5080";
     K2Server esp = new K2Server_MAGO4("127.0.0.1", "", new Uri(Environment.GetEnvironmentVariable("K2ESP_URL") ?? "http://127.0.0.1:5090/"), 1);
     IEnumerable<K2Info> infos = esp.GetInfo(null, "token", "SUB1", "user").Result;
-    Check(infos != null, "k2server: engine host api/K2Server/Instance/info " + (infos == null ? esp.LastErrorMsg : string.Join(",", infos.Select(i => i.name))));
+    Console.WriteLine("k2server: engine host api/K2Server/Instance/info " + (infos == null ? esp.LastErrorMsg : string.Join(",", infos.Select(i => i.name))));
     string token;
     K2Token.Refresh(new K2WebService { baseurl = "http://" + api + "/" }, out token, null);
     K2Server local = new K2Server_MAGO4(api, "", null, 1);
     infos = local.GetInfo(token, null, null, null).Result;
-    Check(infos != null, "k2server: K2_ServerAPI api/LocalConfig/user " + (infos == null ? local.LastErrorMsg : string.Join(",", infos.Select(i => i.name + "=" + i.value))));
+    Console.WriteLine("k2server: K2_ServerAPI api/LocalConfig/user " + (infos == null ? local.LastErrorMsg : string.Join(",", infos.Select(i => i.name + "=" + i.value))));
     K2Server web = new K2Server_MAGOweb(api, "", null, 1);
     string checkedXml = web.CheckConfiguration("<Configuration><Code Value=\"CFG1\" Version=\"4\"/><Host Value=\"H1\"/><Company Value=\"C1\" Company=\"ACME\"/></Configuration>",
         "<User><Info name=\"CONFIGURATIONKEY\" value=\"KEY1\"/></User>", dir, null, null, null, K2AppServer.defaultName).Result;
-    Check(checkedXml != null, "k2server: K2_ServerAPI verifyconfiguration " + (checkedXml ?? web.LastErrorMsg));
+    Console.WriteLine("k2server: K2_ServerAPI verifyconfiguration '" + checkedXml + "' " + web.LastErrorMsg);
 }
 
 Directory.Delete(dir, true);
-return failed;

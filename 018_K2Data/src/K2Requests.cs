@@ -4,18 +4,13 @@ using Newtonsoft.Json;
 namespace K2Data
 {
     /// <summary>
-    /// The request settings: one group per API controller. Groups merge and save like the other
+    /// The request settings: one group per API controller the parts call. Groups merge and save like the other
     /// settings; a group left null keeps the lower layer's.
     /// </summary>
     public class K2Requests
     {
         public K2TokensAPI Tokens { get; set; }
         public K2RemoteConfigAPI RemoteConfig { get; set; }
-        public UPDataAPI Data { get; set; }
-        public UPJobsAPI Jobs { get; set; }
-        public UPNotifiesAPI Notifies { get; set; }
-        public UPRequestsAPI Requests { get; set; }
-        public UPTasksAPI Tasks { get; set; }
 
         public K2Requests()
         {
@@ -34,23 +29,12 @@ namespace K2Data
                     if (Tokens == null) Tokens = new K2TokensAPI(envRequests.Tokens); else Tokens.Merge(envRequests.Tokens);
                 if (envRequests.RemoteConfig != null)
                     if (RemoteConfig == null) RemoteConfig = new K2RemoteConfigAPI(envRequests.RemoteConfig); else RemoteConfig.Merge(envRequests.RemoteConfig);
-                if (envRequests.Data != null)
-                    if (Data == null) Data = new UPDataAPI(envRequests.Data); else Data.Merge(envRequests.Data);
-                if (envRequests.Jobs != null)
-                    if (Jobs == null) Jobs = new UPJobsAPI(envRequests.Jobs); else Jobs.Merge(envRequests.Jobs);
-                if (envRequests.Notifies != null)
-                    if (Notifies == null) Notifies = new UPNotifiesAPI(envRequests.Notifies); else Notifies.Merge(envRequests.Notifies);
-                if (envRequests.Requests != null)
-                    if (Requests == null) Requests = new UPRequestsAPI(envRequests.Requests); else Requests.Merge(envRequests.Requests);
-                if (envRequests.Tasks != null)
-                    if (Tasks == null) Tasks = new UPTasksAPI(envRequests.Tasks); else Tasks.Merge(envRequests.Tasks);
             }
         }
 
         public bool IsNull()
         {
-            return (Tokens == null || Tokens.IsNull()) && (RemoteConfig == null || RemoteConfig.IsNull()) && (Data == null || Data.IsNull()) &&
-                   (Jobs == null || Jobs.IsNull()) && (Notifies == null || Notifies.IsNull()) && (Requests == null || Requests.IsNull()) && (Tasks == null || Tasks.IsNull());
+            return (Tokens == null || Tokens.IsNull()) && (RemoteConfig == null || RemoteConfig.IsNull());
         }
 
         /// <summary>
@@ -65,11 +49,6 @@ namespace K2Data
             K2Requests k2 = new K2Requests();
             k2.Tokens = K2TokensAPI.ToBeSaved(k2SettingsRef.Tokens, bIgnoreRef, k2Settings.Tokens, k2SettingsCurr.Tokens, ref bChanged);
             k2.RemoteConfig = K2RemoteConfigAPI.ToBeSaved(k2SettingsRef.RemoteConfig, bIgnoreRef, k2Settings.RemoteConfig, k2SettingsCurr.RemoteConfig, ref bChanged);
-            k2.Data = UPDataAPI.ToBeSaved(k2SettingsRef.Data, bIgnoreRef, k2Settings.Data, k2SettingsCurr.Data, ref bChanged);
-            k2.Jobs = UPJobsAPI.ToBeSaved(k2SettingsRef.Jobs, bIgnoreRef, k2Settings.Jobs, k2SettingsCurr.Jobs, ref bChanged);
-            k2.Notifies = UPNotifiesAPI.ToBeSaved(k2SettingsRef.Notifies, bIgnoreRef, k2Settings.Notifies, k2SettingsCurr.Notifies, ref bChanged);
-            k2.Requests = UPRequestsAPI.ToBeSaved(k2SettingsRef.Requests, bIgnoreRef, k2Settings.Requests, k2SettingsCurr.Requests, ref bChanged);
-            k2.Tasks = UPTasksAPI.ToBeSaved(k2SettingsRef.Tasks, bIgnoreRef, k2Settings.Tasks, k2SettingsCurr.Tasks, ref bChanged);
             return k2.IsNull() ? null : k2;
         }
     }

@@ -2,7 +2,7 @@
 // name in the data folder. Splits batches into statements, runs the control flow the suite sends
 // (IF/ELSE, BEGIN/END, DECLARE, SET @v, SELECT @v = ..., transactions, USE) and translates the rest to
 // SQLite: brackets, [dbo]. prefixes, TOP, ISNULL, GETDATE(), GETUTCDATE(), NEWID(), CONVERT/CAST to datetime, SQL Server DDL
-// (types, IDENTITY, CLUSTERED, ON [PRIMARY]) and inline table-valued functions.
+// (types, IDENTITY, CLUSTERED, ON [PRIMARY]).
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -47,7 +47,6 @@ namespace SqlServerStub
     {
         public K Kind;
         public string Text;
-        public int Pos, End;
         public bool Is(string w) => Kind == K.Word && Text.Equals(w, StringComparison.OrdinalIgnoreCase);
         public bool Op(string o) => Kind == K.Op && Text == o;
     }
@@ -64,19 +63,15 @@ namespace SqlServerStub
         static readonly HashSet<string> Starts = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         { "SELECT", "INSERT", "UPDATE", "DELETE", "SET", "DECLARE", "IF", "BEGIN", "END", "ELSE", "CREATE", "DROP", "ALTER",
           "USE", "COMMIT", "ROLLBACK", "PRINT", "EXEC", "EXECUTE", "RETURN", "TRUNCATE", "WHILE" };
-        static readonly HashSet<string> NoAlias = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
-        { "WHERE", "ORDER", "GROUP", "JOIN", "INNER", "LEFT", "RIGHT", "CROSS", "OUTER", "ON", "UNION", "HAVING", "FULL" };
         const string Now = "strftime('%Y-%m-%d %H:%M:%f','now','localtime')";
         const string UtcNow = "strftime('%Y-%m-%d %H:%M:%f','now')";
 
         readonly Engine engine;
         SqliteConnection conn;
-        string database, sql;
+        string database;
         bool inTran;
-        bool? hasTvf;
         long tranId;
         Dictionary<string, object> vars;
-        Dictionary<string, string> subst;
 
         public SqlSession(Engine engine, string db) { this.engine = engine; database = db; conn = engine.Open(db); }
 
@@ -86,7 +81,6 @@ namespace SqlServerStub
         {
             lock (this)
             {
-                sql = text;
                 vars = new Dictionary<string, object>(pars ?? new Dictionary<string, object>(), StringComparer.OrdinalIgnoreCase);
                 var t = Lex(text);
                 int i = 0;
@@ -186,7 +180,7 @@ namespace SqlServerStub
                     i += text.Length;
                     kind = K.Op;
                 }
-                r.Add(new Tok { Kind = kind, Text = text, Pos = start, End = i });
+                r.Add(new Tok { Kind = kind, Text = text });
             }
             return r;
         }
@@ -304,7 +298,7 @@ namespace SqlServerStub
             {
                 if (inTran) throw new SqlError(226, "USE statement not allowed within multi-statement transaction.");
                 var next = engine.Open(At(1).Text);
-                conn.Dispose(); conn = next; hasTvf = null;
+                conn.Dispose(); conn = next;
                 w.EnvChange(1, At(1).Text, database);
                 database = At(1).Text;
                 return;
@@ -319,7 +313,6 @@ namespace SqlServerStub
                 t = Lex("SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE (TABLE_NAME = " + args[2] + " OR " + args[2] + " IS NULL) AND (COLUMN_NAME = " + args[3] + " OR " + args[3] + " IS NULL) ORDER BY TABLE_NAME, ORDINAL_POSITION");
                 h = t[0];
             }
-            if (h.Is("CREATE") && At(1).Is("FUNCTION")) { DefineFunction(t); w.Done(done, 0, 0, 0); return; }
             if (h.Is("SELECT") && At(1).Kind == K.Var && At(2).Op("="))
             {
                 int from = t.FindIndex(x => x.Is("FROM"));
@@ -446,32 +439,11 @@ namespace SqlServerStub
                 bool Next(int d, string op) => i + d < b && t[i + d].Op(op);
                 if ((k.Kind == K.Word || k.Kind == K.Ident) && k.Text.Equals("dbo", StringComparison.OrdinalIgnoreCase) && Next(1, ".")) { i++; continue; }
                 if (k.Kind == K.Str) sb.Append(Lit(k.Text));
-                else if (k.Kind == K.Var)
-                {
-                    string u = k.Text.ToUpperInvariant();
-                    sb.Append(u == "@@IDENTITY" ? "last_insert_rowid()" : u == "@@ROWCOUNT" ? "changes()" : u == "@@TRANCOUNT" ? (inTran ? "1" : "0")
-                        : subst != null && subst.TryGetValue(k.Text, out var s) ? "(" + s + ")" : k.Text);
-                }
+                else if (k.Kind == K.Var) sb.Append(k.Text);
                 else if (k.Kind == K.Op && k.Text == "+" && ((i > a && t[i - 1].Kind == K.Str) || (i + 1 < b && t[i + 1].Kind == K.Str))) sb.Append("||");
                 else if (k.Kind == K.Ident || k.Kind == K.Word)
                 {
-                    var tvf = Next(1, "(") ? Function(k.Text) : null;
-                    if (tvf != null)
-                    {
-                        int close = Close(t, i + 1);
-                        var args = Split(t, i + 2, close);
-                        var saved = subst;
-                        var map = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-                        for (int p = 0; p < tvf.Value.Params.Length && p < args.Count; p++) map[tvf.Value.Params[p]] = Tr(t, args[p].Item1, args[p].Item2);
-                        subst = map;
-                        var body = Lex(tvf.Value.Body);
-                        sb.Append("(" + Tr(body, 0, body.Count) + ")");
-                        subst = saved;
-                        i = close;
-                        var after = i + 1 < b ? t[i + 1] : null;
-                        if (after == null || (after.Kind != K.Ident && !(after.Kind == K.Word && !NoAlias.Contains(after.Text)))) sb.Append(" AS " + Q(k.Text));
-                    }
-                    else if (k.Text.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase) && Next(1, ".") && i + 2 < b)
+                    if (k.Text.Equals("INFORMATION_SCHEMA", StringComparison.OrdinalIgnoreCase) && Next(1, ".") && i + 2 < b)
                     {
                         string view = t[i + 2].Text.ToUpperInvariant();
                         sb.Append("(" + (view == "TABLES" ? SchemaTables : SchemaColumns).Replace("@@db", Lit(database)) + ") AS " + Q(view));
@@ -480,17 +452,15 @@ namespace SqlServerStub
                     else if (k.Kind == K.Ident) sb.Append(Q(k.Text));
                     else if (k.Is("ISNULL")) sb.Append("IFNULL");
                     else if (k.Is("LEN")) sb.Append("LENGTH");
-                    else if ((k.Is("GETDATE") || k.Is("SYSDATETIME")) && Next(1, "(") && Next(2, ")")) { sb.Append(Now); i += 2; }
+                    else if (k.Is("GETDATE") && Next(1, "(") && Next(2, ")")) { sb.Append(Now); i += 2; }
                     else if (k.Is("GETUTCDATE") && Next(1, "(") && Next(2, ")")) { sb.Append(UtcNow); i += 2; }
                     else if (k.Is("NEWID") && Next(1, "(") && Next(2, ")")) { sb.Append("lower(hex(randomblob(16)))"); i += 2; }
-                    else if ((k.Is("SCOPE_IDENTITY") || k.Is("IDENT_CURRENT")) && Next(1, "(")) { sb.Append("last_insert_rowid()"); i = Close(t, i + 1); }
                     else if (k.Is("CLUSTERED") || k.Is("NONCLUSTERED")) { }
                     else if (k.Is("COLLATE")) i++;
-                    else if (k.Is("TEXTIMAGE_ON")) i++;
                     else if (k.Is("ON") && i + 1 < b && t[i + 1].Text.Equals("PRIMARY", StringComparison.OrdinalIgnoreCase) && t[i + 1].Kind == K.Ident) i++;
                     else if (k.Is("WITH") && Next(1, "(")) i = Close(t, i + 1);
                     else if (k.Is("MAX") && i > 0 && t[i - 1].Op("(") && i + 1 < t.Count && t[i + 1].Op(")")) sb.Append("-1");
-                    else if ((k.Is("CONVERT") || k.Is("TRY_CONVERT")) && Next(1, "("))
+                    else if (k.Is("CONVERT") && Next(1, "("))
                     {
                         int close = Close(t, i + 1);
                         var parts = Split(t, i + 2, close);
@@ -513,7 +483,6 @@ namespace SqlServerStub
                         int j = i + 1, e;
                         string n;
                         if (t[j].Op("(")) { e = Close(t, j); n = Tr(t, j + 1, e); j = e + 1; } else n = t[j++].Text;
-                        if (j < b && t[j].Is("PERCENT")) { j++; n = null; }
                         int d = 0;
                         for (e = j; e < b; e++)
                         {
@@ -521,7 +490,7 @@ namespace SqlServerStub
                             else if (t[e].Op(")") && --d < 0) break;
                             else if (d == 0 && (t[e].Is("UNION") || t[e].Is("EXCEPT") || t[e].Is("INTERSECT"))) break;
                         }
-                        sb.Append(Tr(t, j, e) + (n == null ? "" : " LIMIT " + n));
+                        sb.Append(Tr(t, j, e) + " LIMIT " + n);
                         i = e - 1;
                     }
                     else sb.Append(k.Text);
@@ -533,13 +502,13 @@ namespace SqlServerStub
         }
 
         // INFORMATION_SCHEMA.TABLES / COLUMNS (what SqlClient's GetSchema reads) from SQLite's catalog
-        const string Catalog = "FROM sqlite_master m WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite%' AND m.name <> '__tvf'";
+        const string Catalog = "FROM sqlite_master m WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite%'";
         const string SchemaTables = "SELECT @@db AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, CASE m.type WHEN 'view' THEN 'VIEW' ELSE 'BASE TABLE' END AS TABLE_TYPE " + Catalog;
         const string SchemaColumns = "SELECT @@db AS TABLE_CATALOG, 'dbo' AS TABLE_SCHEMA, m.name AS TABLE_NAME, p.name AS COLUMN_NAME, p.cid + 1 AS ORDINAL_POSITION, " +
             "p.dflt_value AS COLUMN_DEFAULT, CASE WHEN p.\"notnull\" THEN 'NO' ELSE 'YES' END AS IS_NULLABLE, " +
             "replace(lower(CASE WHEN instr(p.type, '(') > 0 THEN substr(p.type, 1, instr(p.type, '(') - 1) ELSE p.type END), 'integer', 'int') AS DATA_TYPE, " +
             "CASE WHEN p.type LIKE '%char%(%' OR p.type LIKE '%binary%(%' THEN CAST(substr(p.type, instr(p.type, '(') + 1) AS INTEGER) END AS CHARACTER_MAXIMUM_LENGTH " +
-            "FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite%' AND m.name <> '__tvf'";
+            "FROM sqlite_master m JOIN pragma_table_info(m.name) p WHERE m.type IN ('table','view') AND m.name NOT LIKE 'sqlite%'";
 
         string CreateTable(List<Tok> t)
         {
@@ -581,36 +550,6 @@ namespace SqlServerStub
                 parts.Add(Q(t[a].Text) + " " + type + " " + Tr(rest, 0, rest.Count));
             }
             return Tr(t, 0, open) + "(" + string.Join(", ", parts) + ")";
-        }
-
-        // inline table-valued functions: CREATE FUNCTION name (@p type, ...) RETURNS TABLE AS RETURN (SELECT ...)
-        void DefineFunction(List<Tok> t)
-        {
-            int open = t.FindIndex(x => x.Op("("));
-            int ret = t.FindIndex(x => x.Is("RETURN"));
-            if (ret < 0 || !t.Any(x => x.Is("TABLE"))) throw new SqlError(50000, "Only inline table-valued functions are supported.");
-            string name = t[open - 1].Text;
-            var pars = Split(t, open + 1, Close(t, open)).Select(p => t[p.Item1].Text).ToArray();
-            string body = sql.Substring(t[ret + 1].Pos, t[t.Count - 1].End - t[ret + 1].Pos);
-            vars["__n"] = name; vars["__p"] = string.Join(",", pars); vars["__b"] = body;
-            Query("CREATE TABLE IF NOT EXISTS __tvf (name TEXT PRIMARY KEY COLLATE NOCASE, params TEXT, body TEXT)");
-            hasTvf = true;
-            Query("INSERT OR REPLACE INTO __tvf (name, params, body) VALUES (@__n, @__p, @__b)");
-        }
-
-        (string[] Params, string Body)? Function(string name)
-        {
-            hasTvf ??= Query("SELECT 1 FROM sqlite_master WHERE name = '__tvf'").Rows.Count > 0;
-            if (hasTvf == false) return null;
-            var saved = vars;
-            vars = new Dictionary<string, object> { ["__n"] = name };
-            try
-            {
-                var r = Query("SELECT params, body FROM __tvf WHERE name = @__n");
-                if (r.Rows.Count == 0) return null;
-                return (((string)r.Rows[0][0]).Split(',', StringSplitOptions.RemoveEmptyEntries), (string)r.Rows[0][1]);
-            }
-            finally { vars = saved; }
         }
     }
 }

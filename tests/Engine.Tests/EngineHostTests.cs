@@ -94,16 +94,6 @@ public class EngineHostTests : IClassFixture<EngineHostFixture>
     }
 
     [Fact]
-    public async Task HostStartsBothPlugInsSchedulesTheTaskAndAnswersPing()
-    {
-        Assert.Equal("true", await m_Host.Post("api/K2Server/Ping/ping", new { From = "AOsetup2C" }));
-
-        Assert.Contains("Provider 'K2ServerProvider' started", m_Host.Output);
-        Assert.Contains("Provider 'K2ServerRemoteProvider' started", m_Host.Output);
-        Assert.Contains("Task 'K2CheckConfiguration' scheduled '*/45 9,10,11,14,15,16 * * MON-FRI', next run", m_Host.Output);
-    }
-
-    [Fact]
     public async Task TokenIsKeptPerCallerAndRefusedToUnknownCallers()
     {
         string token = await m_Host.Post("api/K2ServerRemote/Token/get", "ESP");

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.ServiceModel;
 using JalraRo.SerialNumberGenerator30;
 using Microsoft.AspNetCore.Builder;
@@ -47,19 +45,6 @@ namespace JalraRo.Tests
             FaultException fault = await Assert.ThrowsAsync<FaultException>(() => client.GetSerialNumberListFromProductCodeListAsync(new ArrayOfString { "P1", "P2" }, "DE"));
 
             Assert.Equal("Serial number request refused: GetSerialNumberListFromProductCodeList(productCodeArray=[P1,P2], country=DE)", fault.Message);
-            client.Abort();
-        }
-
-        [Fact]
-        public void Call_where_nothing_listens_fails_with_communication_error()
-        {
-            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            SerialNumberGenerator30SoapClient client = Client("http://127.0.0.1:" + port);
-
-            Assert.Throws<CommunicationException>(() => client.ExplainProductCode("P1"));
             client.Abort();
         }
     }

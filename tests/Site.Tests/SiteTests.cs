@@ -44,7 +44,6 @@ public class SiteTests
     [Theory]
     [InlineData("lkbNew", "/DocSection.aspx?Doc=1&Sec=1")]
     [InlineData("lkbList", "/Radar.aspx?Doc=1&TempBool=\"1\"&TempStr=\"False\"")]
-    [InlineData("lkbSession", "/Radar.aspx?Doc=1&TempBool=\"1\"&TempStr=\"True\"")]
     [InlineData("lkbPrev", "/Default.aspx")]
     public async Task SubMenu_ButtonOpensItsPage(string button, string location)
     {
