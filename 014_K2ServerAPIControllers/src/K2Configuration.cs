@@ -60,7 +60,7 @@ namespace K2_ServerAPI
                     case "INSTANCEKEY": AddonsWebSerial = Attribute(oInfo, "value"); break;
                 }
             }
-            foreach (XmlNode oModule in Nodes(Configuration, "Modules/Module"))
+            foreach (XmlNode oModule in Nodes(Configuration, "Modules/Module | Modules/Fragment"))
             {
                 string sName = Attribute(oModule, "name");
                 if (!string.IsNullOrWhiteSpace(sName) && !ModuleFragments.Any(f => string.Compare(f.name, sName, true) == 0))

@@ -124,12 +124,13 @@ namespace K2ServerAPI.Tests
         /// <summary>
         /// First column of the query's rows, read from the configuration database.
         /// </summary>
-        public List<string> Query(string Sql)
+        public List<string> Query(string Sql, params (string Name, object Value)[] Parameters)
         {
             List<string> values = new List<string>();
             using Microsoft.Data.SqlClient.SqlConnection connection = new Microsoft.Data.SqlClient.SqlConnection($"Server=127.0.0.1,{SqlPort};Database=DorreDor;User ID=sa;Password=Passw0rd!;Encrypt=true;TrustServerCertificate=true");
             connection.Open();
             using Microsoft.Data.SqlClient.SqlCommand command = new Microsoft.Data.SqlClient.SqlCommand(Sql, connection);
+            foreach ((string Name, object Value) in Parameters) command.Parameters.AddWithValue(Name, Value);
             using Microsoft.Data.SqlClient.SqlDataReader reader = command.ExecuteReader();
             while (reader.Read()) values.Add(Convert.ToString(reader.GetValue(0))!);
             return values;

@@ -1,4 +1,6 @@
 using System.Globalization;
+using System.Net;
+using System.Net.NetworkInformation;
 using System.Xml.Linq;
 using K2Data;
 using Xunit;
@@ -119,6 +121,35 @@ namespace K2ServerAPI.Tests
             XElement answer = m_Run.Post("verifyconfiguration", Request("KEY1", "CFG1", Host("H1", "OTHERHOST", "AABBCCDDEEFF"), Company("C1", "ACME")), m_Run.Token())!;
             Assert.Equal("False", (string?)answer.Attribute("Verified"));
             Assert.Null(answer.Attribute("Expiry"));
+        }
+
+        [Fact]
+        public void VerifyConfiguration_UnlicensedWebFragment_IsNotVerified()
+        {
+            XElement answer = m_Run.Post("verifyconfiguration", CFG1.Replace("<Module name=\"SALES\"", "<Fragment name=\"UNLICENSED\""), m_Run.Token())!;
+            Assert.Equal("False", (string?)answer.Attribute("Verified"));
+        }
+
+        [Fact]
+        public void OlderWebClient_CheckConfiguration_IsVerifiedWithItsFragments()
+        {
+            // CFG4 holds this machine's hosts as the client sends them (name and MAC of each interface that is up)
+            foreach (NetworkInterface Interface in NetworkInterface.GetAllNetworkInterfaces().Where(i => i.NetworkInterfaceType != NetworkInterfaceType.Loopback && i.OperationalStatus == OperationalStatus.Up))
+                m_Run.Query("INSERT INTO [DorreDorHosts] ([ConfigurationGUID], [HostName], [MACAddress], [EnableDate], [TbCreated], [TbModified], [TbCreatedId], [TbModifiedId], [HostGUID], [IPAddress], [PingDate], [DisableDate]) " +
+                    "VALUES ('CFG4', @Name, @MAC, '2026-01-01T00:00:00', '2026-01-01T00:00:00', '2026-01-01T00:00:00', 0, 0, 'H4', '', '1799-12-31T00:00:00', '1799-12-31T00:00:00')",
+                    ("@Name", Dns.GetHostName().ToUpper()), ("@MAC", Interface.GetPhysicalAddress().ToString().ToUpper()));
+            string applications = Path.Combine(m_Run.Root, "P", "Standard", "Applications");
+            Directory.CreateDirectory(Path.Combine(applications, "ERP", "Fragments"));
+            File.WriteAllText(Path.Combine(applications, "ERP", "Fragments", "sales.xml"), "<Fragment />");
+
+            string configuration = new K2Server_MAGOweb("127.0.0.1:" + m_Run.ApiPort, "", null!, 1).CheckConfiguration(
+                "<Configuration><Code Value=\"CFG4\" Version=\"4\" /><Host Value=\"H4\" /><Company Value=\"C4\" DBServer=\"127.0.0.1,14330\" Company=\"DELTA\" DBName=\"DELTADB\" /></Configuration>",
+                "<User><Info name=\"CONFIGURATIONKEY\" value=\"KEY4\" /></User>", applications, null!, null!, null!, K2AppServer.defaultName).Result;
+
+            XElement code = XElement.Parse(configuration).Element("Code")!;
+            Assert.Equal("True", (string?)code.Attribute("Verified"));
+            Assert.NotNull(code.Attribute("Expiry"));
+            Assert.Equal(new[] { "SALES" }, m_Run.Query("SELECT [DeskModule] FROM [DorreDorDeskModules] WHERE [ConfigurationGUID]='CFG4' AND [PingDate]>'2026-01-01'"));
         }
 
         [Fact]
