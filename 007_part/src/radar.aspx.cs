@@ -63,6 +63,7 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
                 if (!String.IsNullOrWhiteSpace(CurrentField)) KeyField = "CODE";
                 else if (CurrentSection != null) KeyField = "KEYROW";
                 else KeyField = "KEYCODE";
+                radarGrid.DataKeyField = KeyField;
                 // Pixels per character, used to size columns. It stays 0 outside the CE5 theme,
                 // and then no widths are set. With ch2px 7, a 10-character column gets 70 px. An
                 // appSettings value that does not parse also leaves it at 0.
@@ -429,8 +430,8 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
     }
     /// <summary>
     /// Moving before the first row goes to the last row of the previous page. On the first page it
-    /// stays on row 0. Within a page, only the selection and button states change and no data is
-    /// reloaded.
+    /// stays on row 0. Within a page, only the selection (row and selection box, from the grid's
+    /// DataKeys) and button states change and no data is reloaded.
     /// </summary>
     protected void DoPrevRec(Object source, CommandEventArgs e) {
         Decimal FocusedItem = radarGrid.SelectedIndex;
@@ -453,6 +454,7 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
             decimal cnt = 0;
             Decimal.TryParse(e.CommandArgument.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out cnt);
             radarGrid.SelectedIndex = (int)FocusedItem;
+            txtSel.Text = FocusedItem < radarGrid.DataKeys.Count ? radarGrid.DataKeys[(int)FocusedItem].ToString() : "";
             prevRec.Enabled = prevPage.Enabled || FocusedItem > 0;
             if (!prevRec.Enabled) prevRec.CssClass += " disabled";
             else prevRec.CssClass = prevRec.CssClass.Replace(" disabled", "");
@@ -476,6 +478,7 @@ public class Radar : PageWrapper, System.Web.SessionState.IRequiresSessionState
             decimal cnt = 0;
             Decimal.TryParse(e.CommandArgument.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out cnt);
             radarGrid.SelectedIndex = (int) FocusedItem;
+            txtSel.Text = FocusedItem < radarGrid.DataKeys.Count ? radarGrid.DataKeys[(int)FocusedItem].ToString() : "";
             prevRec.Enabled = prevPage.Enabled || FocusedItem > 0;
             if (!prevRec.Enabled) prevRec.CssClass += " disabled";
             else prevRec.CssClass = prevRec.CssClass.Replace(" disabled", "");

@@ -149,7 +149,8 @@ public class DocumentTests
         await b.PostBack(u, search + "$rdrSearch", (search + "$ctl02", "C003"));            // customer filter
         Assert.Equal(new[] { "2025/00014", "2025/00011", "2025/00008", "2025/00005", "2025/00002" }, Column(b, 1));
 
-        string m = await b.Follow(await b.PostBack(u, RowTarget(b, "2025/00011", "ctl00")));  // open asks first
+        await b.PostBack(u, "nextRec"); await b.PostBack(u, "nextRec"); await b.PostBack(u, "prevRec");   // `>` `>` `<`, then OK
+        string m = await b.Follow(await b.Post(u, ("btnSel", "OK")));                         // open asks first
         Assert.Contains("Confermi l'apertura del documento '2025/00011'?", b.Html);
         Assert.Equal("/SubMenu.aspx?Doc=1", Browser.Location(await b.PostBack(m, "btnCancel")));
 
