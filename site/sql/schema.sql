@@ -239,7 +239,27 @@ CREATE TABLE [dbo].[UP_IbyQ_SRC_SESS_ORDR] (
 )
 GO
 
--- Source tables of document 2 (stock count)
+-- Source tables of document 2 (stock count): header INVH, rows INV
+CREATE TABLE [dbo].[UP_IbyQ_SRC_INVH] (
+    [ImportGUID] varchar(100) NOT NULL,
+    [RecordNumber] int NOT NULL,
+    [MasD] varchar(50) NOT NULL DEFAULT '',
+    [Skip] char(1) NOT NULL DEFAULT '0',
+    [NUMBER] varchar(10) NULL,
+    PRIMARY KEY ([ImportGUID], [RecordNumber])
+)
+GO
+
+CREATE TABLE [dbo].[UP_IbyQ_SRC_SESS_INVH] (
+    [ImportGUID] varchar(100) NOT NULL,
+    [RecordNumber] int NOT NULL,
+    [MasD] varchar(50) NOT NULL DEFAULT '',
+    [Skip] char(1) NOT NULL DEFAULT '0',
+    [NUMBER] varchar(20) NULL,
+    PRIMARY KEY ([ImportGUID], [RecordNumber])
+)
+GO
+
 CREATE TABLE [dbo].[UP_IbyQ_SRC_INV] (
     [ImportGUID] varchar(100) NOT NULL,
     [RecordNumber] int NOT NULL,

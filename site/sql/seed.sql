@@ -49,16 +49,21 @@ INSERT INTO [dbo].[UP_WOXSFields] ([DocNumber], [SectionSubId], [FieldName], [Fi
 VALUES (1, 2, 'PIECES', 'Colli', 'INTEGER', 2, 2, 5, 5, '1')
 GO
 
--- Document 2: stock count lines, filled from a scanned barcode of the line: the item from a QR code's first line, the
--- count from GS1-128 AI 37 or else the QR code's second line, the lot from GS1-128 AI 10
+-- Document 2: header (one row: the number, counter INV, made on first use) and stock count lines, filled from a
+-- scanned barcode of the line: the item from a QR code's first line, the count from GS1-128 AI 37 or else the QR
+-- code's second line, the lot from GS1-128 AI 10
 INSERT INTO [dbo].[UP_WOXSSections] ([DocNumber], [SubId], [Position], [Section], [SecTitle], [SecDataSource], [AutoEnd], [AllowEmpty], [Multiple])
-VALUES (2, 1, 1, 'COUNT', 'Conteggio', 'INV', '0', '0', '1')
+VALUES (2, 1, 1, 'HEADER', 'Testata inventario', 'INVH', '0', '0', '0')
+INSERT INTO [dbo].[UP_WOXSSections] ([DocNumber], [SubId], [Position], [Section], [SecTitle], [SecDataSource], [AutoEnd], [AllowEmpty], [Multiple])
+VALUES (2, 2, 2, 'COUNT', 'Conteggio', 'INV', '0', '0', '1')
+INSERT INTO [dbo].[UP_WOXSFields] ([DocNumber], [SectionSubId], [FieldName], [FieldLabel], [FieldType], [TableRow], [TableCol], [InputLen], [ShowLen], [IsKEY], [AutoNum], [AutoNumActive], [AutoNumOnSave])
+VALUES (2, 1, 'NUMBER', 'Numero', 'VARCHAR(10)', 1, 1, 10, 10, '1', 'INV', '1', '0')
 INSERT INTO [dbo].[UP_WOXSFields] ([DocNumber], [SectionSubId], [FieldName], [FieldLabel], [FieldType], [TableRow], [TableCol], [InputLen], [ShowLen], [IsKEY], [DefaultValue], [DecodeView], [DecVWSort], [DecVWTitle])
-VALUES (2, 1, 'ITEM', 'Articolo', 'VARCHAR(15)', 1, 1, 15, 15, '1', '{BARCODE.QR-CODE§1|}', 'ITEMS', '[CODE]', 'Articoli')
+VALUES (2, 2, 'ITEM', 'Articolo', 'VARCHAR(15)', 1, 1, 15, 15, '1', '{BARCODE.QR-CODE§1|}', 'ITEMS', '[CODE]', 'Articoli')
 INSERT INTO [dbo].[UP_WOXSFields] ([DocNumber], [SectionSubId], [FieldName], [FieldLabel], [FieldType], [TableRow], [TableCol], [InputLen], [ShowLen], [DefaultValue])
-VALUES (2, 1, 'COUNTED', 'Contati', 'REAL', 2, 1, 12, 12, '{BARCODE.GSI-128§37|{BARCODE.QR-CODE§2|}}')
+VALUES (2, 2, 'COUNTED', 'Contati', 'REAL', 2, 1, 12, 12, '{BARCODE.GSI-128§37|{BARCODE.QR-CODE§2|}}')
 INSERT INTO [dbo].[UP_WOXSFields] ([DocNumber], [SectionSubId], [FieldName], [FieldLabel], [FieldType], [TableRow], [TableCol], [InputLen], [ShowLen], [AllowEmpty], [DefaultValue])
-VALUES (2, 1, 'LOT', 'Lotto', 'VARCHAR(20)', 3, 1, 20, 20, '1', '{BARCODE.GSI-128§10|}')
+VALUES (2, 2, 'LOT', 'Lotto', 'VARCHAR(20)', 3, 1, 20, 20, '1', '{BARCODE.GSI-128§10|}')
 GO
 
 -- Lookup views and their columns

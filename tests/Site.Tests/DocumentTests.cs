@@ -201,12 +201,13 @@ public class DocumentTests
     }
 
     [Fact]
-    public async Task BarCode_ParsesGs1128AndQrScansIntoTheRowFields()
+    public async Task BarCode_ParsesGs1128AndQrScansIntoTheRowFields_SavedUnderTheHeaderNumber()
     {
         using var b = new Browser(site);
-        string u = await FromSubMenu(b, 2, "lkbNew");
+        string u = await FromSubMenu(b, 2, "lkbNew"), number = b.Value("NUMBER$fldText");
+        u = await b.Follow(await b.PostBack(u, "btnNext"));                                  // the header holds the number
         string bc = await b.Follow(await b.PostBack(u, "btnBarCode", ("ctrlFocus", "ITEM")));
-        Assert.Equal("BarCode.aspx?Doc=2&Sec={1}&Field=\"ITEM\"&TempDec=\"0\"", WebUtility.UrlDecode(bc));
+        Assert.Equal("BarCode.aspx?Doc=2&Sec={2}&Field=\"ITEM\"&TempDec=\"0\"", WebUtility.UrlDecode(bc));
         await b.Post(bc, ("txtBarCode", "]C10108012345678901" + "10LOT42Ï" + "3712"), ("btnParse", "Leggi"));   // GTIN, lot, count
         Assert.Contains(">LOT42<", b.Html);
         await b.Follow(await b.PostBack(bc, "btnClose"));
@@ -225,6 +226,12 @@ public class DocumentTests
         Assert.Contains(">LOTZ<", b.Html);
         await b.Post(bc, ("txtBarCode", "]C1224261231149X"), ("btnParse", "Leggi"));
         Assert.Contains(">12/31/2026 14:00:00<", b.Html);
+
+        await b.Follow(await b.PostBack(bc, "btnCancel"));                                   // save: the lines under the number
+        Assert.Equal("/SubMenu.aspx?Doc=2", Browser.Location(await b.PostBack(await b.Follow(await b.PostBack(u, "btnNext")), "btnOK")));
+        const string inv = "SELECT {0} FROM [UP_IbyQ_SRC_INV] WHERE [ImportGUID]=(SELECT [ImportGUID] FROM [UP_IbyQ_SRC_INVH] WHERE [NUMBER]=@n)";
+        Assert.Equal(17.0, site.Scalar(string.Format(inv, "SUM([COUNTED])"), ("@n", number)));
+        Assert.Equal("A100|LOT42", site.Scalar(string.Format(inv, "[ITEM]+'|'+[LOT]") + " AND [RecordNumber]=1", ("@n", number)));
     }
 
     [Fact]
