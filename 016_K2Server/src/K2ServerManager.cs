@@ -176,9 +176,10 @@ namespace K2Server
         /// CALlock: Put takes a seat of App for User (a user already holding one renews it; a new
         /// one needs a free seat of MaxUsers, none when omitted), Delete frees the user's seats.
         /// Resync: Put keeps only the seats of the applications listed in MF. Configuration: Update
-        /// makes the configuration to be sent from its file and this host and sets updated when it
-        /// is complete; Delete sends it to the remote server's configuration check, writes the answer
-        /// into the signed JSON file and deletes the old XML file. Failures go to the exception proxy.
+        /// makes the configuration to be sent from its file, this host and the modules of the API
+        /// server's (OtherObj) applications and sets updated when it is complete; Delete sends it to
+        /// the remote server's configuration check, writes the answer into the signed JSON file and
+        /// deletes the old XML file. Failures go to the exception proxy.
         /// </summary>
         public void Set(OperationTypeEnum operationType, ref ERPObject eRPObject)
         {
@@ -232,7 +233,7 @@ namespace K2Server
                         switch (operationType)
                         {
                             case OperationTypeEnum.Update:
-                                eCfg.updated = UpdateConfiguration(eCfg);
+                                eCfg.updated = UpdateConfiguration(eCfg, (K2AppServer)eRPObject.OtherObj);
                                 break;
                             case OperationTypeEnum.Delete:
                                 WriteConfiguration(eCfg, (K2WebService)eRPObject.OtherObj);
@@ -360,10 +361,11 @@ namespace K2Server
         /// </summary>
         private static List<K2App> Applications()
         {
-            string sApplications = AppDomain.CurrentDomain.BaseDirectory.Replace(P(@"\Applications\ERPServiceProvider\Backend\"), P(@"\Applications\"));
-            return Directory.GetDirectories(sApplications).Where(d => File.Exists(Path.Combine(d, "Application.config"))).OrderBy(d => d)
+            return Directory.GetDirectories(ApplicationsFolder()).Where(d => File.Exists(Path.Combine(d, "Application.config"))).OrderBy(d => d)
                 .Select(d => new K2App() { name = Path.GetFileName(d) }).ToList();
         }
+        //-----------------------------------------------------------------------
+        private static string ApplicationsFolder() { return AppDomain.CurrentDomain.BaseDirectory.Replace(P(@"\Applications\ERPServiceProvider\Backend\"), P(@"\Applications\")); }
         //-----------------------------------------------------------------------
         /// <summary>
         /// This machine: its name and the IPv4 addresses of its network interfaces that are up.
@@ -386,10 +388,12 @@ namespace K2Server
         /// <summary>
         /// An old XML file gives the configuration its code, host and company (and the JSON file it
         /// becomes); this machine's addresses become its hosts (current, under the configuration's host
-        /// id, the old address kept for the same MAC); the key and the user infos go into Infos. True when
-        /// the configuration has an id, a host and a company.
+        /// id, the old address kept for the same MAC); the key and the user infos go into Infos; the
+        /// installed modules of the server's applications (those with an Application.config) become
+        /// ModulesFragments: each Solutions/Modules/*.csm on premises, each Fragments/*.xml in cloud or
+        /// web. True when the configuration has an id, a host and a company.
         /// </summary>
-        private bool UpdateConfiguration(K2ConfigurationEnvelope eCfg)
+        private bool UpdateConfiguration(K2ConfigurationEnvelope eCfg, K2AppServer server)
         {
             if (eCfg.Configuration == null) eCfg.Configuration = new K2Configuration();
             K2Configuration oCfg = eCfg.Configuration;
@@ -450,6 +454,11 @@ namespace K2Server
                 else if (oOld.value != oInfo.value) { oOld.oldvalue = oOld.value; oOld.value = oInfo.value; }
             }
             oCfg.Infos = aInfos;
+            string sModules = EspConfiguration.IsCloudOrWeb() ? "Fragments" : P(@"Solutions\Modules");
+            oCfg.ModulesFragments = (server?.GetAppList() ?? new string[0]).Select(a => Path.Combine(ApplicationsFolder(), a))
+                .Where(d => File.Exists(Path.Combine(d, "Application.config")) && Directory.Exists(Path.Combine(d, sModules)))
+                .SelectMany(d => Directory.EnumerateFiles(Path.Combine(d, sModules), EspConfiguration.IsCloudOrWeb() ? "*.xml" : "*.csm").OrderBy(f => f)
+                    .Select(f => new K2ModuleFragment() { name = Path.GetFileNameWithoutExtension(f).ToUpper(), application = Path.GetFileName(d) })).ToList();
             return !string.IsNullOrWhiteSpace(oCfg.id) && oCfg.Hosts != null && oCfg.Hosts.Any() && oCfg.Companies != null && oCfg.Companies.Any();
         }
         //-----------------------------------------------------------------------

@@ -7,6 +7,7 @@ using System.Security.Cryptography;
 using System.Text;
 using XmlDocument = System.Xml.XmlDocument;
 using DorreDor.DorreDor.Dbl;
+using DorreDor.EB_Activations.Dbl;
 using DorreDor.Framework.TbOleDb.Dbl;
 using DorreDor.Schema;
 using K2Data;
@@ -46,7 +47,7 @@ public class K2ServerHostFixture : IDisposable
     {
     }
 
-    protected K2ServerHostFixture(bool cloud)
+    protected K2ServerHostFixture(bool cloud, string version = null)
     {
         Cloud = cloud;
         string build = typeof(K2ServerHostFixture).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "EngineHostDir").Value;
@@ -56,6 +57,9 @@ public class K2ServerHostFixture : IDisposable
 
         Directory.CreateDirectory(Path.Combine(Root, "Standard", "Applications", "WOXS"));
         File.WriteAllText(Path.Combine(Root, "Standard", "Applications", "WOXS", "Application.config"), "<Application />");
+        // its installed module (on premises) and fragment (in cloud)
+        Write(Path.Combine(Root, "Standard", "Applications", "WOXS", "Solutions", "Modules", "SalesPro.csm"), "");
+        Write(Path.Combine(Root, "Standard", "Applications", "WOXS", "Fragments", "Frag1.xml"), "");
         Directory.CreateDirectory(Path.Combine(Root, "AppData"));
         File.WriteAllText(Path.Combine(Root, "AppData", "UserInfo.config"),
             "<UserInfo><SubscriptionKey>SUB-K2S</SubscriptionKey><InstanceKey>I1</InstanceKey><Customer><Company>Rossi Srl</Company></Customer></UserInfo>");
@@ -83,7 +87,7 @@ public class K2ServerHostFixture : IDisposable
 
         string company = Signed(new K2Configuration
         {
-            id = "CFG-K2S", verified = true, expiry = DateTime.SpecifyKind(DateTime.Today.AddDays(30), DateTimeKind.Unspecified),
+            id = "CFG-K2S", version = version, verified = true, expiry = DateTime.SpecifyKind(DateTime.Today.AddDays(30), DateTimeKind.Unspecified),
             Hosts = new List<K2ConfigurationHost> { new K2ConfigurationHost { id = "H-K2S", name = ThisHost().Name, MAC = ThisHost().Mac, IP = "10.0.0.1", current = true } },
             Companies = new List<K2ConfigurationCompany> { new K2ConfigurationCompany { id = "C-K2S", DBServer = "SRV", Company = "COMP", current = true } }
         });
@@ -98,7 +102,7 @@ public class K2ServerHostFixture : IDisposable
                 Signed("<Configuration><Code Value=\"CFG-XML\" Version=\"2.1\" /><Host Value=\"H-XML\" /><Company Value=\"C-XML\" DBServer=\"SRV\" Company=\"COMP\" DBName=\"DB1\" /></Configuration>"));
         }
         // in cloud the files are rows: the old XML definition of all companies (bare name) and the company file
-        Seed(Path.Combine(Backend, "data"), !cloud ? new (string, string)[0] : new[]
+        Seed(Path.Combine(Backend, "data"), version != null, !cloud ? new (string, string)[0] : new[]
         {
             ("ConfigurationAll.xml", Signed("<Configuration><Modules><Fragment Value=\"FRAG1\" MaxUsers=\"5\" /></Modules></Configuration>")),
             ("Configuration2C_Service.json", company)
@@ -176,9 +180,11 @@ public class K2ServerHostFixture : IDisposable
     }
 
     /// <summary>
-    /// The peer's configuration CFG-K2S of web subscription SUB-K2S: this machine and company SRV/COMP; the cloud files.
+    /// The peer's configuration CFG-K2S of web subscription SUB-K2S: this machine and company SRV/COMP, with a version
+    /// limit (web releases up to 2024-01-01) when limited; module SALESPRO, its web version 5.1 released 2025-06-01; the
+    /// cloud files.
     /// </summary>
-    private static void Seed(string data, (string Name, string Text)[] files)
+    private static void Seed(string data, bool limited, (string Name, string Text)[] files)
     {
         Directory.CreateDirectory(data);
         DateTime enabled = new DateTime(2024, 1, 1);
@@ -187,7 +193,10 @@ public class K2ServerHostFixture : IDisposable
         db.Database.EnsureCreated();
         db.EB_Parameters.Add(new EB_Parameters { Id = 0, DefaultCustomersLanguage = "en" });
         db.DorreDor.Add(new DorreDor.DorreDor.Dbl.DorreDor { ConfigurationGUID = "CFG-K2S", WebSubscription = "SUB-K2S", WebInstance = "I1", WebCustomer = "C001",
-            MaxHosts = 2, MaxCompanies = 2, ConfigurationValidityMinH = 150, ConfigurationValidityMaxH = 350, DisableReason = "" });
+            MaxHosts = 2, MaxCompanies = 2, ConfigurationValidityMinH = 150, ConfigurationValidityMaxH = 350, DisableReason = "",
+            WebMaxRelease = limited ? new DateTime(2024, 1, 1) : null });
+        db.EB_ProductsModules.Add(new EB_ProductsModules { Code = "SALES", Module = "SALESPRO", MAModule = "SALESPRO" });
+        db.EB_ProductsVersions.Add(new EB_ProductsVersions { Code = "SALES", Version = "W 5.1", ReleaseDate = new DateTime(2025, 6, 1) });
         db.DorreDorHosts.Add(new DorreDorHosts { ConfigurationGUID = "CFG-K2S", HostName = name, MACAddress = mac, IPAddress = "10.0.0.1", EnableDate = enabled, HostGUID = "H-K2S" });
         db.DorreDorCompanies.Add(new DorreDorCompanies { ConfigurationGUID = "CFG-K2S", DBServer = "SRV", Name = "COMP", DBName = "DB1", EnableDate = enabled, CompanyGUID = "C-K2S" });
         foreach ((string info, string value) in new[] { ("SUBSCRIPTIONKEY", "SUB-K2S"), ("COMPANY", "ROSSI SRL") })
@@ -248,6 +257,16 @@ public class K2ServerHostFixture : IDisposable
 public sealed class CloudHostFixture : K2ServerHostFixture
 {
     public CloudHostFixture() : base(true)
+    {
+    }
+}
+
+/// <summary>
+/// The installation at version 5.1, its configuration limited to web releases up to 2024-01-01 at the peer.
+/// </summary>
+public sealed class LimitedHostFixture : K2ServerHostFixture
+{
+    public LimitedHostFixture() : base(false, "5.1")
     {
     }
 }

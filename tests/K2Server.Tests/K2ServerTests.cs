@@ -118,13 +118,11 @@ public class K2ServerTests : IClassFixture<K2ServerHostFixture>
     [Fact]
     public void Task_AtBootChecksTheConfigurationAtThePeerAndWritesItSigned()
     {
-        string before = File.ReadAllText(m_Host.CompanyFile);
         Assert.True(m_Host.WaitFor("Task 'K2CheckConfiguration' running at boot", 120), m_Host.Output);
         if (!m_Host.WorkingTime)
         {
             // no weekday working hour anywhere now: the boot run does nothing
-            Thread.Sleep(3000);
-            Assert.Equal(before, File.ReadAllText(m_Host.CompanyFile));
+            Assert.False(m_Host.WaitFor($"Configuration '{m_Host.CompanyFile}' written", 3), m_Host.Output);
             return;
         }
         Assert.True(m_Host.WaitFor($"Configuration '{m_Host.CompanyFile}' written", 60), m_Host.Output);
@@ -142,6 +140,8 @@ public class K2ServerTests : IClassFixture<K2ServerHostFixture>
         (string name, string mac) = K2ServerHostFixture.ThisHost();
         Assert.Contains(cfg.Hosts, h => h.id == "H-K2S" && h.name == name && h.MAC == mac && h.current == true && h.oldIP == "10.0.0.1" && h.IP != "10.0.0.1");
         Assert.Equal(new[] { "CONFIGURATIONKEY=KEY-K2S", "SUBSCRIPTIONKEY=SUB-K2S", "INSTANCEKEY=I1", "COMPANY=ROSSI SRL" }, cfg.Infos.Select(i => i.name + "=" + i.value));
+        // the modules installed in the API server's applications
+        Assert.Equal(("SALESPRO", "WOXS"), Assert.Single(cfg.ModulesFragments.Select(m => (m.name, m.application))));
         Assert.Contains("Set configuration keys in Resource Kit Server Remote Manager", m_Host.Output);
     }
 
@@ -149,9 +149,15 @@ public class K2ServerTests : IClassFixture<K2ServerHostFixture>
     public void Task_AtBootMovesAnOldXmlConfigurationToItsSignedJson()
     {
         Assert.True(m_Host.WaitFor("Task 'K2CheckConfiguration' running at boot", 120), m_Host.Output);
-        if (!m_Host.WorkingTime)
-            return;
         string json = Path.ChangeExtension(m_Host.Settings("SUB1", "ConfigurationXml_Server.xml"), "json");
+        if (!m_Host.WorkingTime)
+        {
+            // no weekday working hour anywhere now: the boot run leaves the old file as it is
+            Thread.Sleep(3000);
+            Assert.True(File.Exists(Path.ChangeExtension(json, "xml")));
+            Assert.False(File.Exists(json));
+            return;
+        }
         Assert.True(m_Host.WaitFor($"Configuration '{json}' written", 60), m_Host.Output);
 
         Assert.False(File.Exists(Path.ChangeExtension(json, "xml")));
@@ -170,5 +176,32 @@ public class K2ServerTests : IClassFixture<K2ServerHostFixture>
         // the default server's definition took its server's name and was read as the JSON definition
         Assert.True(File.Exists(m_Host.Settings("AllCompanies", "Configuration2C_Service.xml")));
         Assert.False(File.Exists(m_Host.Settings("AllCompanies", "Configuration.xml")));
+    }
+}
+
+public class VersionLimitTests : IClassFixture<LimitedHostFixture>
+{
+    private readonly LimitedHostFixture m_Host;
+
+    public VersionLimitTests(LimitedHostFixture host)
+    {
+        m_Host = host;
+    }
+
+    [Fact]
+    public void Task_AtBootAModuleReleasedAfterTheLimitIsRefused()
+    {
+        Assert.True(m_Host.WaitFor("Task 'K2CheckConfiguration' running at boot", 120), m_Host.Output);
+        if (!m_Host.WorkingTime)
+        {
+            Assert.False(m_Host.WaitFor($"Configuration '{m_Host.CompanyFile}' written", 3), m_Host.Output);
+            return;
+        }
+        Assert.True(m_Host.WaitFor($"Configuration '{m_Host.CompanyFile}' written", 60), m_Host.Output);
+
+        K2Configuration cfg = JsonConvert.DeserializeObject<K2Configuration>(File.ReadAllText(m_Host.CompanyFile));
+        Assert.False(cfg.verified, m_Host.Output);
+        Assert.Equal("Version '5.1' is invalid for configuration 'CFG-K2S'!", cfg.disabled);
+        Assert.Equal("SALESPRO", Assert.Single(cfg.ModulesFragments).name);
     }
 }

@@ -288,7 +288,7 @@ namespace K2ServerRemote.Plugins
                 body.AppendFormat(T(verify ? (bNFS ? eMailTexts.PingNFS : eMailTexts.PingConfiguration)
                     : (bNFS ? eMailTexts.UpdateNFS : eMailTexts.UpdateConfiguration)), sAddons);
                 if (verify && !done)
-                    body.AppendLine(T(eMailTexts.PingFailed));
+                    body.AppendLine().Append(T(eMailTexts.PingFailed));
                 body.AppendLine();
                 body.AppendLine(T(MagoWeb ? eMailTexts.EulaWeb : eMailTexts.Eula4));
                 if (eMailXml)
