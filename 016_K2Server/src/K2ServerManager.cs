@@ -454,10 +454,11 @@ namespace K2Server
                 else if (oOld.value != oInfo.value) { oOld.oldvalue = oOld.value; oOld.value = oInfo.value; }
             }
             oCfg.Infos = aInfos;
-            string sModules = EspConfiguration.IsCloudOrWeb() ? "Fragments" : P(@"Solutions\Modules");
+            bool bCloud = EspConfiguration.IsCloudOrWeb();
+            string sModules = bCloud ? "Fragments" : P(@"Solutions\Modules");
             oCfg.ModulesFragments = (server?.GetAppList() ?? new string[0]).Select(a => Path.Combine(ApplicationsFolder(), a))
                 .Where(d => File.Exists(Path.Combine(d, "Application.config")) && Directory.Exists(Path.Combine(d, sModules)))
-                .SelectMany(d => Directory.EnumerateFiles(Path.Combine(d, sModules), EspConfiguration.IsCloudOrWeb() ? "*.xml" : "*.csm").OrderBy(f => f)
+                .SelectMany(d => Directory.EnumerateFiles(Path.Combine(d, sModules), bCloud ? "*.xml" : "*.csm").OrderBy(f => f)
                     .Select(f => new K2ModuleFragment() { name = Path.GetFileNameWithoutExtension(f).ToUpper(), application = Path.GetFileName(d) })).ToList();
             return !string.IsNullOrWhiteSpace(oCfg.id) && oCfg.Hosts != null && oCfg.Hosts.Any() && oCfg.Companies != null && oCfg.Companies.Any();
         }
