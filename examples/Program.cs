@@ -49,7 +49,7 @@ if (jobs.Contains("odbc"))
     string value = null;
     bool isNull = false;
     NameValueCollection tables = new NameValueCollection(), columns = new NameValueCollection();
-    Console.WriteLine("odbc: OpenOdbc " + db.OpenOdbc("Driver=/usr/lib/x86_64-linux-gnu/odbc/libsqlite3odbc.so;Database=" + Path.Combine(dir, "example.db"))
+    Console.WriteLine("odbc: OpenOdbc " + db.OpenOdbc("Driver=SQLite3;Database=" + Path.Combine(dir, "example.db"))
         + ", CREATE " + db.QueryExecute("CREATE TABLE Items (Code VARCHAR(10), Qty INTEGER)", ref affected)
         + ", INSERT " + db.QueryExecute("INSERT INTO Items VALUES ('A1', 3)", ref affected) + " (" + affected + " row)"
         + ", GetTables " + db.GetTables(ref tables) + " [" + tables["Items"] + "], GetColumns " + db.GetColumns("Items", ref columns) + " [" + string.Join(",", columns.AllKeys) + "]");

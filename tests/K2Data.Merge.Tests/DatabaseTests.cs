@@ -13,7 +13,7 @@ namespace K2Data.Merge.Tests
         readonly string m_File = Path.Combine(Path.GetTempPath(), "k2db-" + Guid.NewGuid().ToString("N") + ".db");
         readonly K2Database m_Db = new K2Database();
 
-        string Connection => "Driver=/usr/lib/x86_64-linux-gnu/odbc/libsqlite3odbc.so;Database=" + m_File;
+        string Connection => "Driver=SQLite3;Database=" + m_File;
 
         public void Dispose()
         {
