@@ -340,7 +340,10 @@ public class LocalDBDataCmd : LocalDBBaseCommand
         LocalDB_Open(true);
         SqlDataReader Reader = LocalDB_Select(SqlQuery, out Error);
         if (!String.IsNullOrWhiteSpace(Error))
+        {
+            LocalDB_Close(false);
             return false;
+        }
 
         if (Reader != null)
         {
@@ -748,7 +751,7 @@ public class LocalDBCounterCmd : LocalDBBaseCommand
         LocalDB_Open(Update);
         SqlDataReader Reader = LocalDB_Select(
             LocalDBManager.BuildSelect(
-                LocalDBManager.tblCounters,
+                LocalDBManager.tblCounters + (Update ? " WITH (UPDLOCK, HOLDLOCK)" : ""),
                 new string[] { "PrefixFormat", "PostfixCharacters", "Divider", "PostfixLength", "LastDate", "LastNumber" },
                 "[CounterYear]=" + CurrentYear.ToString(NumberFormatInfo.InvariantInfo) + " AND [CounterType]=1312358433 AND [CounterSubType]='" + LocalDBManager.SqlLiteral(Counter) + "'",
                 "", null, null),
