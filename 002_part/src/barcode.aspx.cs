@@ -80,9 +80,10 @@ public class BarCode : PageWrapper,System.Web.SessionState.IRequiresSessionState
             }
         }
 
-        // Binding runs on every request so the list and grid reflect the current barcodes after
-        // any postback.
-        DataControlBind();
+        // Binding runs on the first request; postback handlers rebind after their changes, so the
+        // list selection is still there when they run.
+        if (!IsPostBack)
+            DataControlBind();
     }
 
     protected void Page_PreRender(object sender, EventArgs e)
