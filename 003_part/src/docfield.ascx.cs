@@ -598,7 +598,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         {
             bool bFND = false;
             bool bAEntered = false;
-            fldDecode.InnerHtml = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, sValue, "", -1, true, out bFND, out bAEntered);
+            fldDecode.InnerHtml = HttpUtility.HtmlEncode(pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, sValue, "", -1, true, out bFND, out bAEntered));
         }
     }
 
@@ -1386,7 +1386,7 @@ public class ctrlDocField : System.Web.UI.UserControl
             string sDecValue = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, args.Value, "", -1, true, out bDFND, out bStartEntered);
             if (fldDecode.Visible)
             {
-                fldDecode.InnerHtml = (sDecValue);
+                fldDecode.InnerHtml = HttpUtility.HtmlEncode(sDecValue);
             }
             // An undecoded value passes only when bStartEntered comes back true and the field
             // allows empty input; otherwise bDFND alone decides.

@@ -59,7 +59,7 @@ public class RadarItemTemplate : System.Web.UI.ITemplate
 			// Unlike the header button, this reads the key with no null check, so every bound row
 			// needs a data item with theCommandField.
 			lbl.CommandArgument = System.Web.UI.DataBinder.Eval(container.DataItem, theCommandField).ToString() + "§" + (((DataView)grid.DataSource).Table != null ? ((DataView)grid.DataSource).Table.Rows.Count.ToString(System.Globalization.NumberFormatInfo.InvariantInfo) : "0");
-			lbl.Text = System.Web.UI.DataBinder.Eval(container.DataItem, theTextField).ToString();
+			lbl.Text = System.Web.HttpUtility.HtmlEncode(System.Web.UI.DataBinder.Eval(container.DataItem, theTextField).ToString());
 		}
 		else if (sender.GetType() == typeof(Label))
 		{
@@ -68,7 +68,7 @@ public class RadarItemTemplate : System.Web.UI.ITemplate
 			Label lbl = (Label)sender;
 
 			// The grid lookup above is unused here; only the text field is read.
-			lbl.Text = System.Web.UI.DataBinder.Eval(container.DataItem, theTextField).ToString();
+			lbl.Text = System.Web.HttpUtility.HtmlEncode(System.Web.UI.DataBinder.Eval(container.DataItem, theTextField).ToString());
 		}
 	}
 }

@@ -53,8 +53,10 @@ public class DocumentTests
 
         await Enter(b, u, "DOCDATE", "12/20/2026");
         Assert.Equal("CUSTOMER", Focus(b));
+        site.Scalar("INSERT INTO [UP_Customers] ([Code], [Name], [City]) VALUES (@c, @n, @t)", ("@c", "C004"), ("@n", "Neri&<Figli>"), ("@t", "Bari"));
         string radar = await b.Follow(await b.PostBack(u, "CUSTOMER$srcCode"));              // lookup in Radar
         Assert.Contains(">Clienti(1/1)<", b.Html);
+        Assert.Contains(">Neri&amp;&lt;Figli&gt;<", b.Html);                                  // stored text shows as text
         u = await b.Follow(await b.PostBack(radar, RowTarget(b, "C002", "ctl00")));
         Assert.Equal("C002", b.Value("CUSTOMER$fldText"));
         Assert.Equal("Bianchi Spa", Text(b, "CUSTOMER_fldDecode"));
