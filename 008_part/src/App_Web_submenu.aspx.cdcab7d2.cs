@@ -74,8 +74,8 @@ public class SubMenu : PageWrapper
 
     public void DataControlBind()
     {
-        // Unlike Page_Init, this casts CurrentDocument without a null check.
-        DataView dv = this.GetMenuView((decimal)CurrentDocument);
+        // As in Page_Init, CurrentDocument is only cast when it is set.
+        DataView dv = (CurrentDocument != null) ? this.GetMenuView((decimal)CurrentDocument) : null;
         if ((dv !=null) && (dv.Count > 0))
         {
             // Only the exact string "1" enables a button; any other value, including null,

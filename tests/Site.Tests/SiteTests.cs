@@ -65,6 +65,9 @@ public class SiteTests
         Assert.Contains("//<![CDATA[\nvar theForm;", b.Html);      // the minified page still defines theForm
         Assert.Contains("href=\"javascript:__doPostBack(&#39;lkbNew&#39;", b.Html);
         Assert.DoesNotContain("__doPostBack(&#39;lkbList&#39;", b.Html);
+
+        Assert.Equal(HttpStatusCode.OK, (await b.Get("SubMenu.aspx")).StatusCode);   // no document: both links off
+        Assert.DoesNotContain("__doPostBack(&#39;lkbNew&#39;", b.Html);
     }
 
     [Fact]
