@@ -46,6 +46,7 @@ namespace MeldeVia.Xml
 		private static string[] m_valMessages;
 		private static bool m_valError;
 		private static bool m_valWarning;
+		private static readonly object m_valLock = new object();
 
 		#endregion Members
 
@@ -316,14 +317,17 @@ namespace MeldeVia.Xml
 				m_selectedNodeList = null;
 			}
 
-			if (m_valMessages != null)
+			lock (m_valLock)
 			{
-				for (int i = 0; i < m_valMessages.Length; i++)
+				if (m_valMessages != null)
 				{
-					m_valMessages[i] = null;
-				}
+					for (int i = 0; i < m_valMessages.Length; i++)
+					{
+						m_valMessages[i] = null;
+					}
 
-				m_valMessages = null;
+					m_valMessages = null;
+				}
 			}
 		}
 
@@ -515,23 +519,26 @@ namespace MeldeVia.Xml
 						{
 							m_xmlDocument.Schemas = schemas;
 
-							m_valMessages = null;
-							m_valError = false;
-							m_valWarning = false;
-
-							eventHandler = new ValidationEventHandler(ValidationHandler);
-
-							m_xmlDocument.Validate(eventHandler);
-
-							if(m_valMessages != null)
+							lock (m_valLock)
 							{
-								for(int i = 0; i < m_valMessages.Length; i++)
-								{
-									lastErrorMsg = lastErrorMsg + m_valMessages[i] + "\r\n";
-								}
-							}
+								m_valMessages = null;
+								m_valError = false;
+								m_valWarning = false;
 
-							return !m_valError;
+								eventHandler = new ValidationEventHandler(ValidationHandler);
+
+								m_xmlDocument.Validate(eventHandler);
+
+								if(m_valMessages != null)
+								{
+									for(int i = 0; i < m_valMessages.Length; i++)
+									{
+										lastErrorMsg = lastErrorMsg + m_valMessages[i] + "\r\n";
+									}
+								}
+
+								return !m_valError;
+							}
 						}
 					}
 					catch (Exception e)
