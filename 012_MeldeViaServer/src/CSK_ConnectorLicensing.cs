@@ -517,7 +517,7 @@ namespace K2Data
         }
 
         /// <summary>
-        /// Used by GetColumns as the ODBC fallback when SQL_DATA_TYPE is null or unmapped.
+        /// Maps a provider OdbcType value. GetColumns reads DATA_TYPE as an ODBC SQL type code instead.
         /// </summary>
         private string GetOdbcType(System.Data.Odbc.OdbcType odbcType, Int32 Length)
         {
@@ -696,7 +696,7 @@ namespace K2Data
                                     {
                                         Int32 ncol = 0;
                                         if (!row.IsNull("COLUMN_SIZE")) Int32.TryParse(row["COLUMN_SIZE"].ToString(), out ncol);
-                                        stype = this.GetOdbcType((System.Data.Odbc.OdbcType)dtype, ncol);
+                                        stype = this.GetOdbcSqlType(dtype, ncol);
                                     }
                                 }
                                 // When both lookups fail, the text from the SQL_DATA_TYPE attempt
