@@ -492,7 +492,14 @@ namespace K2Data
                             reader.CopyTo(data);
                         }
                     }
-                    return true;
+                    using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+                    {
+                        // STOR completes with 226 (ClosingData) or 250 (FileActionOK).
+                        if (response.StatusCode != FtpStatusCode.ClosingData && response.StatusCode != FtpStatusCode.FileActionOK)
+                            LastErrorMsg = response.StatusCode.ToString() + ": " + response.StatusDescription;
+                        else
+                            return true;
+                    }
                 }
                 catch (Exception e)
                 {
