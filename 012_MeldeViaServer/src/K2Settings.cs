@@ -350,9 +350,12 @@ namespace K2Data
 				}
 
 				K2SettingsAPI k2SettingsEnvOvr = new K2SettingsAPI();
-				using (StreamReader reader = new StreamReader(customsettings_customsettingsEnv))
+				if (File.Exists(customsettings_customsettingsEnv))
 				{
-					k2SettingsEnvOvr = JsonConvert.DeserializeObject<K2ContainerSettingsAPI>(reader.ReadToEnd()).settings;
+					using (StreamReader reader = new StreamReader(customsettings_customsettingsEnv))
+					{
+						k2SettingsEnvOvr = JsonConvert.DeserializeObject<K2ContainerSettingsAPI>(reader.ReadToEnd())?.settings ?? new K2SettingsAPI();
+					}
 				}
 
 				bool bChanged = false;

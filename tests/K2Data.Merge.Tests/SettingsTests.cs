@@ -89,6 +89,10 @@ namespace K2Data.Merge.Tests
             Assert.Equal(2, comp.Count);                          // positions must still line up
             Assert.Equal("db1", (string)comp[0]["server"]);
             Assert.Equal("D2", (string)comp[1]["database"]);
+
+            string created = Path.Combine(m_Dir, "new.json");                // an override file not made yet
+            Assert.True(K2SettingsAPI.SaveTo(app, null, null, s, created));
+            Assert.Equal("D2", (string)JObject.Parse(File.ReadAllText(created))["settings"]["compsql"][1]["database"]);
         }
     }
 }
