@@ -1,7 +1,6 @@
 using Microarea.Generic.DataObj;
 using Microarea.Tbf.Model.Database;
 using Newtonsoft.Json;
-using JsonIgnoreAttribute = Newtonsoft.Json.JsonIgnoreAttribute;
 using System;
 using System.ComponentModel.DataAnnotations.Schema;
 using System.Text.Json.Serialization;
@@ -26,42 +25,42 @@ namespace DorreDor.DorreDor.Dbl
         /// from JSON and XML serialization so only the typed properties below are mapped or
         /// written.
         /// </summary>
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_ConfigurationGUID { get; } = new DataStr("", 40);
 
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_HostName { get; } = new DataStr("", 50);
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_MACAddress { get; } = new DataStr("", 50);
 
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_M4GOHost { get; } = new DataStr("", 50);
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_M4GOInstance { get; } = new DataStr("", 50);
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_IPAddress { get; } = new DataStr("", 50);
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_DNSSuffix { get; } = new DataStr("", 100);
 
         /// <summary>
         /// Dates start at 31 Dec 1799 rather than DateTime.MinValue; the nullable date properties
         /// read and write through these fields.
         /// </summary>
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataDate f_EnableDate { get; } = new DataDate(new DateTime(1799, 12, 31));
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataDate f_PingDate { get; } = new DataDate(new DateTime(1799, 12, 31));
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataDate f_DisableDate { get; } = new DataDate(new DateTime(1799, 12, 31));
 
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_HostGUID { get; } = new DataStr("", 40);
         /// <summary>
         /// The client token column holds at most 10 characters.
         /// </summary>
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataStr f_ClientToken { get; } = new DataStr("", 10);
-        [NotMapped, JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
+        [NotMapped, Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore, XmlIgnore()]
         public DataDate f_EscapeTo { get; } = new DataDate(new DateTime(1799, 12, 31));
 
 
