@@ -783,6 +783,7 @@ namespace K2_ServerAPI.Controllers
                                                                     body.AppendLine();
                                                                     body.AppendLine();
                                                                     body.AppendLine(m_Settings.emailactivations.object_disclaim.Translate(sLocalEulaLang));
+                                                                    lock (m_Settings.email)
                                                                     try
                                                                     {
                                                                         // The email object comes from the settings rather
@@ -1278,6 +1279,7 @@ namespace K2_ServerAPI.Controllers
                                                                 body.AppendLine();
                                                                 body.AppendLine();
                                                                 body.AppendLine(m_Settings.emailactivations.object_disclaim.Translate(sLocalEulaLang));
+                                                                lock (m_Settings.email)
                                                                 try
                                                                 {
                                                                     // The attachments left on the shared email object
