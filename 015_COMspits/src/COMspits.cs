@@ -187,7 +187,7 @@ public partial class COMspits : global::System.Windows.Forms.Form
                         foreach (var item in line.Split(new char[] { '§' }))
                         {
                             line = item;
-                            if ((line ?? "") != "")
+                            if ((line ?? "") != "" & !PrintError)
                             {
                                 // The label shows the piece before its tokens are replaced, so no
                                 // control characters reach it.
@@ -252,7 +252,7 @@ public partial class COMspits : global::System.Windows.Forms.Form
                                                     withBlock.IncomingBuffer = withBlock.IncomingBuffer.Substring(offset);
                                                 }
                                             }
-                                            else if (withBlock.IncomingBuffer.StartsWith(stringa))
+                                            else if (withBlock.IncomingBuffer.StartsWith(stringa, StringComparison.Ordinal))
                                             {
                                                 withBlock.IncomingBuffer = withBlock.IncomingBuffer.Substring(stringa.Length);
                                             }
@@ -296,7 +296,7 @@ public partial class COMspits : global::System.Windows.Forms.Form
                                                         withBlock.IncomingBuffer = withBlock.IncomingBuffer.Substring(offset);
                                                     }
                                                 }
-                                                else if (withBlock.IncomingBuffer.StartsWith(stringa))
+                                                else if (withBlock.IncomingBuffer.StartsWith(stringa, StringComparison.Ordinal))
                                                 {
                                                     PrintEnded = true;
                                                     withBlock.IncomingBuffer = withBlock.IncomingBuffer.Substring(stringa.Length);
@@ -336,7 +336,7 @@ public partial class COMspits : global::System.Windows.Forms.Form
                                                     withBlock.IncomingBuffer = withBlock.IncomingBuffer.Substring(offset);
                                                 }
                                             }
-                                            else if (withBlock.IncomingBuffer.StartsWith(stringa))
+                                            else if (withBlock.IncomingBuffer.StartsWith(stringa, StringComparison.Ordinal))
                                             {
                                                 PrintError = true;
                                                 withBlock.IncomingBuffer = withBlock.IncomingBuffer.Substring(stringa.Length);

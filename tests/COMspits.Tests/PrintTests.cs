@@ -40,6 +40,15 @@ public class PrintTests(PrintTests.Xvfb x) : IDisposable, IClassFixture<PrintTes
     }
 
     [Fact]
+    public void KOReplyAlsoStopsThePiecesLeftOnItsLine()
+    {
+        StartPrinter("{\"*\": \"OK\", \"B\": \"KO\"}");
+        var (boxes, received) = Run(WriteFile("A§B§C\nD\n"));
+        Assert.Equal(new[] { Failed }, boxes);
+        Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
+    }
+
+    [Fact]
     public void IgnorableReplyBeforeOKIsTrimmed()
     {
         StartPrinter("{\"*\": \"{ACK}OK\"}");
