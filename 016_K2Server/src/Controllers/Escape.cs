@@ -52,7 +52,7 @@ public class EscapeCheckRequest
     public string serverToken;
     public override string ToString()
     {
-        // Both tokens are written in full, and this string is passed to the exception handler when
+        // Both tokens are masked, and this string is passed to the exception handler when
         // the check fails.
-        return $"{nameof(configurationID)}: {configurationID}, {nameof(hostID)}: {hostID}, {nameof(clientToken)}: {clientToken}, {nameof(escapeTo)}: {escapeTo}, {nameof(serverToken)}: {serverToken}";    }
+        return $"{nameof(configurationID)}: {configurationID}, {nameof(hostID)}: {hostID}, {nameof(clientToken)}: ***, {nameof(escapeTo)}: {escapeTo}, {nameof(serverToken)}: ***";    }
 }
