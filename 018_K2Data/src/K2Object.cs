@@ -18,6 +18,8 @@ namespace K2Data
         public K2AppServer(K2AppServer refSrv)
         {
             name = refSrv.name;
+            remote = refSrv.remote;
+            websfx = refSrv.websfx;
             if (refSrv.apps is not null)
             {
                 foreach (K2App a in refSrv.apps)
