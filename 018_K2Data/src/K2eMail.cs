@@ -228,6 +228,7 @@ namespace K2Data
                                    message.Body + "\r\n\r\n" +
                                    "SendSMTP - " + DateTime.Now.ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo);
 
+                    message.Attachments.Clear();
                     message.Dispose();
                     smtpClient.Dispose();
                     return sLog;
