@@ -254,6 +254,7 @@ namespace K2ServerRemote.Controllers
     // /api/K2ServerRemote/Token/get
 
 		private static IEnumerable<K2Token> m_cacheTokens = null;
+		private static readonly object m_cacheLock = new object();
 
 		internal class K2Token
 		{
@@ -290,20 +291,23 @@ namespace K2ServerRemote.Controllers
 				{
 					sSection = $"Creating token for {Caller}";
 					LogService.Information(sSection);
-					if (m_cacheTokens == null) m_cacheTokens = Enumerable.Empty<K2Token>(); // initialize empty
-					if (m_cacheTokens.Any()) // delete expired elements
-						m_cacheTokens = m_cacheTokens.Where(t => t.Expiry > DateTime.Now);
-
-					K2Token token = m_cacheTokens.Where(t => t.Caller == Caller).FirstOrDefault();
-					if (token == null)
+					lock (m_cacheLock)
 					{
-						token = new K2Token() { Caller = Caller };
-						m_cacheTokens = m_cacheTokens.Append(token);
-					}
-					else
-						token.Renew(); // renew the expiry time
+						if (m_cacheTokens == null) m_cacheTokens = Enumerable.Empty<K2Token>(); // initialize empty
+						if (m_cacheTokens.Any()) // delete expired elements
+							m_cacheTokens = m_cacheTokens.Where(t => t.Expiry > DateTime.Now).ToList();
 
-					sToken = token.Token;
+						K2Token token = m_cacheTokens.Where(t => t.Caller == Caller).FirstOrDefault();
+						if (token == null)
+						{
+							token = new K2Token() { Caller = Caller };
+							m_cacheTokens = m_cacheTokens.Append(token).ToList();
+						}
+						else
+							token.Renew(); // renew the expiry time
+
+						sToken = token.Token;
+					}
 				}
 
 				sSection = "Response";
@@ -340,6 +344,8 @@ namespace K2ServerRemote.Controllers
 				// "remote" and "local" address can come with different protocols (e.g. IPv4 and IPv6-mapped-to-IPv4)
 				if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6 && ip.IsIPv4MappedToIPv6)
 					ip = ip.MapToIPv4();
+				if (LocalIP.AddressFamily == System.Net.Sockets.AddressFamily.InterNetworkV6 && LocalIP.IsIPv4MappedToIPv6)
+					LocalIP = LocalIP.MapToIPv4();
 
 				// special handling for loopback addresses (e.g. [::1], 127.0.0.1, 127.0.0.0, [::1]:0, etc.)
 				if (ip.Equals(LocalIP) ||
@@ -376,7 +382,7 @@ namespace K2ServerRemote.Controllers
 
 				if (!string.IsNullOrWhiteSpace(Token) && m_cacheTokens != null)
 				{
-					K2Token x = m_cacheTokens.Where(t => t.Token == Token).FirstOrDefault();
+					K2Token x = m_cacheTokens.Where(t => t.Token == Token && t.Expiry > DateTime.Now).FirstOrDefault();
 					if (x != null)
 					{
 						x.Renew(); // renew the expiry time upon each request
