@@ -155,7 +155,7 @@ namespace K2_ServerAPI.Controllers
                                                 if ((oModuleFragments != null && oModuleFragments.Count > 0) || !string.IsNullOrWhiteSpace(sAddonsDeskKey) || !string.IsNullOrWhiteSpace(sAddonsWebKey))
                                                 {
                                                     DateTime oConfigurationExpiry = DateTime.MinValue;
-                                                    bool bSubscriptionOverdue = false;
+                                                    bool bAnnotated = false;
 
                                                     // Sources are tried in a fixed priority: web key
                                                     // first, then desk key, then legacy module serials.
@@ -185,9 +185,9 @@ namespace K2_ServerAPI.Controllers
                                                     {
                                                         string sLocalEulaLang;
                                                         // FillType.All asks for the user data to be filled
-                                                        // from storage. The overdue flag it returns is not
+                                                        // from storage. The changed-information flag it returns is not
                                                         // used further in this action.
-                                                        K2Configuration.FillUserInfo(sConfiguration, K2Configuration.FillType.All, ref oConfiguration, oConnection, m_Logger, out bSubscriptionOverdue, null, true, m_Settings.emailactivations, false, out sLocalEulaLang);
+                                                        K2Configuration.FillUserInfo(sConfiguration, K2Configuration.FillType.All, ref oConfiguration, oConnection, m_Logger, out bAnnotated, null, true, m_Settings.emailactivations, false, out sLocalEulaLang);
                                                         // A new configuration has no stored modules, hosts
                                                         // or companies to fill, so those steps are skipped.
                                                         if (!bNewConfiguration)
