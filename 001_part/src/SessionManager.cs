@@ -39,17 +39,17 @@ public class SessionManager
 
             if (_result)
             {
-                bool bSkip = false;
-                bool bWriteProtected = false;
+                bool bAutoNum = false;
+                bool bSkipped = false;
                 object fieldValue = rowData[rowField["FieldName"].ToString()];
                 if ("".Equals(fieldValue)) fieldValue = DBNull.Value; // an empty text in the session tables is no value
 
                 if (fieldValue != DBNull.Value)
                 {
-                    // A leading "§" in a stored value is the skip flag. It is stripped here and
+                    // A leading "§" in a stored value is the auto-number flag. It is stripped here and
                     // added back by a session save, so the field store never sees the marker.
-                    bSkip = fieldValue.ToString().StartsWith("§");
-                    if (bSkip)
+                    bAutoNum = fieldValue.ToString().StartsWith("§");
+                    if (bAutoNum)
                     {
                         fieldValue = fieldValue.ToString().Substring(1);
                     }
@@ -58,25 +58,25 @@ public class SessionManager
                 {
                     // A null value in a field that has a SkipValue falls back to the
                     // FieldName_SKIP column. A value found there marks the field as
-                    // write-protected, and the save then writes back to that same _SKIP column.
+                    // skipped, and the save then writes back to that same _SKIP column.
                     if (!string.IsNullOrWhiteSpace(rowField["SkipValue"].ToString()))
                     {
                         fieldValue = rowData[rowField["FieldName"].ToString() + "_SKIP"];
                         if (fieldValue != DBNull.Value)
                         {
-                            bWriteProtected = true;
+                            bSkipped = true;
                         }
                         // If the _SKIP column is also DBNull, ToString gives an empty string, so
-                        // the skip flag stays false and DBNull is stored.
-                        bSkip = fieldValue.ToString().StartsWith("§");
-                        if (bSkip)
+                        // the auto-number flag stays false and DBNull is stored.
+                        bAutoNum = fieldValue.ToString().StartsWith("§");
+                        if (bAutoNum)
                         {
                             fieldValue = fieldValue.ToString().Substring(1);
                         }
                     }
                 }
 
-                aPage.SetDocData(aPage.CurrentDocument.Value, Section, Row, rowField["FieldName"].ToString(), fieldValue, bSkip, bWriteProtected);
+                aPage.SetDocData(aPage.CurrentDocument.Value, Section, Row, rowField["FieldName"].ToString(), fieldValue, bAutoNum, bSkipped);
             }
         }
 
@@ -192,19 +192,19 @@ public class SessionManager
         {
             string fieldName = fldSection.Rows[_i]["FieldName"].ToString();
 
-            bool bSkip, bWPR;
+            bool bAutoNum, bSkipped;
             string fieldValue = (string)aPage.GetDocData(
                 aPage.CurrentDocument.Value,
                 Section,
                 Row,
                 fieldName,
-                out bSkip,
-                out bWPR,
+                out bAutoNum,
+                out bSkipped,
                 true);
 
-            // A permanent save of a skipped field with AutoNum draws a fresh number, but only when
+            // A permanent save of an auto-numbered value with AutoNum draws a fresh number, but only when
             // AutoNumOnSave is "1". A session save never draws one.
-            if (!bSession && bSkip != false && fldSection.Rows[_i]["AutoNum"].ToString() != "")
+            if (!bSession && bAutoNum != false && fldSection.Rows[_i]["AutoNum"].ToString() != "")
             {
                 if ((string)fldSection.Rows[_i]["AutoNumOnSave"] == "1")
                 {
@@ -213,7 +213,7 @@ public class SessionManager
             }
             else if (bSession)
             {
-                if (bSkip)
+                if (bAutoNum)
                 {
                     fieldValue = "§" + fieldValue;
                 }
@@ -234,7 +234,7 @@ public class SessionManager
                 cmdRow.Fields = new System.Collections.Specialized.OrderedDictionary();
             }
 
-            if (bWPR)
+            if (bSkipped)
             {
                 cmdRow.Fields.Add(fieldName + "_SKIP", fieldValue);
             }
