@@ -289,12 +289,12 @@ public class Message : PageWrapper, IRequiresSessionState
                 break;
             // 6 - Cancella riga della sezione corrente e torna al documento
             case mpActions.DeleteSessionRow:
-                decimal crow = CurrentDocument.Value;
+                decimal cdoc = CurrentDocument.Value;
                 decimal csection = CurrentSection.Value;
                 // Assumes SectionRow is set; with the DeleteRow prompt lacking a row number the OK
                 // button is hidden, so this branch is only reached with a row.
                 decimal srow = SectionRow.Value;
-                DeleteDataRow(crow, csection, srow);
+                DeleteDataRow(cdoc, csection, srow);
                 // After deleting, focus returns to the previous row, or row 0 when the first row
                 // was removed (e.g. deleting row 3 returns to row 2).
                 Redirect(Pages.DocSection, null, null, null, (SectionRow > 0 ? SectionRow - 1 : 0), true);
