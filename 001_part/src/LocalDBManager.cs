@@ -814,7 +814,7 @@ public class LocalDBCounterCmd : LocalDBBaseCommand
             {
                 ArrayList Fields = new ArrayList();
                 Fields.Add(new DictionaryEntry("CounterYear", CurrentYear.ToString(NumberFormatInfo.InvariantInfo)));
-                Fields.Add(new DictionaryEntry("CounterType", ((int)1312358433).ToString(NumberFormatInfo.InvariantInfo)));
+                Fields.Add(new DictionaryEntry("CounterType", 1312358433.ToString(NumberFormatInfo.InvariantInfo)));
                 Fields.Add(new DictionaryEntry("CounterSubType", Counter));
                 Fields.Add(new DictionaryEntry("PrefixFormat", PrefixFormat.ToString(NumberFormatInfo.InvariantInfo)));
                 Fields.Add(new DictionaryEntry("PostfixCharacters", PostfixCharacters));

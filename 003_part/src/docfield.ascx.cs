@@ -356,8 +356,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         Skipped = false;
         // Data is addressed by the current document, section, section row and field name, so the
         // row has to be set before any get or save.
-        object ObjRes = pw().GetDocData(pw().CurrentDocument.Value, pw().CurrentSection.Value, pw().GetSectionRow(), theFieldName, out AutoNum, out Skipped, false);
-        return ObjRes;
+        return pw().GetDocData(pw().CurrentDocument.Value, pw().CurrentSection.Value, pw().GetSectionRow(), theFieldName, out AutoNum, out Skipped, false);
     }
 
     protected void SaveData(object Value, bool AutoNum, bool Skipped)

@@ -837,26 +837,22 @@ namespace MeldeVia.Xml
 					else if(TypedValue.GetType() == typeof(short))
 					{
 						val_empty = (short)TypedValue == 0;
-						short ival = (short)TypedValue;
-						Value = ival.ToString(NumberFormatInfo.InvariantInfo);
+						Value = ((short)TypedValue).ToString(NumberFormatInfo.InvariantInfo);
 					}
 					else if(TypedValue.GetType() == typeof(int))
 					{
 						val_empty = (int)TypedValue == 0;
-						int ival = (int)TypedValue;
-						Value = ival.ToString(NumberFormatInfo.InvariantInfo);
+						Value = ((int)TypedValue).ToString(NumberFormatInfo.InvariantInfo);
 					}
 					else if(TypedValue.GetType() == typeof(double))
 					{
 						val_empty = (double)TypedValue == 0.0;
-						double ival = (double)TypedValue;
-						Value = ival.ToString(NumberFormatInfo.InvariantInfo);
+						Value = ((double)TypedValue).ToString(NumberFormatInfo.InvariantInfo);
 					}
 					else if(TypedValue.GetType() == typeof(bool))
 					{
 						val_empty = (bool)TypedValue == false;
-						bool bval = (bool)TypedValue;
-						Value = bval.ToString();
+						Value = ((bool)TypedValue).ToString();
 					}
 					else if(TypedValue.GetType() == typeof(DateTime))
 					{

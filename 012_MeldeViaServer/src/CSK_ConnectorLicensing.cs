@@ -985,7 +985,7 @@ namespace K2Data
                     }
                     else if (mtype == typeof(double))
                     {
-                        if (IsNull) Value = ((double)0.0).ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
+                        if (IsNull) Value = (0.0).ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
                         else Value = Result.GetDouble(nPos).ToString(System.Globalization.NumberFormatInfo.InvariantInfo);
                         return true;
                     }

@@ -126,8 +126,8 @@ namespace K2_ServerAPI.Controllers
                                         bool bBadVersion = false;
                                         bool bBadOption = false;
                                         bool bDisabled = false;
-                                        short iMaxHosts = (short)0;
-                                        short iMaxCompanies = (short)0;
+                                        short iMaxHosts = 0;
+                                        short iMaxCompanies = 0;
                                         string sConfiguration = string.Empty;
                                         string sConfigurationDisabled = string.Empty;
                                         XmlNodeList? oUserInfo = oConfiguration.SelectNodes("User/Info");
@@ -270,13 +270,13 @@ namespace K2_ServerAPI.Controllers
                                         }
                                         // A zero limit is treated as "no value" and left out of
                                         // the response. A negative limit is still written.
-                                        if (iMaxHosts != (short)0)
+                                        if (iMaxHosts != 0)
                                         {
                                             XmlAttribute oMaxHosts = oRequest.CreateAttribute("maxHosts");
                                             oMaxHosts.Value = iMaxHosts.ToString();
                                             oAttributeCollection.Append(oMaxHosts);
                                         }
-                                        if (iMaxCompanies != (short)0)
+                                        if (iMaxCompanies != 0)
                                         {
                                             XmlAttribute oMaxCompanies = oRequest.CreateAttribute("maxCompanies");
                                             oMaxCompanies.Value = iMaxCompanies.ToString();
@@ -414,8 +414,8 @@ namespace K2_ServerAPI.Controllers
                                         if ((oModuleFragments != null && oModuleFragments.Count > 0) || !string.IsNullOrWhiteSpace(sAddonsDeskKey) || !string.IsNullOrWhiteSpace(sAddonsWebKey))
                                         {
                                             bool bNewConfiguration = false;
-                                            short iMaxHosts = (short)0;
-                                            short iMaxCompanies = (short)0;
+                                            short iMaxHosts = 0;
+                                            short iMaxCompanies = 0;
                                             bool bBadVersion = false;
                                             bool bBadOption = false;
                                             bool bDisabled = false;
@@ -528,7 +528,7 @@ namespace K2_ServerAPI.Controllers
                                                         // every ping and update below, so all rows touched
                                                         // by one activation carry an identical time.
                                                         DateTime oConfigurationExpiryDateTime = DateTime.Now;
-                                                        oConfigurationExpiryDateTime = oConfigurationExpiryDateTime.AddMilliseconds((double)(0d - (double)oConfigurationExpiryDateTime.Millisecond));
+                                                        oConfigurationExpiryDateTime = oConfigurationExpiryDateTime.AddMilliseconds(-oConfigurationExpiryDateTime.Millisecond);
                                                         // configuration
                                                         if (bNewConfiguration)
                                                         {
@@ -948,8 +948,8 @@ namespace K2_ServerAPI.Controllers
                                                         sRequestedVersion = oRequestedVersion.Value;
                                                     }
 
-                                                    short iMaxHosts = (short)0;
-                                                    short iMaxCompanies = (short)0;
+                                                    short iMaxHosts = 0;
+                                                    short iMaxCompanies = 0;
                                                     bool bNewConfiguration = false;
                                                     bool bBadVersion = false;
                                                     bool bBadOption = false;
@@ -1029,7 +1029,7 @@ namespace K2_ServerAPI.Controllers
                                                         // every ping use one identical second-precision
                                                         // time. Before the validity lookup below, the
                                                         // returned expiry defaults to this time.
-                                                        oConfigurationExpiryDateTime = oConfigurationExpiryDateTime.AddMilliseconds((double)(0d - (double)oConfigurationExpiryDateTime.Millisecond));
+                                                        oConfigurationExpiryDateTime = oConfigurationExpiryDateTime.AddMilliseconds(-oConfigurationExpiryDateTime.Millisecond);
                                                         oConfigurationExpiry = oConfigurationExpiryDateTime;
                                                         // An annotated or disabled configuration skips every
                                                         // write and validity read. Verified then stays at
