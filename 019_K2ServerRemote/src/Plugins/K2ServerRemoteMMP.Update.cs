@@ -19,7 +19,7 @@ namespace K2ServerRemote.Plugins
         #region Update
         /// <summary>
         /// Texts of the customer mails in EB_ParametersTexts (eMailText). The values follow the order of the
-        /// emailactivations texts: the privacy statements (2108424210, 2108424211) are the ones
+        /// emailactivations texts: the privacy statements are the ones
         /// UpdateInformations reads.
         /// </summary>
         private enum eMailTexts

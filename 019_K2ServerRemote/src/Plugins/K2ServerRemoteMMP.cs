@@ -790,7 +790,7 @@ namespace K2ServerRemote.Plugins
                         // Both privacy texts go into oldvalue in the customer language. GetGen
                         // falls back to the language-less text and returns empty when there is
                         // none.
-                        if (ifos.Any()) ifos.First().oldvalue = (string)GetGen("eMailText", ESPObject.CreateIds(2108424210.ToString(), eCfg.CustomerLanguage), db)!;
+                        if (ifos.Any()) ifos.First().oldvalue = (string)GetGen("eMailText", ESPObject.CreateIds(((int)eMailTexts.PrivacyRequiredStatement).ToString(), eCfg.CustomerLanguage), db)!;
                         ifos = eCfg.Configuration.Infos.Where(i => string.Compare(i.name, "PRIVACYOPTIONALSTATEMENT", true) == 0);
                         if (!ifos.Any())
                         {
@@ -800,7 +800,7 @@ namespace K2ServerRemote.Plugins
                             });
                             ifos = eCfg.Configuration.Infos.Where(i => string.Compare(i.name, "PRIVACYOPTIONALSTATEMENT", true) == 0);
                         }
-                        if (ifos.Any()) ifos.First().oldvalue = (string)GetGen("eMailText", ESPObject.CreateIds(2108424211.ToString(), eCfg.CustomerLanguage), db)!;
+                        if (ifos.Any()) ifos.First().oldvalue = (string)GetGen("eMailText", ESPObject.CreateIds(((int)eMailTexts.PrivacyOptionalStatement).ToString(), eCfg.CustomerLanguage), db)!;
                     }
                     else
                     {
