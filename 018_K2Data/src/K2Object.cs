@@ -52,8 +52,8 @@ namespace K2Data
     {
         public string name { get; set; } = string.Empty;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
-        private bool? f = null;
-        public bool? web { get => f; set => f = value; }
+        private bool? m_Web = null;
+        public bool? web { get => m_Web; set => m_Web = value; }
         public K2Login user { get; set; } = null!;
         public ICollection<K2AppUser> users { get; private set; } = null!;
         public K2App() { }
