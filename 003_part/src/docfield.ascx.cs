@@ -356,8 +356,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         Skipped = false;
         // Data is addressed by the current document, section, section row and field name, so the
         // row has to be set before any get or save.
-        object ObjRes = pw().GetDocData(pw().CurrentDocument.Value, pw().CurrentSection.Value, pw().GetSectionRow(), theFieldName, out AutoNum, out Skipped, false);
-        return ObjRes;
+        return pw().GetDocData(pw().CurrentDocument.Value, pw().CurrentSection.Value, pw().GetSectionRow(), theFieldName, out AutoNum, out Skipped, false);
     }
 
     protected void SaveData(object Value, bool AutoNum, bool Skipped)
@@ -598,7 +597,7 @@ public class ctrlDocField : System.Web.UI.UserControl
         {
             bool bFND = false;
             bool bAEntered = false;
-            fldDecode.InnerHtml = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, sValue, "", -1, true, out bFND, out bAEntered);
+            fldDecode.InnerHtml = HttpUtility.HtmlEncode(pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, sValue, "", -1, true, out bFND, out bAEntered));
         }
     }
 
@@ -1386,7 +1385,7 @@ public class ctrlDocField : System.Web.UI.UserControl
             string sDecValue = pw().DecodeField(theDecodeView, theDecodeSort, pw().ParseDecodeParameters(pw().CurrentSection.Value, pw().GetSectionRow(), theDecodeParameters), theFieldType, args.Value, "", -1, true, out bDFND, out bStartEntered);
             if (fldDecode.Visible)
             {
-                fldDecode.InnerHtml = (sDecValue);
+                fldDecode.InnerHtml = HttpUtility.HtmlEncode(sDecValue);
             }
             // An undecoded value passes only when bStartEntered comes back true and the field
             // allows empty input; otherwise bDFND alone decides.
