@@ -1428,7 +1428,7 @@ public class ctrlDocField : System.Web.UI.UserControl
             case FieldTypes.Num:
             case FieldTypes.NumDec:
                 decimal nValue;
-                if (decimal.TryParse(sValue, out nValue))
+                if (decimal.TryParse(sValue, System.Globalization.NumberStyles.Number, System.Globalization.NumberFormatInfo.InvariantInfo, out nValue))
                 {
                     SaveData(nValue, theFieldAutoNum, theFieldSkipped);
                 }

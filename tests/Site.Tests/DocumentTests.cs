@@ -13,7 +13,7 @@ public class DocumentTests
     public DocumentTests(SiteHost site) { this.site = site; }
 
     // Opens the sub-menu of document doc and clicks button; returns the url of the page it leads to.
-    static async Task<string> FromSubMenu(Browser b, int doc, string button)
+    internal static async Task<string> FromSubMenu(Browser b, int doc, string button)
     {
         await b.LogIn("mario", "mario2026");
         await b.Get("SubMenu.aspx?Doc=" + doc);
@@ -21,7 +21,7 @@ public class DocumentTests
     }
 
     // Types value in field and presses Enter (the form's default button).
-    static Task<HttpResponseMessage> Enter(Browser b, string url, string field, string value) =>
+    internal static Task<HttpResponseMessage> Enter(Browser b, string url, string field, string value) =>
         b.Post(url, ("ctrlFocus", field), (field + "$fldText", value), ("btnEnter", "Invio"));
 
     static string Focus(Browser b) => b.Value("ctrlFocus");

@@ -8,13 +8,16 @@ using Xunit;
 namespace Site.Tests;
 
 /// <summary>Starts the site with site/start.sh (SQL stand-in + fastcgi-mono-server4 + nginx) on free ports, stops it at the end.</summary>
-public sealed class SiteHost : IDisposable
+public class SiteHost : IDisposable
 {
     readonly string repo, run;
     readonly int sqlPort;
     public readonly Uri BaseUri;
 
-    public SiteHost()
+    public SiteHost() : this([]) { }
+
+    /// <summary>Starts the site with env added to start.sh's environment (e.g. LANG, which Mono takes its culture from).</summary>
+    protected SiteHost(params (string, string)[] env)
     {
         repo = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(repo, "site", "WOXS.csproj"))) repo = Path.GetDirectoryName(repo)!;
@@ -25,8 +28,8 @@ public sealed class SiteHost : IDisposable
         int port = FreePort();
         string config = Path.Combine(root, "web.config");
         File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1,14330", "127.0.0.1," + sqlPort));
-        var (rc, output) = Shell("start.sh", ("WOXS_PORT", port.ToString()), ("WOXS_FCGI_PORT", FreePort().ToString()),
-            ("WOXS_SQL_PORT", sqlPort.ToString()), ("WOXS_ROOT", root));
+        var (rc, output) = Shell("start.sh", [("WOXS_PORT", port.ToString()), ("WOXS_FCGI_PORT", FreePort().ToString()),
+            ("WOXS_SQL_PORT", sqlPort.ToString()), ("WOXS_ROOT", root), .. env]);
         if (rc != 0) { Dispose(); throw new InvalidOperationException("site/start.sh failed: " + output); }
         BaseUri = new Uri("http://127.0.0.1:" + port + "/");
     }
