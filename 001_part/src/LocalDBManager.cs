@@ -85,8 +85,7 @@ public class LocalDBManager
             Value = "";
             if (Item.Value != null)
                 Value = Item.Value.ToString();
-            if (!Value.StartsWith("@"))
-                Value = "'" + SqlLiteral(Value) + "'";
+            Value = "'" + SqlLiteral(Value) + "'";
             if (CmdFields == "")
             {
                 CmdFields = "[" + Item.Key.ToString().Replace("]", "]]") + "]";

@@ -237,6 +237,21 @@ public class DocumentTests
     }
 
     [Fact]
+    public async Task NewDocument_CounterNamedWithAnAtSign_IsMadeOnFirstUse()
+    {
+        const string counter = "UPDATE [UP_WOXSFields] SET [AutoNum]=@a WHERE [DocNumber]=2 AND [FieldName]='NUMBER'";
+        site.Scalar(counter, ("@a", "@INV"));
+        try
+        {
+            using var b = new Browser(site);
+            await FromSubMenu(b, 2, "lkbNew");
+            Assert.Equal(DateTime.Now.ToString("yy") + "000001", b.Value("NUMBER$fldText"));
+            Assert.Equal(1L, Convert.ToInt64(site.Scalar("SELECT [LastNumber] FROM [K2_Counters] WHERE [CounterSubType]=@c", ("@c", "@INV"))));
+        }
+        finally { site.Scalar(counter, ("@a", "INV")); }
+    }
+
+    [Fact]
     public async Task RequiredField_LeftEmptyOrUnknown_IsRefused()
     {
         using var b = new Browser(site);
