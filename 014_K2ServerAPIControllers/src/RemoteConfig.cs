@@ -805,13 +805,13 @@ namespace K2_ServerAPI.Controllers
                                                                             }
                                                                             else
                                                                             {
-                                                                                // The encrypted attachment is named after the same
-                                                                                // token that encrypts it. The recipient needs that
-                                                                                // token to decrypt the file.
-                                                                                sXmlFileName = "Enc" + sXmlFileName + "-" + Token + ".dat";
+                                                                                // The attachment is encrypted with the configuration-
+                                                                                // value key, as the engine's mail does; its name
+                                                                                // carries no key.
+                                                                                sXmlFileName = "Enc" + sXmlFileName + ".dat";
                                                                                 // A failed encryption only drops the attachment; the
                                                                                 // email is still sent without it.
-                                                                                try { m_Settings.email.AddAttachment(K2Crypt.EncryptNode(oConfiguration, Token, null, m_Logger), sXmlFileName); }
+                                                                                try { m_Settings.email.AddAttachment(K2Crypt.EncryptConfigValue(oConfiguration.OuterXml), sXmlFileName); }
                                                                                 catch (Exception Exception) { K2ServiceLog.LogException(null, m_Logger, GetType().Name, nameof(UpdateConfiguration), Exception); }
                                                                             }
                                                                         }
@@ -1298,8 +1298,8 @@ namespace K2_ServerAPI.Controllers
                                                                         }
                                                                         else
                                                                         {
-                                                                            sXmlFileName = "Enc" + sXmlFileName + "-" + Token + ".dat";
-                                                                            try { m_Settings.email.AddAttachment(K2Crypt.EncryptNode(oConfiguration, Token, null, m_Logger), sXmlFileName); }
+                                                                            sXmlFileName = "Enc" + sXmlFileName + ".dat";
+                                                                            try { m_Settings.email.AddAttachment(K2Crypt.EncryptConfigValue(oConfiguration.OuterXml), sXmlFileName); }
                                                                             catch (Exception Exception) { K2ServiceLog.LogException(null, m_Logger, GetType().Name, nameof(VerifyConfiguration), Exception); }
                                                                         }
                                                                     }

@@ -74,6 +74,9 @@ namespace K2ServerAPI.Tests
         [Fact]
         public void UpdateConfiguration_Activates_WritesTheRows_AndMailsTheCustomer()
         {
+            foreach (string name in new[] { "EMAILINTERACTIVEXML", "EMAILINTERACTIVEXMLDECRYPT" })   // the XML attached, encrypted
+                m_Run.Query("INSERT INTO [DorreDorInformations] ([ConfigurationGUID], [Name], [EnableDate], [TbCreated], [TbModified], [TbCreatedId], [TbModifiedId], [Value], [PingDate], [DisableDate]) " +
+                    "VALUES ('CFG3', @n, '2026-01-01T00:00:00', '2026-01-01T00:00:00', '2026-01-01T00:00:00', 0, 0, @v, '1799-12-31T00:00:00', '1799-12-31T00:00:00')", ("@n", name), ("@v", name.EndsWith("DECRYPT") ? "False" : "True"));
             string token = m_Run.Token();
             XElement answer = m_Run.Post("updateconfiguration", Request("KEY3", "", Host("", "HOST3", "001122334477"), Company("", "GAMMA")), token, token)!;
             Assert.Equal("CFG3", (string?)answer.Attribute("code"));
@@ -84,6 +87,9 @@ namespace K2ServerAPI.Tests
             Assert.Equal(new[] { "API sv tk" }, m_Run.Query("SELECT [PingService] FROM [DorreDor] WHERE [ConfigurationGUID]='CFG3'"));
             string mail = m_Run.WaitMail("Add-ons 4: configuration CFG3 activated");
             Assert.Contains("customer@example.com", mail);
+            mail = m_Run.WaitMail(".dat");
+            Assert.Matches("EncCfg\\d{8}T\\d{6}\\.dat", mail);
+            Assert.DoesNotContain(token, mail);
         }
 
         [Fact]
