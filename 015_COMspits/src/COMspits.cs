@@ -126,7 +126,7 @@ public partial class COMspits : global::System.Windows.Forms.Form
                     ReplaceASCII(ref withBlock[index]);
             }
 
-            var parseOK = MySettingsProperty.Settings.OKResponses.Split(new char[] { '§' });
+            var parseOK = MySettingsProperty.Settings.OKResponses.Split(new char[] { '§' }, StringSplitOptions.RemoveEmptyEntries);
             {
                 var withBlock = parseOK;
                 var loopTo1 = withBlock.Length - 1;
@@ -134,7 +134,7 @@ public partial class COMspits : global::System.Windows.Forms.Form
                     ReplaceASCII(ref withBlock[index]);
             }
 
-            var parseKO = MySettingsProperty.Settings.KOResponses.Split(new char[] { '§' });
+            var parseKO = MySettingsProperty.Settings.KOResponses.Split(new char[] { '§' }, StringSplitOptions.RemoveEmptyEntries);
             {
                 var withBlock = parseKO;
                 var loopTo2 = withBlock.Length - 1;

@@ -16,6 +16,7 @@ public class PrintTests(PrintTests.Xvfb x) : IDisposable, IClassFixture<PrintTes
     private const string Failed = "Invio dati alla porta seriale fallito";
     private readonly string dir = Directory.CreateTempSubdirectory("comspits").FullName;
     private Process printer;
+    private readonly Dictionary<string, string> settings = [];
 
     private string Port => Path.Combine(dir, "port");
     private string Log => Path.Combine(dir, "received");
@@ -45,6 +46,27 @@ public class PrintTests(PrintTests.Xvfb x) : IDisposable, IClassFixture<PrintTes
         StartPrinter("{\"*\": \"OK\", \"B\": \"KO\"}");
         var (boxes, received) = Run(WriteFile("A§B§C\nD\n"));
         Assert.Equal(new[] { Failed }, boxes);
+        Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
+    }
+
+    [Fact]
+    public void WithoutKORepliesAReplyNotYetOKIsWaitedOn()
+    {
+        // {DC3} is trimmed in the first round and {ACK} only in the next, which then finds OK.
+        settings["KOResponses"] = "";
+        StartPrinter("{\"*\": \"{DC3}{ACK}OK\"}");
+        var (boxes, received) = Run(WriteFile("A\nB\n"));
+        Assert.Empty(boxes);
+        Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
+    }
+
+    [Fact]
+    public void WithoutOKRepliesEachPieceHasOneWait()
+    {
+        settings["OKResponses"] = "";
+        StartPrinter("{\"*\": \"\"}");
+        var (boxes, received) = Run(WriteFile("A\nB\n"));
+        Assert.Empty(boxes);
         Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
     }
 
@@ -119,6 +141,11 @@ public class PrintTests(PrintTests.Xvfb x) : IDisposable, IClassFixture<PrintTes
         File.Copy(Meta("COMspitsExe"), exe);
         var config = XDocument.Load(Meta("COMspitsExe") + ".config");
         config.Descendants("setting").Single(s => (string)s.Attribute("name") == "PortName").Element("value").Value = Port;
+        foreach (var (name, value) in settings)
+        {
+            config.Descendants("setting").Single(s => (string)s.Attribute("name") == name).Element("value").Value = value;
+        }
+
         config.Save(exe + ".config");
 
         var start = new ProcessStartInfo("mono", ["--trace=M:System.Windows.Forms.MessageBox:Show", exe, .. args])
