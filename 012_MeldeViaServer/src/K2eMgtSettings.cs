@@ -317,9 +317,8 @@ namespace K2Data
 
         public K2CheckWinService() { }
         /// <summary>
-        /// Starts as a copy of refCheck. Day objects get new instances, but address and time items
-        /// are taken over as the same objects, so later merges into this copy also change those
-        /// objects in refCheck.
+        /// Starts as a copy of refCheck. Day, address and time items get new instances, so later
+        /// merges into this copy leave refCheck as it is.
         /// </summary>
         public K2CheckWinService(K2CheckWinService refCheck)
         {
@@ -346,7 +345,7 @@ namespace K2Data
                         if (i < to.Count())
                             to.ElementAt(i).Merge(envCheck.to.ElementAt(i));
                         else
-                            to = to.Append(envCheck.to.ElementAt(i));
+                            to = to.Append(new K2eMailAddress(envCheck.to.ElementAt(i)));
                     }
                 }
                 if (envCheck.cc != null)
@@ -358,7 +357,7 @@ namespace K2Data
                         if (i < cc.Count())
                             cc.ElementAt(i).Merge(envCheck.cc.ElementAt(i));
                         else
-                            cc = cc.Append(envCheck.cc.ElementAt(i));
+                            cc = cc.Append(new K2eMailAddress(envCheck.cc.ElementAt(i)));
                     }
                 }
                 if (envCheck.bcc != null)
@@ -370,7 +369,7 @@ namespace K2Data
                         if (i < bcc.Count())
                             bcc.ElementAt(i).Merge(envCheck.bcc.ElementAt(i));
                         else
-                            bcc = bcc.Append(envCheck.bcc.ElementAt(i));
+                            bcc = bcc.Append(new K2eMailAddress(envCheck.bcc.ElementAt(i)));
                     }
                 }
                 if (envCheck.anyday != null)
@@ -544,7 +543,7 @@ namespace K2Data
                     if (i < times.Count())
                         times.ElementAt(i).Merge(envDay.times.ElementAt(i));
                     else
-                        times = times.Append(envDay.times.ElementAt(i));
+                        times = times.Append(new K2CheckServiceTime(envDay.times.ElementAt(i)));
                 }
             }
         }

@@ -32,6 +32,24 @@ namespace K2Data.Tests
         }
 
         [Fact]
+        public void CheckCopy_TakesOverrides_AndLeavesTheReferenceAsItIs()
+        {
+            K2CheckWinService reference = new K2CheckWinService
+            {
+                to = new[] { new K2eMailAddress { address = "ops@example.com" } },
+                monday = new K2CheckServiceDay { times = new[] { new K2CheckServiceTime { from = TimeSpan.FromHours(9) } } }
+            };
+            K2CheckWinService copy = new K2CheckWinService(reference);
+            copy.Merge(new K2CheckWinService
+            {
+                to = new[] { new K2eMailAddress { address = "night@example.com" } },
+                monday = new K2CheckServiceDay { times = new[] { new K2CheckServiceTime { from = TimeSpan.FromHours(22) } } }
+            });
+            Assert.Equal(("night@example.com", TimeSpan.FromHours(22)), (copy.to.Single().address, copy.monday.times.Single().from));
+            Assert.Equal(("ops@example.com", TimeSpan.FromHours(9)), (reference.to.Single().address, reference.monday.times.Single().from));
+        }
+
+        [Fact]
         public void AppUser_TakesSeatsUpToMax_RenewsKnownUser_AndRemoveFreesSeat()
         {
             K2App app = new K2App { name = "WOXS" };
