@@ -610,8 +610,8 @@ namespace K2ConfigHandlerAPI
                         {
                             if (File.Exists(newFileName))
                             {
-                                // When the renamed file already exists, the plain file is deleted
-                                // instead and contributes no key in this pass.
+                                // When the renamed file already exists, that file is deleted and the
+                                // plain file is skipped in this pass; the next pass renames it.
                                 File.Delete(newFileName);
                                 continue;
                             }
