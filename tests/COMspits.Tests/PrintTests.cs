@@ -49,22 +49,15 @@ public class PrintTests(PrintTests.Xvfb x) : IDisposable, IClassFixture<PrintTes
         Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
     }
 
-    [Fact]
-    public void WithoutKORepliesAReplyNotYetOKIsWaitedOn()
+    // An empty replies setting has no entries. Without KO replies, a reply not yet OK is waited on ({DC3} is trimmed
+    // in the first round, {ACK} only in the next, which then finds OK); without OK replies, each piece has one wait.
+    [Theory]
+    [InlineData("KOResponses", "{DC3}{ACK}OK")]
+    [InlineData("OKResponses", "")]
+    public void EmptyRepliesSettingHasNoEntries(string setting, string reply)
     {
-        // {DC3} is trimmed in the first round and {ACK} only in the next, which then finds OK.
-        settings["KOResponses"] = "";
-        StartPrinter("{\"*\": \"{DC3}{ACK}OK\"}");
-        var (boxes, received) = Run(WriteFile("A\nB\n"));
-        Assert.Empty(boxes);
-        Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
-    }
-
-    [Fact]
-    public void WithoutOKRepliesEachPieceHasOneWait()
-    {
-        settings["OKResponses"] = "";
-        StartPrinter("{\"*\": \"\"}");
+        settings[setting] = "";
+        StartPrinter("{\"*\": \"" + reply + "\"}");
         var (boxes, received) = Run(WriteFile("A\nB\n"));
         Assert.Empty(boxes);
         Assert.Equal(new[] { "A", "B" }.Select(Hex), received);
